@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Combo badge that follows a world position on screen and destroys itself after time seconds.
+/// </summary>
+public class ZRComboBattle : MonoBehaviour
+{
+    public Image icon;
+    public Text title;
+
+    public Vector3 position;
+
+    public float time = 5;
+
+    public static ZRComboBattle New(Sprite icon, string title, float time, Vector3 position)
+    {
+        GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("UI/UIComboBattle"));
+        ZRComboBattle b = go.GetComponent<ZRComboBattle>();
+
+        b.icon.sprite = icon;
+        b.title.text = title.Translate();
+
+        b.time = time;
+        b.position = position;
+
+        GameObject.Destroy(b.gameObject, time);
+
+        return b;
+    }
+
+    void Update()
+    {
+        RectTransform tr = (RectTransform)transform;
+
+        // Repositioned every frame so it stays over the point as the camera moves.
+        tr.anchoredPosition = position.ToGUI(ZRCamera.instance.mCamera);
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class ZRModuleStaff : ZRItemStaff
+{
+    public ZRModuleStaff()
+    {
+
+    }
+
+    public void Init()
+    {
+        this.expa.Init("Module(" + this.id + ")_Expa", ZRItemType.Weapon);
+    }
+
+    /// <summary>
+    /// Adds experience, levels up when the bar peaks, and always saves the total under the same key
+    /// Init reads.
+    /// </summary>
+    public void ChangeExpa(int delta)
+    {
+        this.expa.experience.current += (float)delta;
+        if (this.expa.Calculate())
+        {
+            this.LevelUp();
+        }
+        this.expa.Save("Module(" + this.id + ")_Expa");
+    }
+
+    public void LevelUp()
+    {
+        this.Upgrade();
+    }
+}
