@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 
-public delegate void OnAxisHandler(Vector2 axis);
-
 /// <summary>
 /// Steers a bot by raising OnAxisEvent with a normalized XZ direction. Target and movement are
 /// re-checked at random 0.5 to 2 second intervals, so bots do not all update at once.

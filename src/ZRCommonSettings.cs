@@ -156,7 +156,7 @@ public class ZRCommonSettings : MonoBehaviour
 
         if (currentSettings[ZRSetting.Armor].max > 0)
         {
-            delta = (int)currentSettings[ZRSetting.Armor].percent * delta;
+            delta = (1 - currentSettings[ZRSetting.Armor].percent) * delta;
         }
 
         currentSettings[ZRSetting.HP].current += delta;

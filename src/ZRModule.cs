@@ -43,9 +43,9 @@ public abstract class ZRModule : ZRPickItem
 
 	public override void Start() {
 
-		if (slot == ZRBattleSlot.Primary || slot == ZRBattleSlot.Unique) {
+		if (slot == ZRBattleSlot.Main || slot == ZRBattleSlot.Unique) {
 			if (ZRStaff.instance != null) {
-				// Primary and Unique slots are scaled by the per-id module settings when that data
+				// Main and Unique slots are scaled by the per-id module settings when that data
 				// is present.
 				ZRSettings setts = ZRStaff.GetModules () [id].GetSettings ();
 				setts.Init ();
@@ -59,7 +59,7 @@ public abstract class ZRModule : ZRPickItem
 		buffPoint.buffIds.Add (3);
 		buffPoint.buffIds.Add (5);
 		buffPoint.Init ();
-		if (slot == ZRBattleSlot.Primary && lineRenderer == null) {
+		if (slot == ZRBattleSlot.Main && lineRenderer == null) {
 			lineRenderer = gameObject.AddComponent<LineRenderer>();
 			lineRenderer.SetVertexCount (2);
 			lineRenderer.useWorldSpace = true;
@@ -98,7 +98,7 @@ public abstract class ZRModule : ZRPickItem
         subscribed = true;
         
         
-		if (slot == ZRBattleSlot.Primary) settings [ZRSetting.Cage, false].Refresh ();
+		if (slot == ZRBattleSlot.Main) settings [ZRSetting.Cage, false].Refresh ();
 		if (slot == ZRBattleSlot.Unique) settings [ZRSetting.Cage, false].Reset ();
        
         
@@ -254,7 +254,7 @@ public abstract class ZRModule : ZRPickItem
 			}
 		}
 
-		if (mode != ZRActionMode.Press)
+		if (mode != ZRActionMode.Down)
 			return;
 
 		if (this.action != action)

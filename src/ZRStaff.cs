@@ -358,7 +358,7 @@ public class ZRStaff : MonoBehaviour
     public static void TaskAward()
     {
         if (GetTask() != null && GetTask().status == ZRTaskStatus.Complete)
-            GetTask().Award();
+            GetTask().Award(1f);
     }
 
     /// <summary>
@@ -461,14 +461,14 @@ public class ZRStaff : MonoBehaviour
     /// <summary>
     /// The main weapon stores its id. Any other slot stores the id as abilityInstalled, and the
     /// model shows 1 for any positive id and 0 otherwise. The key must match the one ZRToggle
-    /// reads, for example "Vehicle(2)_Module(MainWeapon)".
+    /// reads, for example "Vehicle(2)_Module(Main)".
     /// </summary>
     public static void SetWeapon(int vehicleId, ZRBattleSlot slot, int weaponId)
     {
         ZRModelType tp = ZRModelType.Weapon;
         int vId = weaponId;
 
-        if (slot == ZRBattleSlot.MainWeapon)
+        if (slot == ZRBattleSlot.Main)
         {
             instance.current.mainWeaponId = weaponId;
         }

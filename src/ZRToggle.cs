@@ -31,7 +31,7 @@ public class ZRToggle : MonoBehaviour
         string key = "Vehicle(" + vehicleId + ")_Module(" + slot + ")";
         // With no saved value, the main weapon defaults to 0 and other slots to -1, meaning none
         // installed.
-        int value = PlayerPrefs.GetInt(key, slot == ZRBattleSlot.MainWeapon ? 0 : -1);
+        int value = PlayerPrefs.GetInt(key, slot == ZRBattleSlot.Main ? 0 : -1);
 
         if (toggles.Length > 1)
         {

@@ -87,10 +87,10 @@ public class ZRVehicleInfo : MonoBehaviour
         locker.gameObject.SetActive(vehicle.state == ZRItemState.Locked);
         mainWeapons.gameObject.SetActive(!(vehicle.state == ZRItemState.Locked));
         buyCredits.GetComponent<Button>().interactable = vehicle.cost > 0 || vehicle.expaCost > 0;
-        buyExpa.SetActive(vehicle.state < ZRItemState.Buyed && vehicle.expaCost > 0);
+        buyExpa.SetActive(vehicle.state < ZRItemState.Bought && vehicle.expaCost > 0);
         // The && binds tighter than ||, so a vehicle with both costs negative shows the credits
         // button even once bought.
-        buyCredits.SetActive(vehicle.state < ZRItemState.Buyed && vehicle.cost > 0 || vehicle.cost < 0 && vehicle.expaCost < 0);
+        buyCredits.SetActive(vehicle.state < ZRItemState.Bought && vehicle.cost > 0 || vehicle.cost < 0 && vehicle.expaCost < 0);
         or.SetActive(buyExpa.activeSelf && buyCredits.activeSelf);
 
         Int32 onPosition = 256;
@@ -133,14 +133,14 @@ public class ZRVehicleInfo : MonoBehaviour
 			}
         }
 
-        plus.SetActive(vehicle.state >= ZRItemState.Buyed && vehicle.state != ZRItemState.Upgraded && !inProgress);
+        plus.SetActive(vehicle.state >= ZRItemState.Bought && vehicle.state != ZRItemState.Upgraded && !inProgress);
         lockerUpgrade.gameObject.SetActive(inProgress);
 
         CheckTimer();
 
         toBattle.SetActive(vehicle.state > ZRItemState.Disabled);
-        toBattleRent.SetActive(vehicle.state < ZRItemState.Buyed);
-        toBattleFree.SetActive(vehicle.state >= ZRItemState.Buyed);
+        toBattleRent.SetActive(vehicle.state < ZRItemState.Bought);
+        toBattleFree.SetActive(vehicle.state >= ZRItemState.Bought);
 
         rent.text = vehicle.rent.ToString();
 
@@ -195,7 +195,7 @@ public class ZRVehicleInfo : MonoBehaviour
                 }
 
                 var inProgress = levelUp.timer.Update() && levelUp.timer.started;
-                plus.SetActive(vehicle.state >= ZRItemState.Buyed && vehicle.state != ZRItemState.Upgraded && !inProgress);
+                plus.SetActive(vehicle.state >= ZRItemState.Bought && vehicle.state != ZRItemState.Upgraded && !inProgress);
 
                 if (lockerUpgrade.gameObject.activeSelf != inProgress)
                 {

@@ -166,7 +166,7 @@ public class ZRWindowResult : ZRWindow
 
                     ZRGameServices.CheckAchievement(2, (int)statistic.parameters[ZRStatisticParam.Frags], true);
                     ZRGameServices.CheckAchievement(3, (int)statistic.parameters[ZRStatisticParam.Damage], true);
-                    ZRGameServices.CheckAchievement(6, (int)statistic.parameters[ZRStatisticParam.Frags]);
+                    ZRGameServices.CheckAchievement(6, (int)statistic.parameters[ZRStatisticParam.Frags], false);
                 }
 
                 ZRAnalytics.SendData(ZRAnalyticsEvent.Quest, task.type.ToString(), "Quest_" + task.id.ToString(), task.status == ZRTaskStatus.Complete ? 1 : 0);
