@@ -1,0 +1,1 @@
+public enum PointsMode { Random, Alternately, Together }

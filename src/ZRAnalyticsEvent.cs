@@ -1,0 +1,1 @@
+public enum ZRAnalyticsEvent { AccelerateVideo, AccelerateCredits, URL, Reserch, Buy, Quest, Daily, BattleResult, Voting }

@@ -1,0 +1,1 @@
+public enum ZRAnalyticsParam { Count, Money, Id, Vehicle, Color, Expa, Damage }

@@ -1,0 +1,1 @@
+public enum ZRDamageType { None, Explosion, Fire, Ram }

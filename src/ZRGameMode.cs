@@ -1,0 +1,1 @@
+public enum ZRGameMode { TeamDeathMatch, DeathMatch, Race }

@@ -1,0 +1,1 @@
+public enum ZRItemType { Vehicle, Weapon }

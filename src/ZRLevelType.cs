@@ -1,0 +1,1 @@
+public enum ZRLevelType { Settings, Slot, Uniq }

@@ -1,0 +1,1 @@
+public enum ZRModelType { Vehicle, Weapon, Ability }

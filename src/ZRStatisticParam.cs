@@ -1,0 +1,1 @@
+public enum ZRStatisticParam { Damage, Frags, Deaths, Loss, Destroy, Target, Time }

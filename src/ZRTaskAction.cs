@@ -1,0 +1,1 @@
+public enum ZRTaskAction { Task, Survival, Deactivate }

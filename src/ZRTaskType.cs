@@ -1,0 +1,1 @@
+public enum ZRTaskType { Main, Arena, Event, Survival, Tournament }
