@@ -1,0 +1,148 @@
+// The host's part: builds the scenes the game's code expects (scenes are not files here).
+// Objects carry only what the code reads; engine-typed fields left empty get blank children.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static Transform canvas;
+
+    /// <summary>
+    /// Starts the game from a clean host: the scene list, the scene builder, then the hangar.
+    /// </summary>
+    public static void Start(string first = "lev_Hangar")
+    {
+        Host.Reset();
+        PhotonNetwork.Reset();
+        Host.levels = new System.Collections.Generic.List<string> { "lev_Loader", "lev_Hangar", "lev_Map1", "lev_Map2" };
+        Host.buildScene = Build;
+        Application.LoadLevel(first);
+        Host.Frame();
+        Host.Frame();
+    }
+
+    public static void Build(string name)
+    {
+        Canvas();
+        // Staff, localization and game services keep themselves across loads; the hangar holds them.
+        if (name == "lev_Hangar") Data("Staff", "Localization", "GameServices");
+        Data("Effects", "Modules", "References", "Buffs", "Sounds");
+        if (name == "lev_Hangar") Hangar();
+        else if (name != "lev_Loader") Map(name);
+    }
+
+    /// <summary>
+    /// Creates an inactive object, adds T, fills its empty engine-typed fields, then activates it
+    /// (Awake runs then, with the fields in place).
+    /// </summary>
+    public static T Place<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        if (parent is RectTransform) go.AddComponent<RectTransform>();
+        if (parent != null) go.transform.SetParent(parent, false);
+        T c = go.AddComponent<T>();
+        Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    public static void Fill(Component c)
+    {
+        Assembly engine = typeof(GameObject).Assembly;
+        for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type ft = f.FieldType;
+                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute)) || ft.Assembly != engine) continue;
+                if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
+                if ((f.GetValue(c) as UnityEngine.Object) != null) continue;
+                GameObject child = new GameObject(f.Name);
+                if (c.transform is RectTransform) child.AddComponent<RectTransform>();
+                child.transform.SetParent(c.transform, false);
+                f.SetValue(c, ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)Add(child, ft));
+            }
+    }
+
+    static Component Add(GameObject go, Type t)
+    {
+        return (Component)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(t).Invoke(go, null);
+    }
+
+    static void Canvas()
+    {
+        canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
+        Place<Image>("Darkness", canvas).gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The data objects every scene holds, placed from Resources.
+    /// </summary>
+    static void Data(params string[] names)
+    {
+        foreach (string d in names)
+            Resources.Spawn("Scene/" + d);
+    }
+
+    static void Hangar()
+    {
+        Place<ZRScreenStory>("Story", canvas);
+        Place<ZRPlayer>("Player", canvas);
+        ZRVehicleInfo info = Place<ZRVehicleInfo>("VehicleInfo", canvas);
+        info.lockerUpgrade = Place<ZRLockerUpgrade>("LockerUpgrade", info.transform);
+        info.settingsInfo = Place<ZRSettingsInfo>("SettingsInfo", info.transform);
+        info.upgradesInfo = Place<ZRUpgradesInfo>("UpgradesInfo", info.transform);
+        info.mainWeapons = Place<ZRMainWeapons>("MainWeapons", info.transform);
+        info.ability = Place<ZRAbilityButton>("Ability", info.transform);
+        info.buyCredits.AddComponent<Button>();
+        Place<ZRModelDispatcher>("Models");
+        Place<ZRWindowInfo>("WindowInfo", canvas);
+        Place<ZRWindowResourcesInfo>("WindowResourcesInfo", canvas);
+        Place<ZRWindowResult>("WindowResult", canvas);
+        Place<ZRWindowGameModes>("WindowGameModes", canvas);
+        Place<ZRWindowMap>("WindowMap", canvas);
+        Place<ZRWindowLevelUp>("WindowLevelUp", canvas);
+        Place<ZRWindowUpgradesStore>("WindowUpgradesStore", canvas);
+        Place<ZRWindowUpgrade>("WindowUpgrade", canvas);
+        Place<ZRWindowPaint>("WindowPaint", canvas);
+        Place<ZRWindowDailyBonus>("WindowDailyBonus", canvas);
+        Place<ZRWindowLogin>("WindowLogin", canvas);
+        Place<ZRWindowStore>("WindowStore", canvas);
+        Place<ZRWindowTutorial>("WindowTutorial", canvas);
+        Place<ZRWindowVoting>("WindowVoting", canvas);
+        Place<ZRWindowRate>("WindowRate", canvas);
+        Place<ZRWindowNetStatistic>("WindowNetStatistic", canvas);
+        Place<ZRTutorialSystem>("Tutorial");
+        Place<ZRToggle>("MainWeaponToggle", canvas);
+    }
+
+    static void Map(string name)
+    {
+        GameObject ground = new GameObject("Ground");
+        ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        Respawn(-1, new Vector3(0, 1, 0));
+        Respawn(1, new Vector3(0, 1, 40));
+        Respawn(1, new Vector3(30, 1, 30));
+        Place<Text>("Timer", canvas);
+        new GameObject("Contextual").transform.SetParent(canvas, false);
+        Place<ZRRespawnButton>("RespawnButton", canvas);
+        Place<ZRCamera>("Camera").gameObject.AddComponent<Camera>();
+        Place<ZRInput>("Input");
+        ZRGameController gc = Place<ZRGameController>("GameController");
+        gc.single = (GameObject)Resources.Load("Modes/Single");
+        gc.multiplayer = (GameObject)Resources.Load("Modes/Multiplayer");
+        Place<ZRUIDispatcher>("UIDispatcher", canvas);
+        Resources.Spawn("Scene/Spawn");
+    }
+
+    static void Respawn(int team, Vector3 position)
+    {
+        ZRNetRespawn r = new GameObject("Respawn").AddComponent<ZRNetRespawn>();
+        r.team = team;
+        r.transform.position = position;
+    }
+}
