@@ -56,9 +56,14 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Frame();
         }
 
-        /// <summary>Destroys every object without messages and clears prefs, time, URLs and the level name.</summary>
+        /// <summary>Destroys every object and clears prefs, time, URLs and the level name.</summary>
         public static void Reset()
         {
+            // As on quitting: every live object is destroyed with its OnDestroy, so static events
+            // lose their handlers; a failing handler does not stop the reset.
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transform.parent == null)
+                    try { Object.Destroy(go); } catch (Exception) { }
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -72,6 +77,8 @@ namespace UnityEngine
             Application.quitRequested = false;
             Application.systemLanguage = SystemLanguage.English;
             Physics.contacts.Clear();
+            Input.Clear();
+            Random.InitState(0);
             Resources.cache.Clear();
         }
 

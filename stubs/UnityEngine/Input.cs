@@ -48,5 +48,8 @@ namespace UnityEngine
 
         // Called by Host.Frame at the end of each frame: one-frame states end.
         internal static void EndFrame() { buttonsUp.Clear(); keysUp.Clear(); }
+
+        // Called by Host.Reset: nothing is pressed.
+        internal static void Clear() { axes.Clear(); buttons.Clear(); EndFrame(); mouseDown = false; mouse = Vector3.zero; current = new Touch[0]; }
     }
 }
