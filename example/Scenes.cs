@@ -98,10 +98,12 @@ public static class Scenes
         info.mainWeapons = Place<ZRMainWeapons>("MainWeapons", info.transform);
         info.ability = Place<ZRAbilityButton>("Ability", info.transform);
         info.buyCredits.AddComponent<Button>();
-        Place<ZRModelDispatcher>("Models");
+        Data("Models");
         Place<ZRWindowInfo>("WindowInfo", canvas);
         Place<ZRWindowResourcesInfo>("WindowResourcesInfo", canvas);
-        Place<ZRWindowResult>("WindowResult", canvas);
+        ZRWindowResult result = Place<ZRWindowResult>("WindowResult", canvas);
+        result.combos = new ZRComboHangar[4];
+        for (int i = 0; i < 4; i++) { result.combos[i] = Place<ZRComboHangar>("Combo" + i, result.transform); result.combos[i].id = i; }
         Place<ZRWindowGameModes>("WindowGameModes", canvas);
         Place<ZRWindowMap>("WindowMap", canvas);
         Place<ZRWindowLevelUp>("WindowLevelUp", canvas);
@@ -127,9 +129,12 @@ public static class Scenes
         Respawn(-1, new Vector3(0, 1, 0));
         Respawn(1, new Vector3(0, 1, 40));
         Respawn(1, new Vector3(30, 1, 30));
+        Respawn(0, new Vector3(0, 1, -40)); // tournament team 0 (team 1 shares the bots' points)
         Place<Text>("Timer", canvas);
         new GameObject("Contextual").transform.SetParent(canvas, false);
         Place<ZRRespawnButton>("RespawnButton", canvas);
+        Place<ZRRespawnTimer>("RespawnTimer", canvas);
+        Place<ZRWindowNetStatistic>("WindowNetStatistic", canvas); // the stage's end and the respawn countdown use it
         Place<ZRCamera>("Camera").gameObject.AddComponent<Camera>();
         Place<ZRInput>("Input");
         ZRGameController gc = Place<ZRGameController>("GameController");

@@ -201,7 +201,7 @@ public class ZRCommonSettings : MonoBehaviour
             performer.commonSettings.statistic.AdditionParameter(ZRStatisticParam.Frags, 1);
             if (damageType == ZRDamageType.Ram)
             {
-                statistic.AdditionParameter(ZRStatisticParam.Destroy, 1);
+                performer.commonSettings.statistic.AdditionParameter(ZRStatisticParam.Destroy, 1);
             }
             if (vehicle.sync != null)
             {

@@ -23,6 +23,7 @@ public class ZRConnector : Photon.MonoBehaviour {
 	private string version = "0.40"; // версия подключения к фотон-серверу
 	
 	private void Start(){
+		instance = this;
 		DontDestroyOnLoad(this);
 		ConnectToPhoton();
 	}

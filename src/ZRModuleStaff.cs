@@ -20,7 +20,7 @@ public class ZRModuleStaff : ZRItemStaff
     public void ChangeExpa(int delta)
     {
         this.expa.experience.current += (float)delta;
-        if (this.expa.Calculate())
+        if (this.expa.experience.peaked)
         {
             this.LevelUp();
         }

@@ -7,7 +7,7 @@ public abstract class ZRPickItem : MonoBehaviour
 
     public virtual void Start()
     {
-        if (GetComponent<Collider>() == null && !gotten) gameObject.AddComponent<SphereCollider>();
+        if (GetComponent<Collider>() == null && !gotten) gameObject.AddComponent<SphereCollider>().isTrigger = true;
     }
 
     public abstract void GetIt(ZRVehicle vehicle);

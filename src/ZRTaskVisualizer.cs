@@ -50,6 +50,7 @@ public class ZRTaskVisualizer : MonoBehaviour
         // Hidden when there is no task or the task action is Deactivate.
         if (task != null && task.action != ZRTaskAction.Deactivate)
         {
+            Subscribe();
             OnVehicleInstaniatedReaction(ZRGameController.GetController());
           
             task.Init();

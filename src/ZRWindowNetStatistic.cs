@@ -16,8 +16,14 @@ public class ZRWindowNetStatistic : ZRWindow
     void Start () 
 	{
         instance = this;
+        ZRConnector.OnUpdatePlayerListEvent += UpdateInfo;
         Show(false);
 	}
+
+    void OnDestroy()
+    {
+        ZRConnector.OnUpdatePlayerListEvent -= UpdateInfo;
+    }
 
     public override void Show(bool value)
     {

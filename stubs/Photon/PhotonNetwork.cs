@@ -199,8 +199,10 @@ public static class PhotonNetwork
     }
 
     // From now on copy reads what source writes (Serialize), and RPCs to Others on either reach the other.
+    // The copy takes the source's view id, as a networked object has one id on every client.
     public static void LinkCopy(PhotonView source, PhotonView copy)
     {
+        copy.viewID = source.viewID;
         copy.source = source;
         if (!source.Copies.Contains(copy)) source.Copies.Add(copy);
     }

@@ -18,13 +18,20 @@ public class PhotonView : Photon.MonoBehaviour
     // A view without owner is a scene object, the master's.
     public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient : owner.isLocal; } }
 
+    // The side an RPC runs on (the local views, or the linked copies that stand for another client's); a copy shares
+    // its source's id, and Find prefers the view of that side.
+    static bool onCopySide;
+
     public static PhotonView Find(int viewID)
     {
+        PhotonView any = null;
         foreach (var v in Object.FindObjectsOfType<PhotonView>())
         {
-            if (v.viewID == viewID) return v;
+            if (v.viewID != viewID) continue;
+            if ((v.source != null) == onCopySide) return v;
+            if (any == null) any = v;
         }
-        return null;
+        return any;
     }
 
     // Local client for All/MasterClient (it is the master); the other copies of this view for All/Others.
@@ -76,8 +83,11 @@ public class PhotonView : Photon.MonoBehaviour
                 var m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                 if (m == null || !m.IsDefined(typeof(UnityEngine.RPC), true) || m.GetParameters().Length != parameters.Length) continue;
                 found = true;
+                bool side = onCopySide;
+                onCopySide = view.source != null;
                 try { m.Invoke(comp, parameters); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                finally { onCopySide = side; }
                 break;
             }
         }

@@ -28,11 +28,11 @@ namespace UnityEngine
             }
         }
 
-        // Plays the clip alone: the others stop.
+        // Plays the clip; the others on its layer stop (Unity's default PlayMode.StopSameLayer).
         public bool Play(string animation)
         {
-            foreach (var s in states.Values) { s.enabled = false; s.weight = 0f; }
             AnimationState st = this[animation];
+            foreach (var s in states.Values) if (s.layer == st.layer) { s.enabled = false; s.weight = 0f; }
             st.enabled = true; st.weight = 1f;
             return true;
         }

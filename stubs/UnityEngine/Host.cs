@@ -56,8 +56,8 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Frame();
         }
 
-        /// <summary>Destroys every object and clears prefs, time, URLs and the level name.</summary>
-        public static void Reset()
+        /// <summary>Destroys every object and clears prefs (kept with keepPrefs, as on an app restart), time, URLs and the level name.</summary>
+        public static void Reset(bool keepPrefs = false)
         {
             // As on quitting: every live object is destroyed with its OnDestroy, so static events
             // lose their handlers; a failing handler does not stop the reset.
@@ -71,7 +71,7 @@ namespace UnityEngine
             }
             objects.Clear(); pendingStarts.Clear(); coroutines.Clear(); delayed.Clear();
             time = 0; frame = 0; pendingLevel = null;
-            PlayerPrefs.DeleteAll();
+            if (!keepPrefs) PlayerPrefs.DeleteAll();
             Application.openedURLs.Clear();
             Application.loadedLevelName = "";
             Application.quitRequested = false;

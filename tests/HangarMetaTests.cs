@@ -1,0 +1,381 @@
+using System;
+using System.IO;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HangarMetaTests
+{
+    static PlayGamesPlatform Services { get { return (PlayGamesPlatform)Social.Active; } }
+
+    // Runs an action with the log echoed and returns what it wrote (analytics are log lines).
+    static string Log(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter w = new StringWriter();
+        Console.SetOut(w);
+        Debug.echo = true;
+        try { action(); }
+        finally { Debug.echo = false; Console.SetOut(old); }
+        return w.ToString();
+    }
+
+    static ZRTask Quest(int id) { return ZRStaff.instance.quests.Find(q => q.id == id); }
+
+    [Fact]
+    public void PlayerValuesClampRefuseAndRedrawTheRank()
+    {
+        Scenes.Start();
+        Assert.True(ZRPlayer.ChangeValue(ZRUserParam.Keys, 50));
+        Assert.Equal(ZRUserParam.Keys.Max(), ZRPlayer.GetParam(ZRUserParam.Keys));
+
+        int money = ZRPlayer.GetParam(ZRUserParam.Money);
+        Assert.False(ZRPlayer.ChangeValue(ZRUserParam.Money, -(money + 30)));
+        Assert.Equal(money, ZRPlayer.GetParam(ZRUserParam.Money));
+        Assert.Equal("30", ZRWindowResourcesInfo.instance.value.text);
+
+        ZRPlayer.ChangeValue(ZRUserParam.Battles, 6);
+        ZRRank rank = ZRStaff.instance.ranks[1];
+        Assert.Contains(rank.color.ToHex(), ZRPlayer.instance.login.text);
+        Assert.Contains(rank.name.Translate(), ZRPlayer.instance.login.text);
+        Assert.Same(ZRStaff.instance.ranks[0], ZRStaff.GetRank(0));
+        Assert.Same(ZRStaff.instance.ranks[1], ZRStaff.GetRank(5));
+        Assert.Same(ZRStaff.instance.ranks[4], ZRStaff.GetRank(999999));
+        Assert.Null(ZRStaff.GetRank(1500000)); // last threshold: no rank
+    }
+
+    static float Weapon() { return ZRStaff.instance.modules[ZRStaff.GetCurrentVehicle().mainWeaponId].expa.experience.current; }
+
+    static ZRTaskMapPoint Point(ZRWindowMap map, ZRTaskType type)
+    {
+        ZRTaskMapPoint p = Scenes.Place<ZRTaskMapPoint>(type + "Point", map.transform);
+        p.type = type;
+        return p;
+    }
+
+    [Fact]
+    public void MissionsMapFillsPointsAndShowsTheChosenTask()
+    {
+        Scenes.Start();
+        ZRWindowMap map = ZRWindowMap.instance;
+        map.completed = Scenes.Place<ZRLevelGroup>("Completed", map.transform);
+        ZRActButton act = Scenes.Place<ZRActButton>("Act", map.transform);
+        act.act = 0;
+        ZRTaskMapPoint main = Point(map, ZRTaskType.Main);
+        ZRTaskMapPoint arena = Point(map, ZRTaskType.Arena);
+        for (int i = 0; i < 3; i++) Point(map, ZRTaskType.Event);
+        PlayerPrefs.SetInt("MainQuest_0", 2);
+        ZRPlayer.ChangeValue(ZRUserParam.Keys, -5);
+
+        ZRStaff.instance.ToBattle(1);
+        act.toggle.isOn = true;
+        act.Send();
+        Assert.Equal(0, ZRStaff.GetCurrentVehicle().id);
+        Assert.Same(Quest(2), main.GetTask());
+        Assert.Same(Quest(7), arena.GetTask());
+        Assert.Equal(3, map.events.Count);
+
+        Host.Frame();
+        // Events timer run out: every event point gets a task; keys granted per interval.
+        Assert.All(map.events, e => Assert.True(e.busy));
+        Assert.Equal(10, ZRPlayer.GetParam(ZRUserParam.Keys));
+
+        arena.toggle.isOn = true;
+        arena.Select();
+        Assert.Equal("Task_7_Name".Translate(), map.title.text);
+        Assert.Equal(Quest(7).money.ToString(), map.money.text);
+    }
+
+    [Fact]
+    public void ToBattleOpensWindowsOrPaysKeysAndLoadsTheMap()
+    {
+        Scenes.Start();
+        ZRStaff.instance.ToBattle(0);
+        Assert.True(ZRWindowGameModes.instance.gameObject.activeSelf);
+        ZRStaff.instance.ToBattle(1);
+        Assert.True(ZRWindowMap.instance.gameObject.activeSelf);
+
+        ZRTask survival = Quest(10);
+        ZRStaff.SetTask(survival);
+        ZRPlayer.ChangeValue(ZRUserParam.Keys, -10);
+        ZRStaff.instance.ToBattle(2);
+        Assert.Equal(-1, PlayerPrefs.GetInt("Mode", -1));
+        ZRPlayer.ChangeValue(ZRUserParam.Keys, 10);
+        int conditions = survival.conditions.Count;
+        ZRStaff.instance.ToBattle(2);
+        Assert.Equal(9, ZRPlayer.GetParam(ZRUserParam.Keys));
+        Assert.Equal(conditions + 1, survival.conditions.Count);
+        Assert.Equal(ZRStatisticParam.Time, survival.conditions[conditions].param);
+        Host.Frame();
+        Assert.Equal("lev_Map1", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void BattleResultOpensInTheHangarAndCreditsOnClose()
+    {
+        Scenes.Start();
+        ZRTask task = Quest(1);
+        task.status = ZRTaskStatus.Complete;
+        UnityEngine.Object.Instantiate(Resources.Load("System/Statistic"));
+        ZRStatisticSystem delta = new ZRStatisticSystem();
+        delta.parameters[ZRStatisticParam.Frags] = 3;
+        delta.parameters[ZRStatisticParam.Damage] = 120;
+        ZRStatistic.ChangeStatistic(delta);
+        ZRStatistic.SetTask(task);
+        int money = ZRPlayer.GetParam(ZRUserParam.Money), expa = ZRPlayer.GetParam(ZRUserParam.Expa);
+        Application.LoadLevel("lev_Hangar");
+        Host.Frame();
+        Host.Frame();
+
+        ZRWindowResult result = ZRWindowResult.instance;
+        Assert.True(result.gameObject.activeSelf);
+        Assert.Equal("3", result.frags.text);
+        int award = int.Parse(result.money.text), expaAward = int.Parse(result.expa.text);
+        float weapon = Weapon();
+
+        result.Show(false);
+        Assert.Equal(money + award, ZRPlayer.GetParam(ZRUserParam.Money));
+        Assert.Equal(expa + expaAward, ZRPlayer.GetParam(ZRUserParam.Expa));
+        Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
+        Assert.Equal(weapon + (int)(expaAward * 0.1f), Weapon());
+        Assert.True(Services.progress.ContainsKey("ach_hunter"));
+        Assert.True(Services.progress.ContainsKey("ach_campaign"));
+    }
+
+    [Fact]
+    public void VipAccountMultipliesResultsAndExpires()
+    {
+        Scenes.Start();
+        ZRStaff.instance.accountInfo = Scenes.Place<Text>("Account", Scenes.canvas);
+        ZRStaff.BuyVIPAccount(1);
+        Assert.StartsWith("VIP: 30", ZRStaff.instance.accountInfo.text);
+
+        ZRWindowResult.Show(new ZRStatisticSystem(), Quest(1));
+        int shown = int.Parse(ZRWindowResult.instance.money.text);
+        Assert.Equal(((int)(shown * 1.5f)).ToString(), ZRWindowResult.instance.premiumMoney.text);
+
+        // Started longer ago than it lasts: the next hangar returns the base account.
+        PlayerPrefs.SetInt("AccountDate", PlayerPrefs.GetInt("AccountDate", 0) - 2592001);
+        Application.LoadLevel("lev_Hangar");
+        Host.Frame();
+        Assert.Equal(0, PlayerPrefs.GetInt("Account", -1));
+        Assert.NotEqual(ZRAccountType.VIP, ZRStaff.GetAccount().type);
+    }
+
+    [Fact]
+    public void StoreListsOffersAndCreditsOnlyCompletedPurchases()
+    {
+        Scenes.Start();
+        ZRWindowStore store = ZRWindowStore.instance;
+        store.itemStorePrefab = (GameObject)Resources.Load("UI/UIStoreItem");
+        store.Show(true);
+        Assert.Equal(1 + Unibiller.AllPurchasableItems.Length, store.itemsStore.Count);
+
+        int money = ZRPlayer.GetParam(ZRUserParam.Money);
+        store.itemsStore[1].Buy();
+        Assert.Contains("money_10000", Unibiller.pendingPurchases);
+        Assert.Equal(money, ZRPlayer.GetParam(ZRUserParam.Money));
+        Unibiller.CompletePurchase("money_10000");
+        Assert.Equal(money + 10000, ZRPlayer.GetParam(ZRUserParam.Money));
+
+        // The ads stand-in has no video ready, so the free offer only asks again.
+        Assert.Contains("Get_Free: no content", Log(store.itemsStore[0].Buy));
+    }
+
+    [Fact]
+    public void TutorialStagesRunOneAtATimeInOrder()
+    {
+        Scenes.Start();
+        Button done = Scenes.Place<Button>("Done", Scenes.canvas);
+        Button open = Scenes.Place<Button>("Open", Scenes.canvas);
+        Transform lifted = Scenes.Place<Image>("Lifted", done.transform).transform;
+        ZRTutorialStage first = new ZRTutorialStage { id = 1, nextId = 2, highlighter = "UIHighlighter", window = ZRWindowInfo.instance };
+        first.highlights.Add(lifted);
+        first.interactives.Add(done);
+        first.interactivesWindow.Add(open);
+        ZRTutorialStage second = new ZRTutorialStage { id = 2, prevId = 1 };
+        GameObject go = new GameObject("Tutorials");
+        go.SetActive(false);
+        ZRTutorialSystem system = go.AddComponent<ZRTutorialSystem>();
+        system.tutorials.Add(first);
+        system.tutorials.Add(second);
+        go.SetActive(true);
+
+        Assert.False(ZRTutorialSystem.Check(2));
+        Assert.True(ZRTutorialSystem.Check(1));
+        Assert.False(ZRTutorialSystem.Check(1));
+        Assert.True(ZRWindowTutorial.instance.gameObject.activeSelf);
+        Assert.Same(Scenes.canvas, lifted.parent);
+
+        open.onClick.Invoke();
+        done.onClick.Invoke();
+        Host.Frame();
+        Assert.Same(done.transform, lifted.parent);
+        Assert.Equal(0, lifted.childCount);
+        Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_1", 0));
+        Assert.True(system.begun);
+    }
+
+    [Fact]
+    public void VotingSavesTheAnswerOnce()
+    {
+        Scenes.Start();
+        ZRWindowVoting w = ZRWindowVoting.instance;
+        ZRVoting poll = new ZRVoting { title = "Poll_1" };
+        poll.variants.Add(new ZRVotingVariant { title = "Yes" });
+        poll.variants.Add(new ZRVotingVariant { title = "No" });
+        w.votings.Add(poll);
+        w.variantsUI = new ZRUIVoteVariant[3];
+        for (int i = 0; i < 3; i++) w.variantsUI[i] = Scenes.Place<ZRUIVoteVariant>("V" + i, w.transform);
+
+        w.Show(false);
+        w.Show(1);
+        Assert.False(w.gameObject.activeSelf);
+        w.Show(0);
+        Assert.True(w.gameObject.activeSelf);
+        ZRWindowVoting.ChooseVariant(1);
+        Assert.True(w.voteButton.gameObject.activeSelf);
+        string log = Log(w.Vote);
+        Assert.Contains("Voting, Poll_1, No, 1", log);
+        Assert.Equal(1, PlayerPrefs.GetInt("Poll_1", -1));
+        Assert.False(w.gameObject.activeSelf);
+        w.Show(0);
+        Assert.False(w.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RatePromptWaitsForBattlesAndItsTimer()
+    {
+        Scenes.Start();
+        ZRWindowRate rate = ZRWindowRate.instance;
+        ZRWindowRate.Check();
+        Assert.False(rate.gameObject.activeSelf);
+        ZRPlayer.ChangeValue(ZRUserParam.Battles, rate.battles);
+        ZRWindowRate.Check();
+        Assert.True(rate.gameObject.activeSelf);
+        rate.NotRate();
+        ZRWindowRate.Check();
+        Assert.False(rate.gameObject.activeSelf);
+
+        rate.timer.Complete();
+        ZRWindowRate.Check();
+        rate.Rate();
+        Assert.Equal(1, PlayerPrefs.GetInt("Rated", 0));
+        Assert.Contains(rate.URL, Application.openedURLs);
+        ZRWindowRate.Check();
+        Assert.False(rate.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LocalizationUsesTheSystemLanguageWithEnglishFallback()
+    {
+        Scenes.Start();
+        Assert.Equal("Tuning", "LevelUp_Settings_Text".Translate());
+        Assert.Equal("No_Such_Key", "No_Such_Key".Translate());
+
+        Text label = Scenes.Place<Text>("Label", Scenes.canvas);
+        label.text = "LevelUp_Settings_Text";
+        Application.systemLanguage = SystemLanguage.Russian;
+        Resources.Spawn("Scene/Localization");
+        Assert.Equal("Тюнинг", label.text);
+
+        Application.systemLanguage = SystemLanguage.French;
+        Resources.Spawn("Scene/Localization");
+        Assert.Equal("Tuning", "LevelUp_Settings_Text".Translate());
+    }
+
+    [Fact]
+    public void GameServicesReportScoresAndAchievements()
+    {
+        Scenes.Start();
+        for (int i = 10; i < 20; i += 5) ZRGameServices.SendScore(ZRScore.Damage, i);
+        Assert.Equal(25, Services.scores["score_damage"]);
+        ZRGameServices.SendScore(ZRScore.Damage, 7, true);
+        Assert.Equal(7, Services.scores["score_damage_battle"]);
+
+        ZRGameServices.CheckAchievement(2, 5, true);
+        Assert.Equal(50, Services.progress["ach_hunter"]);
+        Assert.Equal(5, PlayerPrefs.GetInt("Achievement_2", 0));
+        ZRGameServices.CheckAchievement(2, 2, false);
+        Assert.Equal(20, Services.progress["ach_hunter"]);
+
+        ZRGameServices.CheckAchievement(0, 1, true);
+        Services.progress.Clear();
+        ZRGameServices.CheckAchievement(0, 1, true);
+        Assert.Empty(Services.progress);
+    }
+
+    [Fact]
+    public void WindowsReplaceEachOtherAndEscapeClosesOrQuits()
+    {
+        Scenes.Start();
+        ZRWindowInfo.Show("Hello");
+        Assert.Equal("Hello", ZRWindowInfo.instance.text.text);
+        Assert.True(ZRWindowInfo.instance.gameObject.activeSelf);
+        GameObject darkness = ZRWindowInfo.instance.darkness;
+        Assert.True(darkness.activeSelf);
+        ZRWindowRate.instance.Show(true);
+        Assert.False(ZRWindowInfo.instance.gameObject.activeSelf);
+
+        Input.SetKeyUp(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(ZRWindowRate.instance.gameObject.activeSelf);
+        Assert.False(darkness.activeSelf);
+        Input.SetKeyUp(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void ControlToggleSetsTheControlModeInBattle()
+    {
+        Scenes.Start();
+        ZRStaff.SetTask(Quest(1));
+        ZRStaff.instance.ToBattle(2);
+        Host.Frame();
+        Host.Frame();
+        ZRControlToggle toggle = Scenes.Place<Toggle>("Control", Scenes.canvas).gameObject.AddComponent<ZRControlToggle>();
+        toggle.controlMode = (ZRControlMode)2;
+        Host.Frame();
+        ZRControlMode told = (ZRControlMode)(-1);
+        OnControlModeChangedHandler listener = m => told = m;
+        ZRUIDispatcher.OnControlModeChangedEvent += listener;
+        toggle.GetComponent<Toggle>().isOn = true;
+        toggle.Choose();
+        ZRUIDispatcher.OnControlModeChangedEvent -= listener;
+        Assert.Equal((ZRControlMode)2, told);
+        Assert.Equal(2, PlayerPrefs.GetInt("ControlMode", 1));
+    }
+
+    [Fact]
+    public void OtherGameButtonOpensItsAddress()
+    {
+        Scenes.Start();
+        ZROtherGameButton button = Scenes.Place<ZROtherGameButton>("OtherGame", Scenes.canvas);
+        string log = Log(button.Click);
+        Assert.Equal(new[] { button.URL }, Application.openedURLs.ToArray());
+        Assert.Contains("URL, Id, " + button.game + ", 1", log);
+    }
+
+    [Fact]
+    public void CameraTurnsWithDragAndSliderMovesAlongItsAxis()
+    {
+        Scenes.Start();
+        ZRCameraStaff cam = Scenes.Place<ZRCameraStaff>("HangarCamera");
+        cam.enabled = true;
+        Input.SetTouches(new Touch { deltaPosition = new Vector2(10, 0) });
+        Host.Frame();
+        Input.SetTouches();
+        Assert.Equal(10 * cam.speed * Host.deltaTime, cam.transform.eulerAngles.y, 3);
+        Input.SetMouse(true, Vector3.zero);
+        Input.SetAxis("Mouse X", 4);
+        Host.Frame();
+        Assert.Equal(14 * cam.speed * Host.deltaTime, cam.transform.eulerAngles.y, 3);
+
+        ZRSlider slider = Scenes.Place<ZRSlider>("Slider", Scenes.canvas);
+        Input.SetAxis("Mouse Y", 3);
+        slider.OnDrag();
+        Assert.Equal(new Vector3(0, 6, 0), slider.transform.position);
+    }
+}
