@@ -11,11 +11,9 @@ namespace GooglePlayGames
     {
         public static bool DebugLogEnabled { get; set; }
 
-        // Last score per board and last progress per achievement, plus how often each UI was asked for.
+        // Last score per board and last progress per achievement.
         public Dictionary<string, long> scores = new Dictionary<string, long>();
         public Dictionary<string, double> progress = new Dictionary<string, double>();
-        public int leaderboardUIShown;
-        public int achievementsUIShown;
 
         class User : ILocalUser
         {
@@ -49,7 +47,7 @@ namespace GooglePlayGames
             if (callback != null) callback(true);
         }
 
-        public void ShowLeaderboardUI() { leaderboardUIShown++; }
-        public void ShowAchievementsUI() { achievementsUIShown++; }
+        public void ShowLeaderboardUI() { }
+        public void ShowAchievementsUI() { }
     }
 }
