@@ -24,7 +24,6 @@ public static class Program
         Host.Frame();
         Print("Loaded " + Application.loadedLevelName);
 
-        ZRGameController.OnVehicleInstantiatedEvent += v => { if (v.ai) Print(Clock() + "Bot registered: " + v.name + " at " + v.transform.position); };
         ZRGameController.OnVehicleDestroyedEvent += (v, weapon, killer) => Print(Clock() + "Killed: " + v.name + " by " + (killer == ZRGameController.GetController() ? "the player" : "a bot") + ", weapon " + weapon);
         Input.SetMouse(true, Vector3.zero);
         Host.Frame();
@@ -37,16 +36,29 @@ public static class Program
         // Drive forward and hold fire until the stage ends and the hangar is back.
         Input.SetAxis("Vertical", 0.2f);
         ZRUIDispatcher.instance.OnButton((int)ZRAction.Shoot);
-        string last = "";
+        string last = "", clock = "";
+        float damage = 0;
+        var bots = new System.Collections.Generic.HashSet<ZRBot>();
         while (Application.loadedLevelName != "lev_Hangar")
         {
             Host.Frame();
             if (Time.time > 5) Input.SetAxis("Vertical", 0);
-            if (ZRSingle.instance != null && ZRSingle.instance.timer.text != last && (int)ZRSingle.instance.stageTimer % 30 == 0)
+            foreach (ZRBot bot in UnityEngine.Object.FindObjectsOfType<ZRBot>())
+                if (bots.Add(bot)) Print(Clock() + "Bot spawned: " + bot.name + " at " + bot.transform.position + ", HP " + (float)bot.commonSettings.currentSettings[ZRSetting.HP]);
+            if (player != null && player.commonSettings.statistic.parameters[ZRStatisticParam.Damage] != damage)
             {
-                last = ZRSingle.instance.timer.text;
-                ZRStatisticSystem st = player.commonSettings.statistic;
-                Print(Clock() + "Timer " + last + ": frags " + st.parameters[ZRStatisticParam.Frags] + ", damage " + (int)st.parameters[ZRStatisticParam.Damage] + ", task " + task.status);
+                damage = player.commonSettings.statistic.parameters[ZRStatisticParam.Damage];
+                Print(Clock() + "Hit: the player's damage is " + (int)damage);
+            }
+            if (ZRSingle.instance != null && ZRSingle.instance.stageTimer <= 6 && ZRSingle.instance.timer.text != clock)
+            {
+                clock = ZRSingle.instance.timer.text;
+                Print(Clock() + "Timer " + clock + ", colour " + ZRSingle.instance.timer.color);
+            }
+            if (ZRTaskVisualizer.instance.need.text != last)
+            {
+                last = ZRTaskVisualizer.instance.need.text;
+                Print(Clock() + "Task " + last + " (" + task.status + "), timer " + ZRSingle.instance.timer.text);
             }
         }
         Host.Frame();

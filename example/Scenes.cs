@@ -112,7 +112,7 @@ public static class Scenes
         Place<ZRWindowPaint>("WindowPaint", canvas);
         Place<ZRWindowDailyBonus>("WindowDailyBonus", canvas);
         Place<ZRWindowLogin>("WindowLogin", canvas);
-        Place<ZRWindowStore>("WindowStore", canvas);
+        Place<ZRWindowStore>("WindowStore", canvas).itemStorePrefab = (GameObject)Resources.Load("UI/UIStoreItem");
         Place<ZRWindowTutorial>("WindowTutorial", canvas);
         Place<ZRWindowVoting>("WindowVoting", canvas);
         Place<ZRWindowRate>("WindowRate", canvas);

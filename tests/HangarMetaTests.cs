@@ -168,7 +168,6 @@ public class HangarMetaTests
     {
         Scenes.Start();
         ZRWindowStore store = ZRWindowStore.instance;
-        store.itemStorePrefab = (GameObject)Resources.Load("UI/UIStoreItem");
         store.Show(true);
         Assert.Equal(1 + Unibiller.AllPurchasableItems.Length, store.itemsStore.Count);
 
