@@ -9,7 +9,7 @@ public class RALNEZOMaterialsController : MonoBehaviour
 {
     public Color damaged = new Color(0.25f, 0.25f, 0.25f, 1f);
 
-    // Each material's colour as first seen, so a repainted material is picked up on the next call.
+    // Each material's colour as first seen; a material swapped in later gets its own entry on the next call.
     private Dictionary<Material, Color> colors = new Dictionary<Material, Color>();
 
     public void Refresh(float percent)

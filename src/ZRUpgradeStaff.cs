@@ -47,12 +47,6 @@ public class ZRUpgradeStaff : ZRItemStaff
         return true;
     }
 
-    public override void Unlock()
-    {
-        base.Unlock();
-        this.Save();
-    }
-
     /// <summary>
     /// The bar starts at the new level, so the saved total gives that level back.
     /// </summary>

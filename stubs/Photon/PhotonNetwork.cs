@@ -15,10 +15,9 @@ public static class PhotonNetwork
     static List<Action> pending = new List<Action>();
     static List<GameObject> instantiated = new List<GameObject>();
     static int nextViewID = 1001;
-    static int nextActorID = 2;
 
     public static bool connected { get; private set; }
-    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, 1, "");
+    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, "");
     public static Room room { get; private set; }
     public static bool isMasterClient { get { return true; } }
 
@@ -181,7 +180,7 @@ public static class PhotonNetwork
     public static PhotonPlayer AddRemotePlayer(string login)
     {
         if (room == null) throw new InvalidOperationException("PhotonNetwork.AddRemotePlayer: not in a room");
-        var p = new PhotonPlayer(false, nextActorID++, login);
+        var p = new PhotonPlayer(false, login);
         p.customProperties["login"] = login;
         p.customProperties["rank"] = 0;
         p.customProperties["frags"] = 0;
@@ -252,9 +251,8 @@ public static class PhotonNetwork
         instantiated.Clear();
         room = null;
         connected = false;
-        player = new PhotonPlayer(true, 1, "");
+        player = new PhotonPlayer(true, "");
         nextViewID = 1001;
-        nextActorID = 2;
     }
 
     #endregion

@@ -24,7 +24,7 @@ public static class Extensions
     public static PhotonView GetPhotonView(this GameObject go) { return go.GetComponent<PhotonView>(); }
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
+public enum PhotonTargets { All, Others }
 
 public enum DisconnectCause { ServerUnreachable }
 
@@ -55,17 +55,15 @@ public class Room
 
 public class PhotonPlayer
 {
-    public int ID { get; internal set; }
     public bool isLocal { get; private set; }
     public string name;
     // The local client is the master.
     public bool isMasterClient { get { return isLocal; } }
     public Hashtable customProperties { get; internal set; } = new Hashtable();
 
-    internal PhotonPlayer(bool isLocal, int id, string name)
+    internal PhotonPlayer(bool isLocal, string name)
     {
         this.isLocal = isLocal;
-        ID = id;
         this.name = name;
     }
 
@@ -95,7 +93,6 @@ public class PhotonStream
     internal List<object> Data { get { return data; } }
 
     public bool isWriting { get; private set; }
-    public bool isReading { get { return !isWriting; } }
 
     public void SendNext(object obj)
     {

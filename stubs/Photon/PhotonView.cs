@@ -34,15 +34,14 @@ public class PhotonView : Photon.MonoBehaviour
         return any;
     }
 
-    // Local client for All/MasterClient (it is the master); the other copies of this view for All/Others.
+    // Local client for All; the other copies of this view for All/Others.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (parameters == null) parameters = new object[0];
-        if (target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered)
+        if (target != PhotonTargets.Others)
         {
             Call(this, methodName, parameters);
         }
-        if (target == PhotonTargets.MasterClient) return;
         foreach (var v in OtherCopies())
         {
             Call(v, methodName, parameters);

@@ -17,10 +17,8 @@ namespace GooglePlayGames
 
         class User : ILocalUser
         {
-            public bool authenticated { get; private set; }
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 if (callback != null) callback(true);
             }
         }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public string name { get; internal set; }
         public bool enabled;
-        public float weight;
         public int layer;
         public float normalizedTime;
         public float speed = 1f;
@@ -32,8 +31,8 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             AnimationState st = this[animation];
-            foreach (var s in states.Values) if (s.layer == st.layer) { s.enabled = false; s.weight = 0f; }
-            st.enabled = true; st.weight = 1f;
+            foreach (var s in states.Values) if (s.layer == st.layer) s.enabled = false;
+            st.enabled = true;
             return true;
         }
 
@@ -41,7 +40,6 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight, float fadeLength)
         {
             AnimationState st = this[animation];
-            st.weight = targetWeight;
             st.enabled = targetWeight > 0f;
         }
 

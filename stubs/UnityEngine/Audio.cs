@@ -11,8 +11,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         // Host side: every clip started, in order (Play and PlayOneShot).
@@ -21,6 +19,5 @@ namespace UnityEngine
         public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
     }
 }

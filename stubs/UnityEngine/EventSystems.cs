@@ -17,11 +17,10 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public interface IEventSystemHandler { }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler { void OnDrop(PointerEventData eventData); }
 
     public enum EventTriggerType { PointerClick = 4 }
 
@@ -38,12 +37,5 @@ namespace UnityEngine.EventSystems
         [NonSerialized] List<Entry> m_Delegates = new List<Entry>();
 
         public List<Entry> triggers { get { if (m_Delegates == null) m_Delegates = new List<Entry>(); return m_Delegates; } set { m_Delegates = value; } }
-
-        // Host side (a click on this object): runs the PointerClick entries.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            foreach (var e in triggers.ToArray())
-                if (e.eventID == EventTriggerType.PointerClick && e.callback != null) e.callback.Invoke(eventData);
-        }
     }
 }

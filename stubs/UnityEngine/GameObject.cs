@@ -279,15 +279,14 @@ namespace UnityEngine
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         IEnumerator routine;

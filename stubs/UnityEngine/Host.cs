@@ -82,9 +82,6 @@ namespace UnityEngine
             Resources.cache.Clear();
         }
 
-        /// <summary>The app goes to or comes back from the background: OnApplicationPause(paused) to every live behaviour.</summary>
-        public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
-
         static void RunStarts()
         {
             for (int guard = 0; guard < 100 && pendingStarts.Count > 0; guard++)
@@ -193,7 +190,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return Host.deltaTime; } }
     }
 
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
+    public enum SystemLanguage { English = 10, French = 14, Russian = 30 }
 
     public static class Application
     {

@@ -13,8 +13,6 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> buttons = new HashSet<string>();
-        static readonly HashSet<string> buttonsUp = new HashSet<string>();
         static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         static bool mouseDown;
         static Vector3 mouse;
@@ -23,8 +21,8 @@ namespace UnityEngine
         public static bool simulateMouseWithTouches { get; set; }
 
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
+        public static bool GetButton(string buttonName) { return false; }
+        public static bool GetButtonUp(string buttonName) { return false; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && mouseDown; }
         public static Vector3 mousePosition { get { return mouse; } }
@@ -35,21 +33,14 @@ namespace UnityEngine
         // Host side.
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
-        // A release makes GetButtonUp true until the end of the frame.
-        public static void SetButton(string buttonName, bool down)
-        {
-            if (down) buttons.Add(buttonName);
-            else if (buttons.Remove(buttonName)) buttonsUp.Add(buttonName);
-        }
-
         public static void SetKeyUp(KeyCode key) { keysUp.Add(key); }
         public static void SetMouse(bool down, Vector3 position) { mouseDown = down; mouse = position; }
         public static void SetTouches(params Touch[] list) { current = list == null ? new Touch[0] : (Touch[])list.Clone(); }
 
         // Called by Host.Frame at the end of each frame: one-frame states end.
-        internal static void EndFrame() { buttonsUp.Clear(); keysUp.Clear(); }
+        internal static void EndFrame() { keysUp.Clear(); }
 
         // Called by Host.Reset: nothing is pressed.
-        internal static void Clear() { axes.Clear(); buttons.Clear(); EndFrame(); mouseDown = false; mouse = Vector3.zero; current = new Touch[0]; }
+        internal static void Clear() { axes.Clear(); EndFrame(); mouseDown = false; mouse = Vector3.zero; current = new Touch[0]; }
     }
 }

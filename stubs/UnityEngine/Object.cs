@@ -49,7 +49,6 @@ namespace UnityEngine
             go.transform.root.gameObject.keep = true;
         }
 
-        public static Object Instantiate(Object original) { return InstantiateAny(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return InstantiateAny(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)InstantiateAny(original, null, null); }
 
@@ -112,10 +111,9 @@ namespace UnityEngine
         }
     }
 
-    public class PropertyAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 }

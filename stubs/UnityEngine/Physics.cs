@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 
     public class Collider : Component
     {
@@ -154,14 +154,12 @@ namespace UnityEngine
         public Vector3 centerOfMass;
 
         public Vector3 velocity { get { return v; } set { v = value; } }
-        internal Vector3 angularVelocity { get { return w; } set { w = value; } }
 
         static Vector3 Delta(Vector3 f, ForceMode mode, float m)
         {
             switch (mode)
             {
                 case ForceMode.Force: return f * (Time.fixedDeltaTime / m);
-                case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
                 case ForceMode.Impulse: return f * (1f / m);
                 default: return f;
             }
@@ -235,7 +233,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject
         {
             get { Rigidbody rb = collider.attachedRigidbody; return rb != null ? rb.gameObject : collider.gameObject; }
@@ -377,11 +374,7 @@ namespace UnityEngine
                 Collider self = p[k], other = p[1 - k];
                 if (!self.Live || !other.Live) return;
                 object arg = other;
-                if (collision)
-                {
-                    Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-                    arg = new Collision { collider = other, relativeVelocity = (ro == null ? Vector3.zero : ro.velocity) - (rs == null ? Vector3.zero : rs.velocity) };
-                }
+                if (collision) arg = new Collision { collider = other };
                 SendTo(self.gameObject, method, arg);
                 Rigidbody body = self.attachedRigidbody;
                 if (body != null && body.gameObject != self.gameObject) SendTo(body.gameObject, method, arg);

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         internal Renderer owner;   // the renderer this instance belongs to (see Renderer.material)
 
         public Material() { }
@@ -21,7 +20,6 @@ namespace UnityEngine
         {
             Material m = (Material)base.CloneAsset();
             m.colors = new Dictionary<string, Color>(colors);
-            m.offsets = new Dictionary<string, Vector2>(offsets);
             m.owner = null;
             return m;
         }
@@ -33,9 +31,7 @@ namespace UnityEngine
         // Unset colours read white.
         public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(1f, 1f, 1f, 1f); }
 
-        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-
-        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : new Vector2(0f, 0f); }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { }
     }
 
     public class Renderer : Component
@@ -62,14 +58,10 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         Vector3[] positions = new Vector3[2];
 
-        public Color startColor { get; private set; }
-        public Color endColor { get; private set; }
         public float startWidth { get; private set; }
-        public float endWidth { get; private set; }
-        public int positionCount { get { return positions.Length; } }
 
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { }
+        public void SetWidth(float start, float end) { startWidth = start; }
         public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public Vector3 GetPosition(int index) { return positions[index]; }

@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 
     public interface ISocialPlatform
@@ -30,7 +29,6 @@ namespace UnityEngine
         class NoUser : ILocalUser
         {
             public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-            public bool authenticated { get { return false; } }
         }
 
         public static ILocalUser localUser { get { return Active != null ? Active.localUser : new NoUser(); } }

@@ -48,18 +48,6 @@ namespace UnityEngine
             foreach (Transform c in children) if (c.name == name) return c;
             return null;
         }
-        // Path lookup "A/B" below this transform.
-        internal Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                if (part.Length == 0 || part == ".") continue;
-                t = t.FindChild(part);
-                if (t == null) return null;
-            }
-            return t;
-        }
         public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
@@ -97,8 +85,6 @@ namespace UnityEngine
             get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
         }
         public Vector3 forward { get { return Quaternion.Rotate(rotation, Vector3.forward); } }
-        internal Vector3 right { get { return Quaternion.Rotate(rotation, Vector3.right); } }
-        internal Vector3 up { get { return Quaternion.Rotate(rotation, Vector3.up); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -118,7 +104,7 @@ namespace UnityEngine
     // UI transform: anchoredPosition is the local x/y (anchors and pivot at the parent's centre).
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
+        public enum Axis { Horizontal }
 
         Vector2 size;
         Vector2 offMin, offMax;
@@ -133,7 +119,7 @@ namespace UnityEngine
         public Rect rect { get { return new Rect(-size.x / 2, -size.y / 2, size.x, size.y); } }
         public void SetSizeWithCurrentAnchors(Axis axis, float value)
         {
-            if (axis == Axis.Horizontal) size.x = value; else size.y = value;
+            size.x = value;
         }
     }
 }

@@ -10,22 +10,18 @@ namespace UnityEngine.UI
         public Color color = new Color(1f, 1f, 1f, 1f);
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
