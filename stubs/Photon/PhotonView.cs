@@ -1,7 +1,5 @@
 // Stand-in for Photon PUN: plain stand-in (game server), PhotonView: id, owner, RPC by name, host-side linked copies.
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class PhotonView : Photon.MonoBehaviour
@@ -65,9 +63,9 @@ public class PhotonView : Photon.MonoBehaviour
     internal static List<UnityEngine.MonoBehaviour> Behaviours(GameObject go)
     {
         var list = new List<UnityEngine.MonoBehaviour>();
-        foreach (var b in go.GetComponentsInChildren<UnityEngine.MonoBehaviour>(true))
+        foreach (var c in go.components)
         {
-            if (b.gameObject == go) list.Add(b);
+            if (c is UnityEngine.MonoBehaviour b) list.Add(b);
         }
         return list;
     }
@@ -77,18 +75,13 @@ public class PhotonView : Photon.MonoBehaviour
         bool found = false;
         foreach (var comp in Behaviours(view.gameObject))
         {
-            for (var t = comp.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
-            {
-                var m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (m == null || !m.IsDefined(typeof(UnityEngine.RPC), true) || m.GetParameters().Length != parameters.Length) continue;
-                found = true;
-                bool side = onCopySide;
-                onCopySide = view.source != null;
-                try { m.Invoke(comp, parameters); }
-                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-                finally { onCopySide = side; }
-                break;
-            }
+            var m = Host.FindMethod(comp.GetType(), methodName, parameters.Length);
+            if (m == null || !m.IsDefined(typeof(UnityEngine.RPC), true)) continue;
+            found = true;
+            bool side = onCopySide;
+            onCopySide = view.source != null;
+            try { Host.Send(comp, methodName, parameters); }
+            finally { onCopySide = side; }
         }
         if (!found) Debug.LogWarning("PhotonView.RPC: no [RPC] method " + methodName + " on " + view.gameObject.name);
     }

@@ -98,7 +98,7 @@ namespace UnityEngine
             return null;
         }
 
-        static object New(Type t)
+        internal static object New(Type t)
         {
             return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);

@@ -134,9 +134,7 @@ namespace UnityEngine
 
         static bool NeedsRect(Type t)
         {
-            for (Type b = t; b != null; b = b.BaseType)
-                if (b.FullName == "UnityEngine.EventSystems.UIBehaviour" || b.FullName == "UnityEngine.Canvas") return true;
-            return false;
+            return typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || typeof(Canvas).IsAssignableFrom(t);
         }
 
         internal void SwapToRect()

@@ -175,11 +175,14 @@ namespace UnityEngine
         internal static void Broadcast(string method, params object[] args)
         {
             foreach (GameObject go in objects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, method, args);
-            }
+                if (!go.destroyed && go.activeInHierarchy) SendAll(go, method, args);
+        }
+
+        /// <summary>Sends to every awoken MonoBehaviour on that object.</summary>
+        internal static void SendAll(GameObject go, string method, params object[] args)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, method, args);
         }
     }
 

@@ -335,18 +335,21 @@ namespace UnityEngine
             all.RemoveAll(c => c is WheelCollider);
             Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
             List<Collider[]> entered = new List<Collider[]>(), stayed = new List<Collider[]>();
+            Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
+            Bounds[] boxes = all.ConvertAll(c => c.bounds).ToArray();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || (object)ra == rb) continue;
-                    if (!Overlap(a.bounds, b.bounds)) continue;
+                    if (!Overlap(boxes[i], boxes[j])) continue;
                     long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
                     Collider[] pair = { a, b };
                     now[key] = pair;
                     if (contacts.ContainsKey(key)) { if (a.isTrigger || b.isTrigger) stayed.Add(pair); }
-                    else entered.Add(pair);
+                    // As in Unity, collision messages need a non-kinematic body; triggers any body.
+                    else if (a.isTrigger || b.isTrigger || (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic)) entered.Add(pair);
                 }
             List<Collider[]> exited = new List<Collider[]>();
             foreach (KeyValuePair<long, Collider[]> p in contacts)
@@ -375,16 +378,10 @@ namespace UnityEngine
                 if (!self.Live || !other.Live) return;
                 object arg = other;
                 if (collision) arg = new Collision { collider = other };
-                SendTo(self.gameObject, method, arg);
+                Host.SendAll(self.gameObject, method, arg);
                 Rigidbody body = self.attachedRigidbody;
-                if (body != null && body.gameObject != self.gameObject) SendTo(body.gameObject, method, arg);
+                if (body != null && body.gameObject != self.gameObject) Host.SendAll(body.gameObject, method, arg);
             }
-        }
-
-        static void SendTo(GameObject go, string method, object arg)
-        {
-            foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour b && b.awoken && !b.destroyed && !go.destroyed) Host.Send(b, method, arg);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -153,9 +152,7 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                object o = t.IsValueType ? Activator.CreateInstance(t)
-                    : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                        ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+                object o = t.IsValueType ? Activator.CreateInstance(t) : Cloning.New(t);
                 if (!t.IsValueType) Cloning.Fill(o);
                 SetMembers(o, v, root, path);
                 return o;
