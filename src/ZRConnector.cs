@@ -91,11 +91,13 @@ public class ZRConnector : Photon.MonoBehaviour {
 	}
 
 	private void OnLevelWasLoaded(int id){
+		ZRGameController.OnVehicleDestroyedEvent -= OnVehicleDestroyedReaction;
 		if (Application.loadedLevelName == "lev_Hangar" || Application.loadedLevelName == "lev_Loader") return;
 		if (ZRStaff.GetTask().type != ZRTaskType.Tournament){
 			return;
 		}
 		instance = this;
+		ZRGameController.OnVehicleDestroyedEvent += OnVehicleDestroyedReaction;
 		SetStageController();
 		gameMode = JNGameModeUI.Battle;
 		vehicle = (ZRVehicleSign)PlayerPrefs.GetInt("Vehicle", 0);
@@ -216,6 +218,7 @@ public class ZRConnector : Photon.MonoBehaviour {
 	}
 
 	private void OnDestroy(){
+		ZRGameController.OnVehicleDestroyedEvent -= OnVehicleDestroyedReaction;
 	}
 
 	#region Events
@@ -231,7 +234,7 @@ public class ZRConnector : Photon.MonoBehaviour {
 		instance.stageController.photonView.RPC("Applied", PhotonTargets.Others, photonViewId, (int)action, (int)mode);
 	}
 
-	private void OnVehicleDestroyedReaction(ZRVehicle vehicle, ZRVehicle performer){
+	private void OnVehicleDestroyedReaction(ZRVehicle vehicle, int weaponId, ZRVehicle performer){
 		stageController.photonView.RPC("Destroyed", PhotonTargets.Others, vehicle.sync.photonView.viewID, performer.sync.photonView.viewID);
 	}
 

@@ -15,9 +15,8 @@ public class ZRShell : MonoBehaviour {
 	public virtual void Shoot(ZRSettings settings, ZRVehicle owner) {
 		
 		
-		// Force is applied along world forward, not the shell's facing; the speed is read from the
-		// incoming settings before they are cloned.
-		rigidbody.AddForce (settings[ZRSetting.Speed, false] * Vector3.forward);
+		// The speed is read from the incoming settings before they are cloned.
+		rigidbody.AddForce (settings[ZRSetting.Speed, false] * transform.forward);
 		this.owner = owner;
 		// Cloned so later changes to the firing module's settings do not alter a shell already in
 		// flight.
@@ -28,7 +27,7 @@ public class ZRShell : MonoBehaviour {
 	public virtual void Shoot(ZRSettings settings, ZRVehicle owner, ZRCommonSettings target) {
 		
 		
-		rigidbody.AddForce (settings[ZRSetting.Speed, false] * Vector3.forward);
+		rigidbody.AddForce (settings[ZRSetting.Speed, false] * transform.forward);
 		this.owner = owner;
 		this.settings = settings.Clone ();
 		this.target = target;

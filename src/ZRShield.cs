@@ -54,7 +54,7 @@ public class ZRShield : ZRModule
 	public void OnSettingChangeReaction(ZRSetting setting, float delta, ZRVehicle performer) {
 		// Reflected damage obeys the module's cooldown, so at most one reflection happens per rate
 		// interval.
-		if (rate.current > 0)
+		if (rate.current > 0 || performer == null)
 			return;
 
 		rate.Refresh ();

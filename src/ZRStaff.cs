@@ -50,7 +50,6 @@ public class ZRStaff : MonoBehaviour
 
     ZRTask task;
     int time;
-    DateTime date;
     ZRWindow openedWindow;
 
     public static event OnVehicleChoosenHandler OnVehicleChoosenEvent = delegate (int id)
@@ -194,9 +193,8 @@ public class ZRStaff : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the rank before the first one whose battles threshold is above the count. With
-    /// thresholds 0, 10, 50, 100, a count of 15 gives index 1. The result stays null when that
-    /// threshold belongs to the first or last rank, or when no threshold is above the count.
+    /// Returns the rank of the last battles threshold at or below the count. With thresholds 0,
+    /// 10, 50, 100, a count of 15 gives index 1.
     /// </summary>
     public static ZRRank GetRank(int battles)
     {
@@ -207,12 +205,8 @@ public class ZRStaff : MonoBehaviour
         for (int i = 0; i < instance.ranks.Count; i++)
         {
             if (battles < instance.ranks[i].battles)
-            {
-                if (i > 0 && i < instance.ranks.Count - 1)
-                    rank = instance.ranks[i-1];
-
                 break;
-            }
+            rank = instance.ranks[i];
         }
         return rank;
     }
@@ -221,10 +215,7 @@ public class ZRStaff : MonoBehaviour
     {
         while (account != 0)
         {
-            date = DateTime.UtcNow;
-            // Seconds since the start of the month, UTC. Day 3 at 02:00:30 gives 3*86400 + 7200 +
-            // 30 = 266430.
-            time = date.Second + date.Minute * 60 + date.Hour * 3600 + date.Day * 3600 * 24;
+            time = ZRTimer.Now();
             // Remaining VIP seconds are the account's duration minus the time elapsed since
             // accountDate.
             int to = (accounts[account].time - (time - accountDate));
@@ -260,8 +251,7 @@ public class ZRStaff : MonoBehaviour
         {
             account = id;
             PlayerPrefs.SetInt("Account", account);
-            DateTime date = DateTime.UtcNow;
-            accountDate = date.Second + date.Minute * 60 + date.Hour * 3600 + date.Day * 3600 * 24;
+            accountDate = ZRTimer.Now();
             PlayerPrefs.SetInt("AccountDate", accountDate);
         }
 

@@ -39,7 +39,7 @@ public class ZRTimer
         this.key = key;
     }
 
-    private static int Now()
+    public static int Now()
     {
         return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }

@@ -121,6 +121,8 @@ public class ZRUpgradesInfo : MonoBehaviour
     public static void OnDrop(int slotId)
     {
         Debug.Log("OnDragOver");
+        if (ZRStaff.instance.dragUpgradeId == -1)
+            return;
         // Any slot already holding the dragged upgrade is emptied first, so an upgrade sits in at
         // most one slot. slotId must be in range.
         for (int i = 0; i < instance.slots.Count; i++)

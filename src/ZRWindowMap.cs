@@ -40,7 +40,6 @@ public class ZRWindowMap : ZRWindow
 
     ZRTask current;
     int time;
-    System.DateTime date;
     int lastTime;
     int lastTimeKeys;
 
@@ -111,11 +110,7 @@ public class ZRWindowMap : ZRWindow
     {
         if (events.Count == 0) return;
 
-        date = System.DateTime.UtcNow;
-
-        // Seconds counted from the start of the current month. It jumps back when the month
-        // changes, and then the differences below go negative until the saved times are reset.
-        time = date.Second + date.Minute * 60 + date.Hour * 3600 + date.Day * 3600 * 24;
+        time = ZRTimer.Now();
 
         // Whole key intervals since the last grant. With keysTimer 120 and 250 seconds passed, 2
         // keys are granted.

@@ -203,6 +203,8 @@ public class ZRWindowResult : ZRWindow
 
             ZRTutorialSystem.Check(5);
             ZRTutorialSystem.Check(6);
+            // Credited once: a later close (Escape through the opened window) finds nothing to pay.
+            statistic = null;
         }
     }
 }

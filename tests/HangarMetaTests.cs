@@ -42,7 +42,8 @@ public class HangarMetaTests
         Assert.Same(ZRStaff.instance.ranks[0], ZRStaff.GetRank(0));
         Assert.Same(ZRStaff.instance.ranks[1], ZRStaff.GetRank(5));
         Assert.Same(ZRStaff.instance.ranks[4], ZRStaff.GetRank(999999));
-        Assert.Null(ZRStaff.GetRank(1500000)); // last threshold: no rank
+        Assert.Same(ZRStaff.instance.ranks[5], ZRStaff.GetRank(1500000));
+        Assert.Same(ZRStaff.instance.ranks[6], ZRStaff.GetRank(2000000));
     }
 
     static float Weapon() { return ZRStaff.instance.modules[ZRStaff.GetCurrentVehicle().mainWeaponId].expa.experience.current; }
@@ -139,6 +140,10 @@ public class HangarMetaTests
         Assert.Equal(expa + expaAward, ZRPlayer.GetParam(ZRUserParam.Expa));
         Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
         Assert.Equal(weapon + (int)(expaAward * 0.1f), Weapon());
+        Input.SetKeyUp(KeyCode.Escape); // closes the window it opened once more: nothing more is credited
+        Host.Frame();
+        Assert.Equal(money + award, ZRPlayer.GetParam(ZRUserParam.Money));
+        Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
         Assert.True(Services.progress.ContainsKey("ach_hunter"));
         Assert.True(Services.progress.ContainsKey("ach_campaign"));
     }

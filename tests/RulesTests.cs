@@ -267,6 +267,7 @@ public class RulesTests
 
         shield.settings[ZRSetting.Cage, false].Refresh();
         ZRInput.Action(ZRAction.Ability);
+        player.commonSettings.HPChange(5f, null, ZRDamageType.None); // a repair: nothing to reflect
         start = hp.current;
         float botHp = bot.commonSettings.currentSettings[ZRSetting.HP].current;
         player.commonSettings.HPChange(-10f, bot, ZRDamageType.None);
@@ -282,5 +283,47 @@ public class RulesTests
         start = hp.current;
         player.commonSettings.HPChange(-10f, bot, ZRDamageType.None);
         Assert.Equal(start - 10f, hp.current, 3);
+    }
+
+    /// <summary>
+    /// A rocket leaves along the launcher's facing: turned south, it flies south.
+    /// </summary>
+    [Fact]
+    public void RocketFliesTheWayTheLauncherFaces()
+    {
+        Scenes.Start();
+        ZRVehicle player = Battle();
+        player.SetSlot(ZRBattleSlot.Main, 1);
+        player.transform.rotation = Quaternion.LookRotation(Vector3.back);
+        ZRInput.Action(ZRAction.Shoot);
+        Host.Frame();
+        Assert.True(UnityEngine.Object.FindObjectOfType<ZRShell>().rigidbody.velocity.z < 0);
+    }
+
+    /// <summary>
+    /// The VIP clock counts seconds that do not wrap with the month: a 30-day account bought 40
+    /// days ago is over at the next start.
+    /// </summary>
+    [Fact]
+    public void VipBoughtLongerAgoThanItLastsEnds()
+    {
+        Scenes.Start();
+        PlayerPrefs.SetInt("Account", 1);
+        PlayerPrefs.SetInt("AccountDate", Now() - 40 * 86400);
+        Restart();
+        Assert.Equal(0, PlayerPrefs.GetInt("Account", -1));
+    }
+
+    /// <summary>
+    /// A drop that no drag started leaves the slot as it was.
+    /// </summary>
+    [Fact]
+    public void DropWithNoDraggedUpgradeKeepsTheSlot()
+    {
+        Scenes.Start();
+        ZRStaff.instance.current.BuySlot();
+        ZRUpgradesInfo.instance.slots[0].SetUpgrade(0);
+        ZRUpgradesInfo.OnDrop(0);
+        Assert.Equal(0, ZRUpgradesInfo.instance.slots[0].upgId);
     }
 }

@@ -91,17 +91,23 @@ public class TournamentTests
         finally { Host.deltaTime = dt; }
     }
 
+    // A second client: its copy of my vehicle, and its stage controller, which receives the relayed RPCs.
+    static GameObject Rival(ZRVehicle me)
+    {
+        PhotonPlayer rival = PhotonNetwork.AddRemotePlayer("Rival");
+        GameObject copy = PhotonNetwork.InstantiateFor(rival, "Vehicles/Buggy", new Vector3(3, 1, -40), Quaternion.identity);
+        PhotonNetwork.LinkCopy(me.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
+        GameObject stage = PhotonNetwork.InstantiateFor(rival, "System/StageController", Vector3.zero, Quaternion.identity);
+        stage.GetComponent<ZRStageController>().enabled = false;
+        PhotonNetwork.LinkCopy(ZRStageController.instance.photonView, stage.GetComponent<PhotonView>());
+        return copy;
+    }
+
     [Fact]
     public void RemoteCopyFollowsPositionHPModulesAndActions()
     {
         ZRVehicle me = Enter();
-        PhotonPlayer rival = PhotonNetwork.AddRemotePlayer("Rival");
-        GameObject copy = PhotonNetwork.InstantiateFor(rival, "Vehicles/Buggy", new Vector3(3, 1, -40), Quaternion.identity);
-        PhotonNetwork.LinkCopy(me.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
-        // The rival's stage controller, which receives the relayed actions.
-        GameObject stage = PhotonNetwork.InstantiateFor(rival, "System/StageController", Vector3.zero, Quaternion.identity);
-        stage.GetComponent<ZRStageController>().enabled = false;
-        PhotonNetwork.LinkCopy(ZRStageController.instance.photonView, stage.GetComponent<PhotonView>());
+        GameObject copy = Rival(me);
         ZRVehicle other = copy.GetComponent<ZRVehicle>();
         Assert.Equal("Rival", copy.name);
 
@@ -119,6 +125,17 @@ public class TournamentTests
         int shots = me.slotModules[ZRBattleSlot.Main].points[0].childCount;
         Assert.True(shots > 0);
         Assert.Equal(shots, gun.points[0].childCount);
+    }
+
+    [Fact]
+    public void PlayersDeathReachesItsCopyOnTheOtherClient()
+    {
+        ZRVehicle me = Enter();
+        GameObject copy = Rival(me);
+        ZRVehicle killer = PhotonNetwork.InstantiateFor(PhotonNetwork.otherPlayers[0], "Vehicles/Jeep", new Vector3(-3, 1, -40), Quaternion.identity).GetComponent<ZRVehicle>();
+
+        me.commonSettings.Death(killer);
+        Assert.True(copy.GetComponent<ZRCommonSettings>().destroyed);
     }
 
     [Fact]
