@@ -87,6 +87,26 @@ public static class Scenes
             Resources.Spawn("Scene/" + d);
     }
 
+    /// <summary>
+    /// Places a hangar part whose rows are data in Resources/Hangar/name (stored inactive), fills the
+    /// parts' empty engine-typed fields, then activates it (Awake runs then).
+    /// </summary>
+    static T Part<T>(string name, Transform parent) where T : Component
+    {
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Hangar/" + name));
+        go.name = name;
+        go.transform.SetParent(parent, false);
+        foreach (Component c in go.GetComponentsInChildren<Component>(true)) Fill(c);
+        go.SetActive(true);
+        return go.GetComponent<T>();
+    }
+
+    // What a scene wires in the editor: a toggle calls its row's method.
+    static void OnToggle(Component row, UnityEngine.Events.UnityAction call)
+    {
+        row.GetComponent<Toggle>().onValueChanged.AddListener(on => call());
+    }
+
     static void Hangar()
     {
         Place<ZRScreenStory>("Story", canvas);
@@ -94,31 +114,53 @@ public static class Scenes
         ZRVehicleInfo info = Place<ZRVehicleInfo>("VehicleInfo", canvas);
         info.lockerUpgrade = Place<ZRLockerUpgrade>("LockerUpgrade", info.transform);
         info.settingsInfo = Place<ZRSettingsInfo>("SettingsInfo", info.transform);
-        info.upgradesInfo = Place<ZRUpgradesInfo>("UpgradesInfo", info.transform);
-        info.mainWeapons = Place<ZRMainWeapons>("MainWeapons", info.transform);
+        info.upgradesInfo = Part<ZRUpgradesInfo>("UpgradesInfo", info.transform);
+        foreach (ZRUIUpgradeSlot s in info.upgradesInfo.GetComponentsInChildren<ZRUIUpgradeSlot>())
+        {
+            int i = s.index;
+            OnToggle(s, () => info.upgradesInfo.SetUpgrade(i));
+        }
+        info.mainWeapons = Part<ZRMainWeapons>("MainWeapons", info.transform);
         info.ability = Place<ZRAbilityButton>("Ability", info.transform);
         info.buyCredits.AddComponent<Button>();
         Data("Models");
-        Place<ZRWindowInfo>("WindowInfo", canvas);
+        Place<ZRWindowInfo>("WindowInfo", canvas).gameObject.SetActive(false);
         Place<ZRWindowResourcesInfo>("WindowResourcesInfo", canvas);
         ZRWindowResult result = Place<ZRWindowResult>("WindowResult", canvas);
         result.combos = new ZRComboHangar[4];
         for (int i = 0; i < 4; i++) { result.combos[i] = Place<ZRComboHangar>("Combo" + i, result.transform); result.combos[i].id = i; }
         Place<ZRWindowGameModes>("WindowGameModes", canvas);
-        Place<ZRWindowMap>("WindowMap", canvas);
-        Place<ZRWindowLevelUp>("WindowLevelUp", canvas);
-        Place<ZRWindowUpgradesStore>("WindowUpgradesStore", canvas);
+        ZRWindowMap map = Part<ZRWindowMap>("WindowMap", canvas);
+        foreach (ZRTaskMapPoint p in map.GetComponentsInChildren<ZRTaskMapPoint>(true)) OnToggle(p, p.Select);
+        foreach (ZRActButton a in map.GetComponentsInChildren<ZRActButton>(true)) OnToggle(a, a.Send);
+        foreach (ZRUILevelUpWay w in Part<ZRWindowLevelUp>("WindowLevelUp", canvas).ways) OnToggle(w, w.Choose);
+        ZRWindowUpgradesStore store = Part<ZRWindowUpgradesStore>("WindowUpgradesStore", canvas);
+        foreach (ZRUpgradeStore u in store.GetComponentsInChildren<ZRUpgradeStore>(true)) OnToggle(u, u.Choose);
         Place<ZRWindowUpgrade>("WindowUpgrade", canvas);
-        Place<ZRWindowPaint>("WindowPaint", canvas);
-        Place<ZRWindowDailyBonus>("WindowDailyBonus", canvas);
+        Part<ZRWindowPaint>("WindowPaint", canvas);
+        Part<ZRWindowDailyBonus>("WindowDailyBonus", canvas).gameObject.SetActive(false);
+        Place<ZRWindowCredits>("WindowCredits", canvas);
         Place<ZRWindowLogin>("WindowLogin", canvas);
         Place<ZRWindowStore>("WindowStore", canvas).itemStorePrefab = (GameObject)Resources.Load("UI/UIStoreItem");
-        Place<ZRWindowTutorial>("WindowTutorial", canvas);
-        Place<ZRWindowVoting>("WindowVoting", canvas);
+        Part<ZRTutorialSystem>("Tutorial", canvas);
+        ZRWindowTutorial.instance.gameObject.SetActive(false);
+        ZRWindowVoting voting = Part<ZRWindowVoting>("WindowVoting", canvas);
+        foreach (ZRUIVoteVariant v in voting.variantsUI) OnToggle(v, v.Choose);
+        voting.gameObject.SetActive(false);
+        Place<Button>("Poll", canvas).onClick.AddListener(() => voting.Show(0));
         Place<ZRWindowRate>("WindowRate", canvas);
         Place<ZRWindowNetStatistic>("WindowNetStatistic", canvas);
-        Place<ZRTutorialSystem>("Tutorial");
-        Place<ZRToggle>("MainWeaponToggle", canvas);
+        ZRToggle weapons = Part<ZRToggle>("MainWeaponToggle", canvas);
+        Toggle[] t = weapons.GetComponentsInChildren<Toggle>(true);
+        for (int i = 0; i < t.Length; i++)
+        {
+            int k = i;
+            OnToggle(t[i], () => weapons.SetSlot(k));
+        }
+        ZROtherGameButton other = Place<ZROtherGameButton>("OtherGame", canvas);
+        other.gameObject.AddComponent<Button>().onClick.AddListener(other.Click);
+        Place<ZRCameraStaff>("HangarCamera").enabled = true;
+        Place<ZRSlider>("HangarSlider", canvas);
     }
 
     static void Map(string name)

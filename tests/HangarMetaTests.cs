@@ -47,44 +47,38 @@ public class HangarMetaTests
 
     static float Weapon() { return ZRStaff.instance.modules[ZRStaff.GetCurrentVehicle().mainWeaponId].expa.experience.current; }
 
-    static ZRTaskMapPoint Point(ZRWindowMap map, ZRTaskType type)
-    {
-        ZRTaskMapPoint p = Scenes.Place<ZRTaskMapPoint>(type + "Point", map.transform);
-        p.type = type;
-        return p;
-    }
-
     [Fact]
-    public void MissionsMapFillsPointsAndShowsTheChosenTask()
+    public void MissionsMapChoosesMainEventAndTournamentTasksAndStartsOne()
     {
         Scenes.Start();
-        ZRWindowMap map = ZRWindowMap.instance;
-        map.completed = Scenes.Place<ZRLevelGroup>("Completed", map.transform);
-        ZRActButton act = Scenes.Place<ZRActButton>("Act", map.transform);
-        act.act = 0;
-        ZRTaskMapPoint main = Point(map, ZRTaskType.Main);
-        ZRTaskMapPoint arena = Point(map, ZRTaskType.Arena);
-        for (int i = 0; i < 3; i++) Point(map, ZRTaskType.Event);
-        PlayerPrefs.SetInt("MainQuest_0", 2);
         ZRPlayer.ChangeValue(ZRUserParam.Keys, -5);
-
         ZRStaff.instance.ToBattle(1);
-        act.toggle.isOn = true;
-        act.Send();
-        Assert.Equal(0, ZRStaff.GetCurrentVehicle().id);
-        Assert.Same(Quest(2), main.GetTask());
-        Assert.Same(Quest(7), arena.GetTask());
-        Assert.Equal(3, map.events.Count);
+        ZRWindowMap map = ZRWindowMap.instance;
+        Assert.True(map.gameObject.activeSelf);
+        Assert.Equal(1, ZRStaff.GetCurrentVehicle().id);
+        foreach (ZRTaskMapPoint p in map.points)
+            if (p.type != ZRTaskType.Event) Assert.Equal(p.type, p.GetTask().type);
+        // The tournament point starts out chosen.
+        Assert.Same(Quest(11), ZRStaff.GetTask());
+        Assert.Equal("Task_11_Name".Translate(), map.title.text);
 
         Host.Frame();
         // Events timer run out: every event point gets a task; keys granted per interval.
+        Assert.Equal(3, map.events.Count);
         Assert.All(map.events, e => Assert.True(e.busy));
         Assert.Equal(10, ZRPlayer.GetParam(ZRUserParam.Keys));
 
-        arena.toggle.isOn = true;
-        arena.Select();
-        Assert.Equal("Task_7_Name".Translate(), map.title.text);
-        Assert.Equal(Quest(7).money.ToString(), map.money.text);
+        foreach (ZRTaskMapPoint chosen in new[] { map.points[0], map.events[0], map.points[3] })
+        {
+            foreach (ZRTaskMapPoint p in map.points) p.toggle.isOn = p == chosen;
+            Assert.Same(chosen.GetTask(), ZRStaff.GetTask());
+            Assert.Equal(chosen.GetTask().name.Translate(), map.title.text);
+            Assert.Equal(chosen.GetTask().money.ToString(), map.money.text);
+            Assert.Equal(chosen.type == ZRTaskType.Main, map.completed.gameObject.activeSelf);
+        }
+        ZRStaff.instance.ToBattle(2);
+        for (int i = 0; i < 20 && PhotonNetwork.room == null; i++) Host.Frame();
+        Assert.StartsWith("SBattle", PhotonNetwork.room.name);
     }
 
     [Fact]
@@ -147,7 +141,6 @@ public class HangarMetaTests
     public void VipAccountMultipliesResultsAndExpires()
     {
         Scenes.Start();
-        ZRStaff.instance.accountInfo = Scenes.Place<Text>("Account", Scenes.canvas);
         ZRStaff.BuyVIPAccount(1);
         Assert.StartsWith("VIP: 30", ZRStaff.instance.accountInfo.text);
 
@@ -186,60 +179,52 @@ public class HangarMetaTests
     public void TutorialStagesRunOneAtATimeInOrder()
     {
         Scenes.Start();
-        Button done = Scenes.Place<Button>("Done", Scenes.canvas);
-        Button open = Scenes.Place<Button>("Open", Scenes.canvas);
-        Transform lifted = Scenes.Place<Image>("Lifted", done.transform).transform;
-        ZRTutorialStage first = new ZRTutorialStage { id = 1, nextId = 2, highlighter = "UIHighlighter", window = ZRWindowInfo.instance };
-        first.highlights.Add(lifted);
-        first.interactives.Add(done);
-        first.interactivesWindow.Add(open);
-        ZRTutorialStage second = new ZRTutorialStage { id = 2, prevId = 1 };
-        GameObject go = new GameObject("Tutorials");
-        go.SetActive(false);
-        ZRTutorialSystem system = go.AddComponent<ZRTutorialSystem>();
-        system.tutorials.Add(first);
-        system.tutorials.Add(second);
-        go.SetActive(true);
+        ZRWindowTutorial w = ZRWindowTutorial.instance;
+        Button ok = w.variants[0].GetComponent<Button>();
+        Assert.False(w.gameObject.activeSelf);
 
-        Assert.False(ZRTutorialSystem.Check(2));
-        Assert.True(ZRTutorialSystem.Check(1));
+        // Closing the credits begins the first stage; the highlighted button is lifted over the window.
+        ZRWindowCredits.instance.Show(false);
+        Assert.True(w.gameObject.activeSelf);
+        Assert.Equal("Tutorial_01".Translate(), w.text.text);
+        Assert.Same(w.transform.parent, ok.transform.parent);
+        Assert.Equal(1, ok.transform.childCount);
         Assert.False(ZRTutorialSystem.Check(1));
-        Assert.True(ZRWindowTutorial.instance.gameObject.activeSelf);
-        Assert.Same(Scenes.canvas, lifted.parent);
 
-        open.onClick.Invoke();
-        done.onClick.Invoke();
+        ok.onClick.Invoke();
         Host.Frame();
-        Assert.Same(done.transform, lifted.parent);
-        Assert.Equal(0, lifted.childCount);
+        Assert.Same(w.transform, ok.transform.parent);
+        Assert.Equal(0, ok.transform.childCount);
+        Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_0", 0));
+        Assert.True(w.gameObject.activeSelf);
+        Assert.Equal("Tutorial_02".Translate(), w.text.text);
+
+        ok.onClick.Invoke();
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_1", 0));
-        Assert.True(system.begun);
+        Assert.False(w.gameObject.activeSelf);
+        Assert.False(ZRTutorialSystem.instance.begun);
     }
 
     [Fact]
     public void VotingSavesTheAnswerOnce()
     {
         Scenes.Start();
-        ZRWindowVoting w = ZRWindowVoting.instance;
-        ZRVoting poll = new ZRVoting { title = "Poll_1" };
-        poll.variants.Add(new ZRVotingVariant { title = "Yes" });
-        poll.variants.Add(new ZRVotingVariant { title = "No" });
-        w.votings.Add(poll);
-        w.variantsUI = new ZRUIVoteVariant[3];
-        for (int i = 0; i < 3; i++) w.variantsUI[i] = Scenes.Place<ZRUIVoteVariant>("V" + i, w.transform);
-
-        w.Show(false);
+        ZRWindowVoting w = Scenes.canvas.GetComponentsInChildren<ZRWindowVoting>(true)[0];
+        Button poll = GameObject.Find("Poll").GetComponent<Button>();
+        Assert.False(w.gameObject.activeSelf);
         w.Show(1);
         Assert.False(w.gameObject.activeSelf);
-        w.Show(0);
+        poll.onClick.Invoke();
         Assert.True(w.gameObject.activeSelf);
-        ZRWindowVoting.ChooseVariant(1);
+        Host.Frame();
+        Assert.Equal(2, w.GetComponentsInChildren<ZRUIVoteVariant>().Length); // the third row is hidden
+        w.variantsUI[1].toggle.isOn = true;
         Assert.True(w.voteButton.gameObject.activeSelf);
         string log = Log(w.Vote);
-        Assert.Contains("Voting, Poll_1, No, 1", log);
+        Assert.Contains("Voting, Poll_1, Poll_1_No, 1", log);
         Assert.Equal(1, PlayerPrefs.GetInt("Poll_1", -1));
         Assert.False(w.gameObject.activeSelf);
-        w.Show(0);
+        poll.onClick.Invoke();
         Assert.False(w.gameObject.activeSelf);
     }
 
@@ -309,6 +294,7 @@ public class HangarMetaTests
     public void WindowsReplaceEachOtherAndEscapeClosesOrQuits()
     {
         Scenes.Start();
+        Assert.False(ZRWindowInfo.instance.gameObject.activeSelf);
         ZRWindowInfo.Show("Hello");
         Assert.Equal("Hello", ZRWindowInfo.instance.text.text);
         Assert.True(ZRWindowInfo.instance.gameObject.activeSelf);
@@ -351,8 +337,8 @@ public class HangarMetaTests
     public void OtherGameButtonOpensItsAddress()
     {
         Scenes.Start();
-        ZROtherGameButton button = Scenes.Place<ZROtherGameButton>("OtherGame", Scenes.canvas);
-        string log = Log(button.Click);
+        ZROtherGameButton button = UnityEngine.Object.FindObjectOfType<ZROtherGameButton>();
+        string log = Log(button.GetComponent<Button>().onClick.Invoke);
         Assert.Equal(new[] { button.URL }, Application.openedURLs.ToArray());
         Assert.Contains("URL, Id, " + button.game + ", 1", log);
     }
@@ -361,8 +347,7 @@ public class HangarMetaTests
     public void CameraTurnsWithDragAndSliderMovesAlongItsAxis()
     {
         Scenes.Start();
-        ZRCameraStaff cam = Scenes.Place<ZRCameraStaff>("HangarCamera");
-        cam.enabled = true;
+        ZRCameraStaff cam = UnityEngine.Object.FindObjectOfType<ZRCameraStaff>();
         Input.SetTouches(new Touch { deltaPosition = new Vector2(10, 0) });
         Host.Frame();
         Input.SetTouches();
@@ -372,7 +357,7 @@ public class HangarMetaTests
         Host.Frame();
         Assert.Equal(14 * cam.speed * Host.deltaTime, cam.transform.eulerAngles.y, 3);
 
-        ZRSlider slider = Scenes.Place<ZRSlider>("Slider", Scenes.canvas);
+        ZRSlider slider = UnityEngine.Object.FindObjectOfType<ZRSlider>();
         Input.SetAxis("Mouse Y", 3);
         slider.OnDrag();
         Assert.Equal(new Vector3(0, 6, 0), slider.transform.position);

@@ -20,42 +20,13 @@ public class HangarTests
         Staff.SetVehicleId(vehicle);
     }
 
-    static Toggle[] Toggles(Component parent, int n)
-    {
-        return Enumerable.Range(0, n).Select(i => Scenes.Place<Toggle>("Toggle" + i, parent.transform)).ToArray();
-    }
-
-    static ZRLevelGroup Pips(Transform parent, int n)
-    {
-        GameObject g = new GameObject("Pips");
-        g.transform.SetParent(parent, false);
-        Toggles(g.transform, n);
-        return g.AddComponent<ZRLevelGroup>();
-    }
-
-    // The level-up window's ways, their toggles wired to Choose as the scene would.
-    static ZRWindowLevelUp LevelUpWays()
-    {
-        ZRWindowLevelUp w = ZRWindowLevelUp.instance;
-        ZRLevelType[] types = { ZRLevelType.Settings, ZRLevelType.Slot, ZRLevelType.Uniq };
-        w.ways = new ZRUILevelUpWay[3];
-        for (int i = 0; i < 3; i++)
-        {
-            ZRUILevelUpWay way = w.ways[i] = Scenes.Place<ZRUILevelUpWay>("Way" + i, w.transform);
-            way.index = i;
-            way.type = types[i];
-            way.levelGroup = Pips(way.transform, 2);
-            way.toggle.onValueChanged.AddListener(on => way.Choose());
-        }
-        return w;
-    }
+    static Toggle[] WeaponToggles() { return GameObject.Find("MainWeaponToggle").GetComponentsInChildren<Toggle>(); }
 
     [Fact]
     public void ChooseVehicleShowsItAndRestoresItsWeapon()
     {
         Scenes.Start();
-        ZRToggle weapons = GameObject.Find("MainWeaponToggle").GetComponent<ZRToggle>();
-        Toggle[] t = Toggles(weapons, 3);
+        Toggle[] t = WeaponToggles();
         PlayerPrefs.SetInt("Vehicle(2)_Module(Main)", 2);
 
         Staff.SetNextVehicleid(1);
@@ -134,50 +105,71 @@ public class HangarTests
         Assert.Equal(2048, Param(P.Money));
     }
 
-    [Fact]
-    public void LevelUpPaysExpaAndLevelsWhenTheTimerRunsOut()
+    // Opens the level-up window as the plus button does, with expa to pay.
+    static ZRWindowLevelUp LevelUp()
     {
         Hangar(0);
-        ZRWindowLevelUp w = LevelUpWays();
         ZRPlayer.ChangeValue(P.Expa, 1000);
-
         Staff.ShowLevelUp();
-        Assert.Equal("150", w.cost.text);
-        w.ways[1].toggle.isOn = true;
-        Assert.Equal("200", w.cost.text);
-        Assert.True(w.buyButton.gameObject.activeSelf);
-        w.Buy();
+        return ZRWindowLevelUp.instance;
+    }
 
-        ZRVehicleStaff v = Staff.current;
-        var info = ZRVehicleInfo.instance;
-        Assert.Equal(800, Param(P.Expa));
-        Assert.Equal(2, v.inUpgrade);
-        Assert.True(info.lockerUpgrade.gameObject.activeSelf);
-        Host.Run(1.1f);
-        Assert.Matches("^00:0[12]:", info.durationUpgrade.text);
-
-        string key = "Vehicle(0)_LevelUp(2)";
-        PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) - 121);
+    // Moves the running level-up's start back, as time passing would.
+    static void Pass(int levelUp, int seconds)
+    {
+        string key = "Vehicle(0)_LevelUp(" + levelUp + ")";
+        PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) - seconds);
         ZRVehicleInfo.Refresh();
-        Assert.Equal(-1, v.inUpgrade);
-        Assert.Equal(1, v.expa.level);
-        Assert.Equal(1, v.slotsCount);
-        Assert.False(info.lockerUpgrade.gameObject.activeSelf);
     }
 
     [Fact]
-    public void UniqWayInstallsTheAbilityAndTheLockerOffersVideoThenMoney()
+    public void SettingsWayLevelsWhenTheTimerRunsOutAndSlotWayByMoney()
     {
-        Hangar(0);
-        ZRWindowLevelUp w = LevelUpWays();
-        ZRPlayer.ChangeValue(P.Expa, 1000);
+        ZRWindowLevelUp w = LevelUp();
+        Assert.Equal("150", w.cost.text);
+        Assert.True(w.buyButton.gameObject.activeSelf);
+        w.Buy();
+        ZRVehicleStaff v = Staff.current;
+        var info = ZRVehicleInfo.instance;
+        Assert.Equal(850, Param(P.Expa));
+        Assert.Equal(1, v.inUpgrade);
+        Assert.True(info.lockerUpgrade.gameObject.activeSelf);
+        Host.Run(1.1f);
+        Assert.Matches("^00:0[01]:", info.durationUpgrade.text);
+        Pass(1, 61);
+        Assert.Equal(-1, v.inUpgrade);
+        Assert.Equal(1, v.expa.level);
+        Assert.False(info.lockerUpgrade.gameObject.activeSelf);
+
         Staff.ShowLevelUp();
+        w.ways[1].toggle.isOn = true;
+        Assert.Equal("200", w.cost.text);
+        w.Buy();
+        // 120 s left is over the video threshold: the locker asks for money.
+        ZRLockerUpgrade locker = info.lockerUpgrade;
+        Assert.False(locker.showVideo);
+        Assert.Equal("150", locker.costLabel.text);
+        locker.Accelerate();
+        Assert.Equal(1898, Param(P.Money));
+        Assert.Equal(-1, v.inUpgrade);
+        Assert.Equal(2, v.expa.level);
+        Assert.Equal(1, v.slotsCount);
+    }
+
+    [Fact]
+    public void UniqWayInstallsTheAbilityAndTheLockerOffersMoneyThenVideo()
+    {
+        ZRWindowLevelUp w = LevelUp();
         w.ways[2].toggle.isOn = true;
+        Assert.Equal("300", w.cost.text);
         w.Buy();
         ZRVehicleStaff v = Staff.current;
         ZRLockerUpgrade locker = ZRVehicleInfo.instance.lockerUpgrade;
+        Assert.False(locker.showVideo);
+        Assert.Equal("200", locker.costLabel.text);
 
-        // 180 s left is under the video threshold; the ads have no video.
+        // Under a minute left: the locker offers a video; the ads have none.
+        Pass(3, 121);
         Assert.True(locker.showVideo);
         var ads = (System.Collections.IDictionary)typeof(RALNEZOAds).GetField("placements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Staff.GetComponent<RALNEZOAds>());
         var levelUpAd = (TapjoyUnity.TJPlacement)ads["Level_Up"];
@@ -186,12 +178,7 @@ public class HangarTests
         Assert.Equal(asked + 1, levelUpAd.contentRequests);
         Assert.Equal(3, v.inUpgrade);
 
-        v.levelUps[3].videoTimeValue = 0;
-        ZRVehicleInfo.Refresh();
-        Assert.False(locker.showVideo);
-        Assert.Equal("200", locker.costLabel.text);
-        locker.Accelerate();
-        Assert.Equal(1848, Param(P.Money));
+        Pass(3, 60);
         Assert.Equal(-1, v.inUpgrade);
         Assert.Equal(1, v.expa.level);
         Assert.Equal(3, v.abilityInstalled);
@@ -202,14 +189,15 @@ public class HangarTests
     public void WeaponAndAbilityChoiceIsStoredAndFitsTheBattleVehicle()
     {
         Scenes.Start();
-        ZRToggle weapons = GameObject.Find("MainWeaponToggle").GetComponent<ZRToggle>();
-        Toggle[] t = Toggles(weapons, 3);
-        for (int i = 0; i < 3; i++) { int k = i; t[i].onValueChanged.AddListener(on => weapons.SetSlot(k)); }
+        Toggle[] t = WeaponToggles();
         Staff.SetVehicleId(1);
-
-        t[1].isOn = true;
-        Assert.Equal(1, PlayerPrefs.GetInt("Vehicle(1)_Module(Main)", 0));
-        Assert.Equal("1", Model(ZRModelType.Weapon));
+        foreach (int i in new[] { 2, 0, 1 })
+        {
+            // One toggle of the group on, the others off.
+            foreach (Toggle o in t) o.isOn = o == t[i];
+            Assert.Equal(i, PlayerPrefs.GetInt("Vehicle(1)_Module(Main)", -1));
+            Assert.Equal(i.ToString(), Model(ZRModelType.Weapon));
+        }
 
         ZRAbilityButton ability = ZRVehicleInfo.instance.ability;
         ability.toggle.isOn = true;
@@ -228,32 +216,14 @@ public class HangarTests
         Hangar(0);
         Staff.current.BuySlot();
         Staff.current.BuySlot();
-        ZRUpgradesInfo slots = ZRVehicleInfo.instance.upgradesInfo;
-        Toggle[] rows = Toggles(slots, 2);
-        for (int i = 0; i < 2; i++)
-        {
-            rows[i].gameObject.AddComponent<ZRUIUpgradeSlot>().index = i;
-            slots.upgradesInfo.Add(new ZRUpgradeInfo { levelGroup = Pips(rows[i].transform, 5), bg = Scenes.Place<Image>("Bg", rows[i].transform),
-                empty = new GameObject("Empty"), image = Scenes.Place<Image>("Image", rows[i].transform) });
-        }
-        slots.toggles = rows;
         ZRVehicleInfo.Refresh();
         Host.Frame();
-        slots.toggles = rows;
-
+        ZRUpgradesInfo slots = ZRVehicleInfo.instance.upgradesInfo;
+        ZRUIUpgradeSlot[] rows = slots.GetComponentsInChildren<ZRUIUpgradeSlot>();
+        slots.toggles[0].isOn = true;
         ZRWindowUpgradesStore store = ZRWindowUpgradesStore.instance;
-        store.Show(true);
-        store.upgrades = new ZRUpgradeStore[3];
-        for (int i = 0; i < 3; i++)
-        {
-            Toggle tile = Scenes.Place<Toggle>("Tile" + i, store.transform);
-            ZRUpgradeStore s = store.upgrades[i] = tile.gameObject.AddComponent<ZRUpgradeStore>();
-            s.id = i;
-            Pips(tile.transform, 5);
-            Scenes.Fill(s);
-            s.Init();
-            tile.onValueChanged.AddListener(on => s.Choose());
-        }
+        Assert.True(store.gameObject.activeSelf);
+        Host.Frame();
         store.upgrades[0].toggle.isOn = true;
         Assert.Equal("500", store.cost.text);
 
@@ -271,14 +241,13 @@ public class HangarTests
 
         store.upgrades[0].OnBeginDrag(null);
         Assert.Equal(0, Staff.dragUpgradeId);
-        rows[1].GetComponent<ZRUIUpgradeSlot>().OnDrop(null);
-        rows[0].GetComponent<ZRUIUpgradeSlot>().OnDrop(null);
+        rows[1].OnDrop(null);
+        rows[0].OnDrop(null);
         store.upgrades[0].OnEndDrag(null);
         Assert.Equal(-1, Staff.dragUpgradeId);
         Assert.Equal(new[] { 0, -1 }, Staff.current.slots.Select(s => s.upgId));
         Assert.True(slots.upgradesInfo[0].image.gameObject.activeSelf && slots.upgradesInfo[1].empty.activeSelf);
 
-        slots.index = 0;
         slots.ShowWindow();
         Assert.Equal("Upgrade_0_Name".Translate(), ZRWindowUpgrade.instance.title.text);
     }
@@ -288,8 +257,6 @@ public class HangarTests
     {
         Hangar(0);
         ZRWindowPaint w = ZRWindowPaint.instance;
-        w.colors = new ZRUIColor[3];
-        for (int i = 0; i < 3; i++) w.colors[i] = Scenes.Place<ZRUIColor>("Color" + i, w.transform);
         w.Show(true);
         Assert.Equal("0", w.cost.text);
 
@@ -310,20 +277,19 @@ public class HangarTests
         Assert.Equal(ZRStaff.GetColorById(4).color, w.painter.mat.GetColor("_Color2"));
     }
 
-    static ZRWindowDailyBonus DailyWindow()
-    {
-        Scenes.Start();
-        ZRWindowDailyBonus daily = ZRWindowDailyBonus.instance;
-        daily.gameObject.AddComponent<ScrollRect>().content = new GameObject("Content").AddComponent<RectTransform>();
-        return daily;
-    }
-
     [Fact]
     public void ClosingCreditsOpensTheDailyBonusOnceADay()
     {
-        ZRWindowDailyBonus daily = DailyWindow();
-        ZRWindowCredits credits = Scenes.Place<ZRWindowCredits>("WindowCredits", Scenes.canvas);
+        // A returning player, the tutorial done: the hangar opens with the credits.
+        Scenes.Start();
+        PlayerPrefs.SetInt("Tutorial_0", 1);
+        PlayerPrefs.SetInt("Tutorial_1", 1);
+        Application.LoadLevel("lev_Hangar");
         Host.Frame();
+        Host.Frame();
+        ZRWindowDailyBonus daily = ZRWindowDailyBonus.instance;
+        ZRWindowCredits credits = ZRWindowCredits.instance;
+        Assert.False(daily.gameObject.activeSelf);
         Assert.True(credits.gameObject.activeSelf);
 
         credits.Show(false);
@@ -342,7 +308,8 @@ public class HangarTests
     [Fact]
     public void DailyStreakGoesOnAfterADayAndRestartsAfterMore()
     {
-        ZRWindowDailyBonus daily = DailyWindow();
+        Scenes.Start();
+        ZRWindowDailyBonus daily = ZRWindowDailyBonus.instance;
         int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         PlayerPrefs.SetInt("Daily", 5);
         PlayerPrefs.SetInt(daily.timer.key, now - 86400 - 3600);

@@ -101,15 +101,16 @@ namespace UnityEngine
             foreach (JsonProperty p in obj.EnumerateObject())
             {
                 if (p.Name == "type" && target is Component) continue;
+                string key = p.Name.TrimStart('@'); // "@type" sets a field named type, as C# writes @type
                 FieldInfo f = null; PropertyInfo pr = null;
                 for (Type t = target.GetType(); t != null && f == null && pr == null; t = t.BaseType)
                 {
                     BindingFlags bf = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                    f = t.GetField(p.Name, bf);
-                    if (f == null) { pr = t.GetProperty(p.Name, bf); if (pr != null && !pr.CanWrite) pr = null; }
+                    f = t.GetField(key, bf);
+                    if (f == null) { pr = t.GetProperty(key, bf); if (pr != null && !pr.CanWrite) pr = null; }
                 }
                 if (f == null && pr == null)
-                    throw new InvalidOperationException("Resources/" + path + ": " + target.GetType().Name + " has no field " + p.Name);
+                    throw new InvalidOperationException("Resources/" + path + ": " + target.GetType().Name + " has no field " + key);
                 Type mt = f != null ? f.FieldType : pr.PropertyType;
                 object value = Convert(p.Value, mt, root, path);
                 if (f != null) f.SetValue(target, value); else pr.SetValue(target, value);
