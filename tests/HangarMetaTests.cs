@@ -133,6 +133,9 @@ public class HangarMetaTests
         Assert.Equal(expa + expaAward, ZRPlayer.GetParam(ZRUserParam.Expa));
         Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
         Assert.Equal(weapon + (int)(expaAward * 0.1f), Weapon());
+        int id = ZRStaff.GetCurrentVehicle().mainWeaponId;
+        Assert.NotEqual(0f, ZRMainWeapons.instance.weaponsInfo[id].expa.fillAmount);
+        Assert.Equal(ZRStaff.instance.modules[id].expa.experience.percent, ZRMainWeapons.instance.weaponsInfo[id].expa.fillAmount);
         Assert.True(Services.progress.ContainsKey("ach_hunter"));
         Assert.True(Services.progress.ContainsKey("ach_campaign"));
     }
