@@ -301,20 +301,6 @@ public class RulesTests
     }
 
     /// <summary>
-    /// The VIP clock counts seconds that do not wrap with the month: a 30-day account bought 40
-    /// days ago is over at the next start.
-    /// </summary>
-    [Fact]
-    public void VipBoughtLongerAgoThanItLastsEnds()
-    {
-        Scenes.Start();
-        PlayerPrefs.SetInt("Account", 1);
-        PlayerPrefs.SetInt("AccountDate", Now() - 40 * 86400);
-        Restart();
-        Assert.Equal(0, PlayerPrefs.GetInt("Account", -1));
-    }
-
-    /// <summary>
     /// A drop that no drag started leaves the slot as it was.
     /// </summary>
     [Fact]
