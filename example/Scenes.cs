@@ -123,7 +123,7 @@ public static class Scenes
 
     static void Map(string name)
     {
-        GameObject ground = new GameObject("Ground");
+        GameObject ground = new GameObject("Terrain"); // roads lie on the collider of this name
         ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         ground.transform.position = new Vector3(0, -0.5f, 0);
         Respawn(-1, new Vector3(0, 1, 0));
@@ -141,7 +141,21 @@ public static class Scenes
         gc.single = (GameObject)Resources.Load("Modes/Single");
         gc.multiplayer = (GameObject)Resources.Load("Modes/Multiplayer");
         Place<ZRUIDispatcher>("UIDispatcher", canvas);
+        Place<ZRComboSystem>("Combos", canvas);
+        Place<ZRAlertSystem>("Alerts", canvas);
+        Place<ZRStatusBar>("MainStatus", canvas);
+        ControlToggle(ZRControlMode.Direction);
+        ControlToggle(ZRControlMode.Arcade);
         Resources.Spawn("Scene/Spawn");
+        Resources.Spawn("Scene/Map");
+    }
+
+    // The editor's wiring: onValueChanged calls Choose.
+    static void ControlToggle(ZRControlMode mode)
+    {
+        ZRControlToggle t = Place<Toggle>(mode + "Toggle", canvas).gameObject.AddComponent<ZRControlToggle>();
+        t.controlMode = mode;
+        t.GetComponent<Toggle>().onValueChanged.AddListener(on => t.Choose());
     }
 
     static void Respawn(int team, Vector3 position)

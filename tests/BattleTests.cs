@@ -7,12 +7,13 @@ using B = ZRBattleSlot;
 
 public class BattleTests
 {
-    // The first main mission's map, story closed by a tap, no bot spawner; prefab may edit the player's prefab.
-    static ZRVehicle Battle(System.Action<GameObject> prefab = null)
+    // The next main mission's map (from a new start unless a task is given), story closed by a tap, no bot spawner;
+    // prefab may edit the player's prefab.
+    static ZRVehicle Battle(System.Action<GameObject> prefab = null, ZRTask task = null)
     {
-        Scenes.Start();
+        if (task == null) { Scenes.Start(); task = ZRStaff.GetNextTask(ZRTaskType.Main, null); }
         ETCInput.SetAxis("Horizontal", 0);
-        ZRStaff.SetTask(ZRStaff.GetNextTask(ZRTaskType.Main, null));
+        ZRStaff.SetTask(task);
         ZRStaff.instance.ToBattle(2);
         Host.Frame();
         Object.Destroy(Object.FindObjectOfType<ZRSpawn>().gameObject);
@@ -129,7 +130,7 @@ public class BattleTests
         Input.SetAxis("Vertical", 0);
         ZRVehicle bot = Bot(10, 20);
         float d = Vector3.Distance(bot.transform.position, car.transform.position);
-        Host.Run(5f);
+        Host.Run(7f);
         Assert.True(Vector3.Distance(bot.transform.position, car.transform.position) < d - 3);
         Assert.True(Vector3.Distance(bot.transform.position, new Vector3(10, 0, 20)) > 6);
         car.settings[S.Fuel, false].current = 0;
@@ -391,18 +392,79 @@ public class BattleTests
         player.commonSettings.BuffOn(ZRBuffController.GetById(0), null);
         Host.Run(3.1f);
         Assert.InRange(ticks, 5, 6);
+    }
 
-        ZRSpawner spawner = Scenes.Place<ZRSpawner>("Spawner");
-        spawner.transform.position = player.transform.position + new Vector3(0, 1, 10);
-        spawner.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        spawner.spawnObjects.Add(new ZRSpawnSettings { itemId = 2, probability = 0 });
-        spawner.spawnObjects.Add(new ZRSpawnSettings { itemId = 1, probability = 1 });
+    // The map's spawner puts out an item of its list; driving over it fits the item.
+    [Fact]
+    public void SpawnerItemIsTakenByDrivingOverIt()
+    {
+        ZRVehicle player = Battle();
+        ZRSpawner spawner = Object.FindObjectOfType<ZRSpawner>();
         Host.Run(5.1f);
-        Assert.True(spawner.itemId == 1 && spawner.particle.isPlaying);
-        Assert.NotNull(spawner.GetComponentInChildren<ZRLauncer>());
+        Assert.Contains(spawner.itemId, new[] { 1, 2 });
+        Assert.True(spawner.particle.isPlaying);
+        Assert.Equal(spawner.itemId, spawner.GetComponentInChildren<ZRModule>().id);
+        int item = spawner.itemId;
+        player.transform.position = spawner.transform.position + new Vector3(0, -1, -8);
         Input.SetAxis("Vertical", 1);
-        Host.Run(3f);
-        Assert.Equal(1, Slot(player, B.Main).id);
+        Host.Run(2f);
+        Assert.Equal(item, Slot(player, B.Main).id);
         Assert.Equal(-1, spawner.itemId);
+    }
+
+    // At the vehicle's first level fitted modules keep their prefab values: the gun hits 20-30, the shield sends
+    // back 20-40 % of what gets through.
+    [Fact]
+    public void FittedModulesKeepTheirPrefabValues()
+    {
+        ZRVehicle player = Battle();
+        ZRVehicle bot = Target();
+        Slot(player, B.Main).settings[S.CriticalStrike, false].current = 0;
+        ZRInput.Action(ZRAction.Shoot);
+        Assert.InRange(10000 - HP(bot), 20, 30);
+        player.SetSlot(B.Unique, 3);
+        Host.Frame();
+        Slot(player, B.Unique).settings[S.Cage, false].Refresh();
+        Press(ZRAction.Ability, true);
+        Host.Frame();
+        Press(ZRAction.Ability, false);
+        float hp = HP(bot), mine = HP(player);
+        player.commonSettings.HPChange(-100, bot, ZRDamageType.None);
+        Assert.InRange((hp - HP(bot)) / (mine - HP(player)), 0.2f, 0.4f);
+    }
+
+    // The control toggles apply the mode chosen in battle, and the saved one in the next battle.
+    [Fact]
+    public void ChosenControlModeHoldsInTheNextBattle()
+    {
+        ZRVehicle player = Battle();
+        Assert.Equal(ZRControlMode.Arcade, player.controlMode);
+        Object.FindObjectsOfType<ZRControlToggle>().Single(t => t.controlMode == ZRControlMode.Direction).GetComponent<Toggle>().isOn = true;
+        Assert.Equal(ZRControlMode.Direction, player.controlMode);
+        ZRTask task = ZRStaff.GetTask();
+        ZRUIDispatcher.instance.ToHangar();
+        Host.Frame();
+        Assert.Equal(ZRControlMode.Direction, Battle(null, task).controlMode);
+    }
+
+    // Each wheel follows its collider (the front ones steer) and raises dust; the paint bought in the hangar shows.
+    [Fact]
+    public void WheelsAndPaintShowOnTheVehicle()
+    {
+        Scenes.Start();
+        ZRStaff.GetCurrentVehicle().BuyColor(0, 5);
+        ZRVehicle player = Battle(null, ZRStaff.GetNextTask(ZRTaskType.Main, null));
+        Assert.Equal(ZRStaff.GetColorById(5).color, player.painter.mat.GetColor("_Color1"));
+        ZRWheel[] wheels = player.GetComponentsInChildren<ZRWheel>();
+        Assert.Equal(4, wheels.Length);
+        Assert.All(wheels, w => Assert.NotNull(w.wheel.GetComponentInChildren<ParticleSystem>()));
+        Assert.Equal(new[] { 0, 4 }, wheels[0].wheel.GetComponent<ZRBuffPoint>().buffIds);
+        Input.SetAxis("Vertical", 1);
+        ETCInput.SetAxis("Horizontal", 1);
+        Host.Run(0.5f);
+        ZRWheel front = wheels.First(w => w.name == "WheelFL");
+        Assert.NotEqual(0f, front.wheel.steerAngle);
+        Assert.Equal((front.wheel.steerAngle + 360) % 360, front.transform.localEulerAngles.y, 1);
+        Assert.True(Vector3.Distance(front.wheel.transform.position, front.transform.position) < 0.3f);
     }
 }

@@ -95,55 +95,35 @@ public class BattleWorldTests
         Assert.Single(task.targets);
     }
 
+    // Quest 12 counts the map's targets reached, hints toward the nearest, ends the stage and drops its reactor.
     [Fact]
-    public void TaskVisualizerCountsHintsAndCompletes()
+    public void TaskTargetsHintCountAndComplete()
     {
-        ZRTaskReactor reactor = null;
-        ZRTaskTarget near = null;
-        ZRTask task = Battle(1, () =>
-        {
-            near = Target("Near", new Vector3(0, 1, 20));
-            Target("Far", new Vector3(0, 1, 150));
-            reactor = new GameObject("Reactor").AddComponent<ZRTaskReactor>();
-            reactor.tasks.Add(1);
-        });
+        ZRTask task = Battle(12);
         ZRTaskVisualizer tv = ZRTaskVisualizer.instance;
         ZRVehicle player = ZRGameController.GetController();
+        GameObject reactor = Object.FindObjectOfType<ZRTaskReactor>().gameObject;
         Host.Run(1.1f);
-        Assert.Equal("Task_1_Description".Translate(), tv.description.text);
-        Assert.Equal("0|3", tv.need.text);
-        Assert.Equal("Near", tv.point.text);
+        Assert.Equal("Task_12_Description".Translate(), tv.description.text);
+        Assert.Equal("0|2", tv.need.text);
+        Assert.Equal("Point1", tv.point.text);
         Assert.Equal("lblNear".Translate() + ": 20", tv.distanceToPoint.text);
 
-        player.transform.position = near.transform.position;
-        Host.Frame();
+        Input.SetAxis("Vertical", 1);
+        RunUntil(() => task.targets.Count == 1);
+        Input.SetAxis("Vertical", 0);
+        Assert.Equal("1|2", tv.need.text);
         Assert.Equal(1f, player.commonSettings.statistic.parameters[ZRStatisticParam.Target]);
-        Assert.False(near.gameObject.activeSelf);
         Host.Run(1f);
-        Assert.Equal("Far", tv.point.text);
+        Assert.Equal("Point2", tv.point.text);
         Assert.StartsWith("lblFar".Translate() + ": 1", tv.distanceToPoint.text);
 
-        for (int i = 1; i <= 3; i++)
-        {
-            RunUntil(() => Bots().Count > 0);
-            Kill(Bots()[0]);
-            Assert.Equal(i + "|3", tv.need.text);
-        }
+        player.transform.position = task.targets[0].transform.position;
+        Host.Frame();
         Assert.Equal(ZRTaskStatus.Complete, task.status);
         Assert.True(tv.toggle.isOn);
         Assert.Equal(6f, ZRSingle.instance.stageTimer);
-        Assert.False(reactor.gameObject.activeSelf);
-    }
-
-    static ZRTaskTarget Target(string title, Vector3 position)
-    {
-        GameObject go = new GameObject(title);
-        go.transform.position = position;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        ZRTaskTarget t = go.AddComponent<ZRTaskTarget>();
-        t.taskId = 1;
-        t.title = title;
-        return t;
+        Assert.False(reactor.activeSelf);
     }
 
     [Fact]
@@ -160,12 +140,8 @@ public class BattleWorldTests
     [Fact]
     public void CombosPopUpCountAndPayOnTheResult()
     {
-        ZRComboSystem combos = null;
-        ZRTask task = Battle(1, () =>
-        {
-            combos = Scenes.Place<ZRComboSystem>("Combos", Scenes.canvas);
-            Wave().waitForDeath = false;
-        });
+        ZRTask task = Battle(1, () => Wave().waitForDeath = false);
+        ZRComboSystem combos = ZRComboSystem.instance;
         ZRVehicle player = ZRGameController.GetController();
         RunUntil(() => Bots().Count == 3);
         List<ZRBot> bots = Bots();
@@ -192,8 +168,8 @@ public class BattleWorldTests
     [Fact]
     public void KillFeedShowsConnectsAndKillsForFiveSeconds()
     {
-        ZRAlertSystem feed = null;
-        Battle(1, () => feed = Scenes.Place<ZRAlertSystem>("Alerts", Scenes.canvas));
+        Battle(1);
+        ZRAlertSystem feed = ZRAlertSystem.instance;
         ZRVehicle player = ZRGameController.GetController();
         Host.Run(2.1f);
         ZRAlert line = Assert.Single(feed.alerts);
@@ -216,13 +192,9 @@ public class BattleWorldTests
     [Fact]
     public void KillFeedKeepsTheNewestMaxLines()
     {
-        ZRAlertSystem feed = null;
-        Battle(1, () =>
-        {
-            feed = Scenes.Place<ZRAlertSystem>("Alerts", Scenes.canvas);
-            feed.max = 2;
-            Wave().waitForDeath = false;
-        });
+        Battle(1, () => Wave().waitForDeath = false);
+        ZRAlertSystem feed = ZRAlertSystem.instance;
+        feed.max = 2;
         RunUntil(() => Bots().Count == 3);
         List<ZRBot> bots = Bots();
         foreach (ZRBot b in bots) Kill(b, -1);
@@ -236,12 +208,8 @@ public class BattleWorldTests
     [Fact]
     public void HudFollowsHpAmmoAndCamera()
     {
-        ZRStatusBar status = null;
-        Battle(1, () =>
-        {
-            ZRStaff.SetWeapon(ZRBattleSlot.Main, 1);
-            status = Scenes.Place<ZRStatusBar>("MainStatus", Scenes.canvas);
-        });
+        Battle(1, () => ZRStaff.SetWeapon(ZRBattleSlot.Main, 1));
+        ZRStatusBar status = Object.FindObjectOfType<ZRStatusBar>();
         ZRVehicle player = ZRGameController.GetController();
         Host.Run(2.1f);
         player.transform.position = new Vector3(5, 0, 7);
@@ -279,58 +247,30 @@ public class BattleWorldTests
         return go.AddComponent<T>();
     }
 
+    // The map's water holds a vehicle up and drags it while it is in, its surface sinking; the road lies on the
+    // terrain.
     [Fact]
-    public void WaterRoadAndWheelMeetTheWorld()
+    public void WaterHoldsTheVehicleAndTheRoadLiesOnTheTerrain()
     {
-        Scenes.Start();
-        BoxCollider water = Put<BoxCollider>("Water", new Vector3(100, 0, 0));
-        water.isTrigger = true; water.size = new Vector3(20, 4, 20);
-        water.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-        water.gameObject.AddComponent<ZRWater>();
-        Rigidbody body = Put<BoxCollider>("Body", new Vector3(100, -1, 0)).gameObject.AddComponent<Rigidbody>();
-        body.mass = 1000;
-        BoxCollider terrain = Put<BoxCollider>("Terrain", new Vector3(200, 2, 0));
-        terrain.size = new Vector3(50, 1, 50);
-        Put<BoxCollider>("Rock", new Vector3(201, 3, 0));
-        MeshFilter road = Put<MeshFilter>("Road", new Vector3(200, 5, 0));
-        road.mesh.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0) };
-        road.gameObject.AddComponent<ZRRoad>();
-        WheelCollider collider = Put<WheelCollider>("WheelFL", new Vector3(300, 1, 0));
-        collider.center = new Vector3(0, -0.2f, 0);
-        collider.steerAngle = 30;
-        ZRWheel wheel = Put<ZRWheel>("WheelFL", new Vector3(300, 5, 5), collider.transform);
-        wheel.effect = 4;
-        Host.Run(0.5f);
-        Assert.Equal(2f, body.drag);
-        Assert.True(body.transform.position.y > -1);
-        Assert.Equal(-0.5f, water.transform.position.y, 2);
-        Assert.Equal(new Vector3(0, -2.45f, 0), road.mesh.vertices[0]);
-        Assert.Equal(new Vector3(1, -2.45f, 0), road.mesh.vertices[1]);
-        Assert.Equal(new Vector3(300, 0.8f, 0), wheel.transform.position);
-        Assert.Equal(30f, wheel.transform.eulerAngles.y, 2);
-        Assert.NotNull(collider.GetComponentInChildren<ParticleSystem>());
-        Assert.Equal(new List<int> { 0, 4 }, collider.GetComponent<ZRBuffPoint>().buffIds);
-        body.transform.position = new Vector3(100, 50, 0);
+        Battle(1);
+        ZRVehicle player = ZRGameController.GetController();
+        GameObject water = Object.FindObjectOfType<ZRWater>().gameObject;
+        player.transform.position = water.transform.position;
+        Host.Run(0.8f);
+        Assert.Equal(2f, player.rigidbody.drag);
+        Assert.True(player.transform.position.y > 0.2f);
+        Assert.Equal(-0.8f, water.transform.position.y, 1);
+        player.transform.position = Vector3.zero;
         Host.Frame();
-        Assert.Equal(0f, body.drag);
+        Assert.Equal(0f, player.rigidbody.drag);
+        ZRRoad road = Object.FindObjectOfType<ZRRoad>();
+        Assert.All(road.GetComponent<MeshFilter>().mesh.vertices, v => Assert.Equal(0.05f, road.transform.TransformPoint(v).y, 3));
     }
 
     [Fact]
-    public void PainterLaserAndEffectsShow()
+    public void LaserEffectAndEffectsShow()
     {
         Scenes.Start();
-        GameObject car = new GameObject("Car");
-        car.SetActive(false);
-        ZRPainter painter = car.AddComponent<ZRPainter>();
-        painter.id = 1; painter.target = car;
-        car.AddComponent<Renderer>();
-        car.SetActive(true);
-        Host.Frame();
-        Assert.Same(painter.mat, car.GetComponent<Renderer>().material);
-        Assert.Equal(ZRStaff.GetColorById(4).color, painter.mat.GetColor("_Color2"));
-        painter.SetColor(0, 5);
-        Assert.Equal(ZRStaff.GetColorById(5).color, painter.mat.GetColor("_Color1"));
-
         GameObject beam = new GameObject("Beam");
         beam.SetActive(false);
         ZRLaserEffect laser = beam.AddComponent<ZRLaserEffect>();

@@ -327,27 +327,6 @@ public class HangarMetaTests
     }
 
     [Fact]
-    public void ControlToggleSetsTheControlModeInBattle()
-    {
-        Scenes.Start();
-        ZRStaff.SetTask(Quest(1));
-        ZRStaff.instance.ToBattle(2);
-        Host.Frame();
-        Host.Frame();
-        ZRControlToggle toggle = Scenes.Place<Toggle>("Control", Scenes.canvas).gameObject.AddComponent<ZRControlToggle>();
-        toggle.controlMode = (ZRControlMode)2;
-        Host.Frame();
-        ZRControlMode told = (ZRControlMode)(-1);
-        OnControlModeChangedHandler listener = m => told = m;
-        ZRUIDispatcher.OnControlModeChangedEvent += listener;
-        toggle.GetComponent<Toggle>().isOn = true;
-        toggle.Choose();
-        ZRUIDispatcher.OnControlModeChangedEvent -= listener;
-        Assert.Equal((ZRControlMode)2, told);
-        Assert.Equal(2, PlayerPrefs.GetInt("ControlMode", 1));
-    }
-
-    [Fact]
     public void OtherGameButtonOpensItsAddress()
     {
         Scenes.Start();

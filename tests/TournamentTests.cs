@@ -54,6 +54,7 @@ public class TournamentTests
         ZRVehicle me = Enter();
         ZRStageController stage = ZRStageController.instance;
         for (int i = 0; i < 1000 && Bot() == null; i++) Host.Frame();
+        Host.Frame(); // the bot's Start
         ZRVehicle bot = Bot();
         Assert.Null(bot.GetComponent<PhotonView>().owner);
         Assert.Equal(120, stage.stageTimer.current);
@@ -121,32 +122,20 @@ public class TournamentTests
         Assert.Equal(shots, gun.points[0].childCount);
     }
 
+    // The rival's copy of the map's spawner shows the item the master's spawner put out.
     [Fact]
     public void SpawnerCopyCarriesTheSpawnedItem()
     {
         Enter();
-        ZRSpawner source = Spawner("Spawner");
-        ZRSpawner copy = Spawner("SpawnerCopy");
+        ZRSpawner source = Object.FindObjectOfType<ZRSpawner>();
+        ZRSpawner copy = Object.Instantiate(source);
         PhotonNetwork.LinkCopy(source.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
         Host.Run(5.5f);
-        Assert.Equal(3, source.itemId);
-        Assert.Equal(3, copy.itemId);
+        Assert.NotEqual(-1, source.itemId);
+        Assert.Equal(source.itemId, copy.itemId);
         source.HideItem();
         Host.Frame();
         Assert.Equal(-1, copy.itemId);
-    }
-
-    static ZRSpawner Spawner(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.AddComponent<PhotonView>();
-        go.AddComponent<ZRSpawnerSync>();
-        ZRSpawner s = go.AddComponent<ZRSpawner>();
-        s.spawnObjects.Add(new ZRSpawnSettings { itemId = 3, probability = 1 });
-        Scenes.Fill(s);
-        go.SetActive(true);
-        return s;
     }
 
     [Fact]

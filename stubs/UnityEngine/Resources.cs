@@ -125,7 +125,8 @@ namespace UnityEngine
                 return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
             if (t.IsPrimitive || t == typeof(decimal))
                 return System.Convert.ChangeType(v.ValueKind == JsonValueKind.String ? double.Parse(v.GetString(), System.Globalization.CultureInfo.InvariantCulture) : v.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
-            if (typeof(Object).IsAssignableFrom(t)) return ResolveObject(v.GetString(), t, root, path);
+            // An asset field (a Mesh) given an object is a new asset with those members.
+            if (typeof(Object).IsAssignableFrom(t) && v.ValueKind != JsonValueKind.Object) return ResolveObject(v.GetString(), t, root, path);
             if (t.IsArray)
             {
                 Type et = t.GetElementType();
