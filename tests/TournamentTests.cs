@@ -93,10 +93,11 @@ public class TournamentTests
     }
 
     [Fact]
-    public void RemoteCopyFollowsPositionHPModulesAndActions()
+    public void RemoteCopyFollowsPositionHPModulesActionsAndPaint()
     {
         ZRVehicle me = Enter();
         PhotonPlayer rival = PhotonNetwork.AddRemotePlayer("Rival");
+        rival.customProperties["colors"] = new[] { 5, 4, 3 };
         GameObject copy = PhotonNetwork.InstantiateFor(rival, "Vehicles/Buggy", new Vector3(3, 1, -40), Quaternion.identity);
         PhotonNetwork.LinkCopy(me.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
         // The rival's stage controller, which receives the relayed actions.
@@ -108,6 +109,7 @@ public class TournamentTests
 
         me.commonSettings.currentSettings[ZRSetting.HP, false].current = 500;
         Host.Run(1.5f);
+        Assert.Equal(ZRStaff.GetColorById(5).color, other.painter.mat.GetColor("_Color1"));
         Assert.True(Vector3.Distance(me.transform.position, copy.transform.position) < 0.5f);
         Assert.Equal(500, other.commonSettings.currentSettings[ZRSetting.HP, false].current);
         ZRModule gun = other.slotModules[ZRBattleSlot.Main];
