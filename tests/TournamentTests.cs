@@ -54,6 +54,7 @@ public class TournamentTests
         ZRVehicle me = Enter();
         ZRStageController stage = ZRStageController.instance;
         for (int i = 0; i < 1000 && Bot() == null; i++) Host.Frame();
+        Host.Frame(); // the bot's Start
         ZRVehicle bot = Bot();
         Assert.Null(bot.GetComponent<PhotonView>().owner);
         Assert.Equal(120, stage.stageTimer.current);
@@ -95,6 +96,7 @@ public class TournamentTests
     static GameObject Rival(ZRVehicle me)
     {
         PhotonPlayer rival = PhotonNetwork.AddRemotePlayer("Rival");
+        rival.customProperties["colors"] = new[] { 5, 4, 3 };
         GameObject copy = PhotonNetwork.InstantiateFor(rival, "Vehicles/Buggy", new Vector3(3, 1, -40), Quaternion.identity);
         PhotonNetwork.LinkCopy(me.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
         GameObject stage = PhotonNetwork.InstantiateFor(rival, "System/StageController", Vector3.zero, Quaternion.identity);
@@ -104,7 +106,7 @@ public class TournamentTests
     }
 
     [Fact]
-    public void RemoteCopyFollowsPositionHPModulesAndActions()
+    public void RemoteCopyFollowsPositionHPModulesActionsAndPaint()
     {
         ZRVehicle me = Enter();
         GameObject copy = Rival(me);
@@ -113,6 +115,7 @@ public class TournamentTests
 
         me.commonSettings.currentSettings[ZRSetting.HP, false].current = 500;
         Host.Run(1.5f);
+        Assert.Equal(ZRStaff.GetColorById(5).color, other.painter.mat.GetColor("_Color1"));
         Assert.True(Vector3.Distance(me.transform.position, copy.transform.position) < 0.5f);
         Assert.Equal(500, other.commonSettings.currentSettings[ZRSetting.HP, false].current);
         ZRModule gun = other.slotModules[ZRBattleSlot.Main];
@@ -127,6 +130,7 @@ public class TournamentTests
         Assert.Equal(shots, gun.points[0].childCount);
     }
 
+    // The rival's copy of the map's spawner shows the item the master's spawner put out.
     [Fact]
     public void PlayersDeathReachesItsCopyOnTheOtherClient()
     {
@@ -142,28 +146,15 @@ public class TournamentTests
     public void SpawnerCopyCarriesTheSpawnedItem()
     {
         Enter();
-        ZRSpawner source = Spawner("Spawner");
-        ZRSpawner copy = Spawner("SpawnerCopy");
+        ZRSpawner source = Object.FindObjectOfType<ZRSpawner>();
+        ZRSpawner copy = Object.Instantiate(source);
         PhotonNetwork.LinkCopy(source.GetComponent<PhotonView>(), copy.GetComponent<PhotonView>());
         Host.Run(5.5f);
-        Assert.Equal(3, source.itemId);
-        Assert.Equal(3, copy.itemId);
+        Assert.NotEqual(-1, source.itemId);
+        Assert.Equal(source.itemId, copy.itemId);
         source.HideItem();
         Host.Frame();
         Assert.Equal(-1, copy.itemId);
-    }
-
-    static ZRSpawner Spawner(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.AddComponent<PhotonView>();
-        go.AddComponent<ZRSpawnerSync>();
-        ZRSpawner s = go.AddComponent<ZRSpawner>();
-        s.spawnObjects.Add(new ZRSpawnSettings { itemId = 3, probability = 1 });
-        Scenes.Fill(s);
-        go.SetActive(true);
-        return s;
     }
 
     [Fact]
