@@ -192,12 +192,11 @@ public static class Scenes
         Resources.Spawn("Scene/Map");
     }
 
-    // The editor's wiring: onValueChanged calls Choose.
     static void ControlToggle(ZRControlMode mode)
     {
         ZRControlToggle t = Place<Toggle>(mode + "Toggle", canvas).gameObject.AddComponent<ZRControlToggle>();
         t.controlMode = mode;
-        t.GetComponent<Toggle>().onValueChanged.AddListener(on => t.Choose());
+        OnToggle(t, t.Choose);
     }
 
     static void Respawn(int team, Vector3 position)
