@@ -192,14 +192,20 @@ public class TournamentTests
         Assert.False(ZRWindowNetStatistic.instance.gameObject.activeSelf);
     }
 
-    [Fact]
-    public void UnreachableServerClosesTheStoryAndTellsSo()
+    // From the hangar into the tournament with the server out of reach.
+    static void FailToConnect()
     {
         Scenes.Start();
         PhotonNetwork.serverReachable = false;
         ZRStaff.SetTask(ZRStaff.instance.quests.First(q => q.id == 11));
         ZRStaff.instance.ToBattle(2);
         Host.Frame();
+    }
+
+    [Fact]
+    public void UnreachableServerClosesTheStoryAndTellsSo()
+    {
+        FailToConnect();
         Assert.False(ZRScreenStory.instance.gameObject.activeSelf);
         Assert.True(ZRWindowInfo.instance.gameObject.activeSelf);
         Assert.Equal("lblFailedToConnect".Translate(), ZRWindowInfo.instance.text.text);
@@ -209,11 +215,7 @@ public class TournamentTests
     [Fact]
     public void RetryAfterAFailureReusesTheConnector()
     {
-        Scenes.Start();
-        PhotonNetwork.serverReachable = false;
-        ZRStaff.SetTask(ZRStaff.instance.quests.First(q => q.id == 11));
-        ZRStaff.instance.ToBattle(2);
-        Host.Frame();
+        FailToConnect();
         PhotonNetwork.serverReachable = true;
         ZRStaff.SetTask(ZRStaff.instance.quests.First(q => q.id == 11));
         ZRStaff.instance.ToBattle(2);
