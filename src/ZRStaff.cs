@@ -274,8 +274,9 @@ public class ZRStaff : MonoBehaviour
         {
             if (openedWindow != null)
             {
-                openedWindow.Show(false);
+                ZRWindow window = openedWindow;
                 openedWindow = null;
+                window.Show(false);
             }
             else
             {

@@ -133,7 +133,7 @@ public class ZRStageController : Photon.MonoBehaviour {
 
 	[RPC]
 	void Destroyed(int photonViewId, int killerId){
-		PhotonView.Find(photonViewId).GetComponent<ZRCommonSettings>().Death(null, ZRDamageType.None, -1);
+		PhotonView.Find(photonViewId).GetComponent<ZRCommonSettings>().Death(PhotonView.Find(killerId).GetComponent<ZRVehicle>(), ZRDamageType.None, -1);
 	}
 
 	#endregion

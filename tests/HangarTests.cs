@@ -292,10 +292,16 @@ public class HangarTests
         Assert.False(daily.gameObject.activeSelf);
         Assert.True(credits.gameObject.activeSelf);
 
-        credits.Show(false);
+        Input.SetKeyUp(KeyCode.Escape);
+        Host.Frame();
         Assert.True(daily.gameObject.activeSelf);
         ZRDailyBonusItem[] items = daily.slider.GetComponentsInChildren<ZRDailyBonusItem>(true);
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, items.Select(i => i.day.text));
+        Input.SetKeyUp(KeyCode.Escape); // the window the credits opened is the one Escape closes next
+        Host.Frame();
+        Assert.False(daily.gameObject.activeSelf);
+        Assert.False(Application.quitRequested);
+        ZRWindowDailyBonus.Check();
         daily.Get();
         Assert.Equal(2548, Param(P.Money));
         Assert.Equal(1, PlayerPrefs.GetInt("Daily", 0));

@@ -142,6 +142,21 @@ public class TournamentTests
         Assert.True(copy.GetComponent<ZRCommonSettings>().destroyed);
     }
 
+    // The rival's client sees its vehicle die at my hands and relays it: the frag and the kill-feed line are mine.
+    [Fact]
+    public void RelayedDeathCountsTheLocalKillersFrag()
+    {
+        ZRVehicle me = Enter();
+        Rival(me);
+        ZRVehicle victim = PhotonNetwork.InstantiateFor(PhotonNetwork.otherPlayers[0], "Vehicles/Jeep", new Vector3(-3, 1, -40), Quaternion.identity).GetComponent<ZRVehicle>();
+        int lines = ZRAlertSystem.instance.alerts.Count;
+        ZRStageController rivals = Object.FindObjectsOfType<ZRStageController>().First(s => s != ZRStageController.instance);
+        rivals.photonView.RPC("Destroyed", PhotonTargets.Others, victim.sync.photonView.viewID, me.sync.photonView.viewID);
+        Assert.True(victim.commonSettings.destroyed);
+        Assert.Equal(1, PhotonNetwork.player.customProperties["frags"]);
+        Assert.Equal(me.name, ZRAlertSystem.instance.alerts[lines].killer.text);
+    }
+
     [Fact]
     public void SpawnerCopyCarriesTheSpawnedItem()
     {
