@@ -18,6 +18,8 @@ public static class Scenes
         PhotonNetwork.Reset();
         Host.levels = new System.Collections.Generic.List<string> { "lev_Loader", "lev_Hangar", "lev_Map1", "lev_Map2" };
         Host.buildScene = Build;
+        // The project's script execution order: the slot rows collect their toggles before the hangar refreshes them.
+        Host.startOrder = new System.Collections.Generic.List<Type> { typeof(ZRUpgradesInfo) };
         Application.LoadLevel(first);
         Host.Frame();
         Host.Frame();
@@ -27,7 +29,8 @@ public static class Scenes
     {
         Canvas();
         // Staff, localization and game services keep themselves across loads; the hangar holds them.
-        if (name == "lev_Hangar") Data("Staff", "Localization", "GameServices");
+        // Localization comes first: Staff's Awake translates the account label.
+        if (name == "lev_Hangar") Data("Localization", "Staff", "GameServices");
         Data("Effects", "Modules", "References", "Buffs", "Sounds");
         if (name == "lev_Hangar") Hangar();
         else if (name != "lev_Loader") Map(name);
@@ -122,6 +125,8 @@ public static class Scenes
         }
         info.mainWeapons = Part<ZRMainWeapons>("MainWeapons", info.transform);
         info.ability = Place<ZRAbilityButton>("Ability", info.transform);
+        info.ability.toggle.isOn = true; // it shows only while the ability is installed
+        OnToggle(info.ability.toggle, info.ability.Change);
         info.buyCredits.AddComponent<Button>();
         Data("Models");
         Place<ZRWindowInfo>("WindowInfo", canvas).gameObject.SetActive(false);

@@ -205,6 +205,22 @@ public class BattleTests
         Assert.False(beam.activeSelf);
     }
 
+    // Combo_3: three kills within its time by its weapon's own shots complete it.
+    [Fact]
+    public void WeaponComboCompletesWithItsWeapon()
+    {
+        ZRVehicle player = Battle();
+        player.SetSlot(B.Main, ZRStaff.instance.combos[3].weaponId);
+        Press(ZRAction.Shoot, true);
+        for (int i = 0; i < 3; i++)
+        {
+            ZRVehicle bot = Target();
+            Cur(bot, S.HP).current = 1;
+            Host.Run(1f);
+        }
+        Assert.Equal(1, player.commonSettings.statistic.combos[3]);
+    }
+
     // Unique modules charge from empty; shield armor and reflection; storm bolts; explosion generator blasts; the
     // flame gun only sounds.
     [Fact]

@@ -57,11 +57,19 @@ public class HangarMetaTests
         ZRWindowMap map = ZRWindowMap.instance;
         Assert.True(map.gameObject.activeSelf);
         Assert.Equal(1, ZRStaff.GetCurrentVehicle().id);
+        Assert.Equal(ZRItemState.Bought, ZRStaff.GetCurrentVehicle().state); // the player's own vehicle
         foreach (ZRTaskMapPoint p in map.points)
             if (p.type != ZRTaskType.Event) Assert.Equal(p.type, p.GetTask().type);
         // The tournament point starts out chosen.
         Assert.Same(Quest(11), ZRStaff.GetTask());
         Assert.Equal("Task_11_Name".Translate(), map.title.text);
+        // Every vehicle the arrows reach (2, 3, back to 1) opens the map on its act's main tasks.
+        for (int i = 0; i < 3; i++)
+        {
+            ZRStaff.instance.SetNextVehicleid(1);
+            map.Show(true);
+            Assert.Equal(ZRStaff.GetCurrentVehicle().id, map.points[0].GetTask().act);
+        }
 
         Host.Frame();
         // Events timer run out: every event point gets a task; keys granted per interval.
@@ -172,6 +180,7 @@ public class HangarMetaTests
 
         // Bought 24.5 days ago, 5 days are left; bought 40 days ago, the next hangar returns the base account.
         PlayerPrefs.SetInt("AccountDate", ZRTimer.Now() - 24 * 86400 - 43200);
+        Host.Reset(true); // an app restart
         Application.LoadLevel("lev_Hangar");
         Host.Frame();
         Assert.StartsWith("VIP: 5" + "lblDay".Translate(), ZRStaff.instance.accountInfo.text);
@@ -244,6 +253,8 @@ public class HangarMetaTests
         Assert.True(w.gameObject.activeSelf);
         Host.Frame();
         Assert.Equal(2, w.GetComponentsInChildren<ZRUIVoteVariant>().Length); // the third row is hidden
+        Assert.Equal(new[] { "A new vehicle?", "Should the next update bring a new vehicle?", "Yes", "No" },
+            new[] { w.title.text, w.description.text, w.variantsUI[0].title.text, w.variantsUI[1].title.text });
         w.variantsUI[1].toggle.isOn = true;
         Assert.True(w.voteButton.gameObject.activeSelf);
         string log = Log(w.Vote);

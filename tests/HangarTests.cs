@@ -45,7 +45,7 @@ public class HangarTests
 
         Staff.vehicles[3].enabled = false;
         Staff.SetNextVehicleid(1);
-        Assert.Equal(0, Staff.current.id);
+        Assert.Equal(1, Staff.current.id);
         Staff.SetNextVehicleid(-1);
         Assert.Equal(2, Staff.current.id);
     }
@@ -108,7 +108,7 @@ public class HangarTests
     // Opens the level-up window as the plus button does, with expa to pay.
     static ZRWindowLevelUp LevelUp()
     {
-        Hangar(0);
+        Hangar(1);
         ZRPlayer.ChangeValue(P.Expa, 1000);
         Staff.ShowLevelUp();
         return ZRWindowLevelUp.instance;
@@ -117,7 +117,7 @@ public class HangarTests
     // Moves the running level-up's start back, as time passing would.
     static void Pass(int levelUp, int seconds)
     {
-        string key = "Vehicle(0)_LevelUp(" + levelUp + ")";
+        string key = "Vehicle(1)_LevelUp(" + levelUp + ")";
         PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) - seconds);
         ZRVehicleInfo.Refresh();
     }
@@ -154,6 +154,13 @@ public class HangarTests
         Assert.Equal(-1, v.inUpgrade);
         Assert.Equal(2, v.expa.level);
         Assert.Equal(1, v.slotsCount);
+        Host.Frame();
+        Staff.ShowLevelUp();
+        w.ways[1].toggle.isOn = true;
+        w.Buy(); // the Slot way's second slot
+        locker.Accelerate();
+        Assert.Equal(2, v.slotsCount);
+        Assert.Equal("3", info.level.text);
     }
 
     [Fact]
@@ -181,7 +188,7 @@ public class HangarTests
         Pass(3, 60);
         Assert.Equal(-1, v.inUpgrade);
         Assert.Equal(1, v.expa.level);
-        Assert.Equal(3, v.abilityInstalled);
+        Assert.Equal(5, v.abilityInstalled);
         Assert.True(ZRVehicleInfo.instance.ability.gameObject.activeSelf);
     }
 
@@ -200,8 +207,9 @@ public class HangarTests
         }
 
         ZRAbilityButton ability = ZRVehicleInfo.instance.ability;
+        ability.toggle.isOn = false;
+        Assert.Equal(-1, PlayerPrefs.GetInt("Vehicle(1)_Module(Unique)", 5));
         ability.toggle.isOn = true;
-        ability.Change();
         Assert.Equal(5, PlayerPrefs.GetInt("Vehicle(1)_Module(Unique)", -1));
         Assert.Equal("1", Model(ZRModelType.Ability));
 
@@ -213,7 +221,7 @@ public class HangarTests
     [Fact]
     public void UpgradesAreBoughtLevelledAndDraggedIntoOneSlot()
     {
-        Hangar(0);
+        Hangar(1);
         Staff.current.BuySlot();
         Staff.current.BuySlot();
         ZRVehicleInfo.Refresh();
@@ -255,7 +263,7 @@ public class HangarTests
     [Fact]
     public void PaintChargesOnlyChangedSlotsAndInstallsOrDropsThePreview()
     {
-        Hangar(0);
+        Hangar(1);
         ZRWindowPaint w = ZRWindowPaint.instance;
         w.Show(true);
         Assert.Equal("0", w.cost.text);
@@ -267,7 +275,7 @@ public class HangarTests
         w.Buy();
         Assert.Equal(1448, Param(P.Money));
         Assert.Equal(new[] { 1, 4, 5 }, Staff.current.GetInstalledColors());
-        Assert.Equal(5, PlayerPrefs.GetInt("Vehicle(0)_Color(2)", 0));
+        Assert.Equal(5, PlayerPrefs.GetInt("Vehicle(1)_Color(2)", 0));
 
         ZRPlayer.ChangeValue(P.Money, -1400);
         w.colors[1].Change(1);

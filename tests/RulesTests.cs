@@ -56,7 +56,7 @@ public class RulesTests
 
         // Experience bars: each level's bar spans its table step; the last one is flat and full.
         Scenes.Start();
-        ZRExperience expa = ZRStaff.instance.vehs[0].expa;
+        ZRExperience expa = ZRStaff.instance.vehs[1].expa;
         ZRValue bar = expa.GetExpFromLevel(expa.GetLevelFromExperience(600), 600);
         Assert.Equal(new[] { 500f, 600f, 1200f }, new[] { bar.min, bar.current, bar.max });
         expa.experience = bar + 700f;
@@ -142,37 +142,36 @@ public class RulesTests
     public void LevelUpsRunOnTheirTimersAndAreKeptAcrossARestart()
     {
         Scenes.Start();
-        ZRStaff.instance.SetVehicleId(0);
-        ZRVehicleStaff buggy = ZRStaff.GetCurrentVehicle();
-        ZRLevelUp slot = buggy.GetLevelByWay(ZRLevelType.Slot);
-        buggy.Upgrade(slot);
+        ZRVehicleStaff jeep = ZRStaff.GetCurrentVehicle();
+        ZRLevelUp slot = jeep.GetLevelByWay(ZRLevelType.Slot);
+        jeep.Upgrade(slot);
         ZRVehicleInfo.Refresh();
         Assert.True(ZRVehicleInfo.instance.lockerUpgrade.gameObject.activeSelf);
 
         Restart();
-        buggy = ZRStaff.GetCurrentVehicle();
-        Assert.Equal(0, buggy.id);
-        Assert.Equal(buggy.levelUps.IndexOf(buggy.GetLevelByWay(ZRLevelType.Slot)), buggy.inUpgrade);
+        jeep = ZRStaff.GetCurrentVehicle();
+        Assert.Equal(1, jeep.id);
+        Assert.Equal(jeep.levelUps.IndexOf(jeep.GetLevelByWay(ZRLevelType.Slot)), jeep.inUpgrade);
         Assert.True(ZRVehicleInfo.instance.lockerUpgrade.gameObject.activeSelf);
         int money = ZRPlayer.GetParam(ZRUserParam.Money);
         ZRStaff.LevelUpFaster(slot.cost);
         Assert.Equal(money - slot.cost, ZRPlayer.GetParam(ZRUserParam.Money));
-        Assert.Equal(-1, buggy.inUpgrade);
-        Assert.Equal(1, buggy.expa.level);
-        Assert.Single(buggy.slots);
-        Assert.Equal(0, PlayerPrefs.GetInt(buggy.levelUps[2].timer.key, -1));
+        Assert.Equal(-1, jeep.inUpgrade);
+        Assert.Equal(1, jeep.expa.level);
+        Assert.Single(jeep.slots);
+        Assert.Equal(0, PlayerPrefs.GetInt(jeep.levelUps[2].timer.key, -1));
 
-        ZRLevelUp settings = buggy.GetLevelByWay(ZRLevelType.Settings);
-        buggy.Upgrade(settings);
+        ZRLevelUp settings = jeep.GetLevelByWay(ZRLevelType.Settings);
+        jeep.Upgrade(settings);
         PlayerPrefs.SetInt(settings.timer.key, Now() - settings.timer.duration - 5);
         Restart();
-        buggy = ZRStaff.GetCurrentVehicle();
-        Assert.Equal(-1, buggy.inUpgrade);
-        Assert.Equal(2, buggy.expa.level);
-        Assert.Single(buggy.slots);
-        Assert.Equal(1, buggy.GetLevelByWay(ZRLevelType.Slot).index);
-        Assert.Equal(1, buggy.GetLevelByWay(ZRLevelType.Settings).index);
-        Assert.Equal(buggy.levelUps[2].settings[ZRSetting.HP, false].max, buggy.GetSettings()[ZRSetting.HP, false].max);
+        jeep = ZRStaff.GetCurrentVehicle();
+        Assert.Equal(-1, jeep.inUpgrade);
+        Assert.Equal(2, jeep.expa.level);
+        Assert.Single(jeep.slots);
+        Assert.Equal(1, jeep.GetLevelByWay(ZRLevelType.Slot).index);
+        Assert.Equal(1, jeep.GetLevelByWay(ZRLevelType.Settings).index);
+        Assert.Equal(jeep.levelUps[2].settings[ZRSetting.HP, false].max, jeep.GetSettings()[ZRSetting.HP, false].max);
     }
 
     /// <summary>
@@ -183,10 +182,9 @@ public class RulesTests
     public void UpgradeTakesMoneyThenExpaPerLevelUntilUpgraded()
     {
         Scenes.Start();
-        ZRStaff.instance.SetVehicleId(0);
-        ZRVehicleStaff buggy = ZRStaff.GetCurrentVehicle();
-        buggy.BuySlot();
-        buggy.slots[0].SetUpgrade(0);
+        ZRVehicleStaff jeep = ZRStaff.GetCurrentVehicle();
+        jeep.BuySlot();
+        jeep.slots[0].SetUpgrade(0);
         ZRVehicleInfo.Refresh();
         Host.Frame();
         ZRUpgradesInfo info = ZRUpgradesInfo.instance;
@@ -222,6 +220,7 @@ public class RulesTests
         Assert.Equal(ZRItemState.Upgraded, upgrade.state);
         Assert.Equal(upgrade.expa.maxLevel, upgrade.expa.level);
         Assert.Equal(0, ZRStaff.GetCurrentVehicle().slots[0].upgId);
+        Assert.True(ZRUpgradesInfo.instance.upgradesInfo[0].levelGroup.gameObject.activeSelf);
     }
 
     /// <summary>

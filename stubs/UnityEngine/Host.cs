@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the host's side (frame loop, messages by name, scenes), Time, Application, PlayerPrefs, Debug, Screen.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -14,6 +15,8 @@ namespace UnityEngine
         public static Action<string> buildScene;
         /// <summary>The host's scene list (Application.levelCount, level index).</summary>
         public static List<string> levels = new List<string>();
+        /// <summary>Script execution order (a project setting): these scripts' pending Starts run first, in this order.</summary>
+        public static List<Type> startOrder = new List<Type>();
         /// <summary>Raised once per frame after Update and coroutines.</summary>
         public static event Action frameEnded;
 
@@ -86,7 +89,7 @@ namespace UnityEngine
         {
             for (int guard = 0; guard < 100 && pendingStarts.Count > 0; guard++)
             {
-                MonoBehaviour[] list = pendingStarts.ToArray();
+                MonoBehaviour[] list = pendingStarts.OrderBy(Order).ToArray();
                 pendingStarts.Clear();
                 bool any = false;
                 foreach (MonoBehaviour b in list)
@@ -99,6 +102,8 @@ namespace UnityEngine
                 if (!any) break;
             }
         }
+
+        static int Order(MonoBehaviour b) { int i = startOrder.IndexOf(b.GetType()); return i < 0 ? startOrder.Count : i; }
 
         static bool Ready(MonoBehaviour b) { return b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 
