@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Scenes
@@ -101,9 +102,10 @@ public static class Scenes
         return go.GetComponent<T>();
     }
 
-    // What a scene wires in the editor: a toggle calls its row's method.
-    static void OnToggle(Component row, UnityEngine.Events.UnityAction call)
+    // What a scene wires in the editor: a toggle calls its row's method (and is one of a group's radio choices).
+    static void OnToggle(Component row, UnityEngine.Events.UnityAction call, ToggleGroup group = null)
     {
+        row.GetComponent<Toggle>().group = group;
         row.GetComponent<Toggle>().onValueChanged.AddListener(on => call());
     }
 
@@ -145,22 +147,27 @@ public static class Scenes
         Part<ZRTutorialSystem>("Tutorial", canvas);
         ZRWindowTutorial.instance.gameObject.SetActive(false);
         ZRWindowVoting voting = Part<ZRWindowVoting>("WindowVoting", canvas);
-        foreach (ZRUIVoteVariant v in voting.variantsUI) OnToggle(v, v.Choose);
+        ToggleGroup variants = voting.gameObject.AddComponent<ToggleGroup>();
+        foreach (ZRUIVoteVariant v in voting.variantsUI) OnToggle(v, v.Choose, variants);
         voting.gameObject.SetActive(false);
         Place<Button>("Poll", canvas).onClick.AddListener(() => voting.Show(0));
         Place<ZRWindowRate>("WindowRate", canvas);
         Place<ZRWindowNetStatistic>("WindowNetStatistic", canvas);
         ZRToggle weapons = Part<ZRToggle>("MainWeaponToggle", canvas);
         Toggle[] t = weapons.GetComponentsInChildren<Toggle>(true);
+        ToggleGroup group = weapons.gameObject.AddComponent<ToggleGroup>();
         for (int i = 0; i < t.Length; i++)
         {
             int k = i;
-            OnToggle(t[i], () => weapons.SetSlot(k));
+            OnToggle(t[i], () => weapons.SetSlot(k), group);
         }
         ZROtherGameButton other = Place<ZROtherGameButton>("OtherGame", canvas);
         other.gameObject.AddComponent<Button>().onClick.AddListener(other.Click);
         Place<ZRCameraStaff>("HangarCamera").enabled = true;
-        Place<ZRSlider>("HangarSlider", canvas);
+        ZRSlider slider = Place<ZRSlider>("HangarSlider", canvas);
+        EventTrigger.Entry drag = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
+        drag.callback.AddListener(e => slider.OnDrag());
+        slider.gameObject.AddComponent<EventTrigger>().triggers.Add(drag);
     }
 
     static void Map(string name)
@@ -186,17 +193,18 @@ public static class Scenes
         Place<ZRComboSystem>("Combos", canvas);
         Place<ZRAlertSystem>("Alerts", canvas);
         Place<ZRStatusBar>("MainStatus", canvas);
-        ControlToggle(ZRControlMode.Direction);
-        ControlToggle(ZRControlMode.Arcade);
+        ToggleGroup controls = Place<ToggleGroup>("Controls", canvas);
+        ControlToggle(ZRControlMode.Direction, controls);
+        ControlToggle(ZRControlMode.Arcade, controls);
         Resources.Spawn("Scene/Spawn");
         Resources.Spawn("Scene/Map");
     }
 
-    static void ControlToggle(ZRControlMode mode)
+    static void ControlToggle(ZRControlMode mode, ToggleGroup group)
     {
-        ZRControlToggle t = Place<Toggle>(mode + "Toggle", canvas).gameObject.AddComponent<ZRControlToggle>();
+        ZRControlToggle t = Place<Toggle>(mode + "Toggle", group.transform).gameObject.AddComponent<ZRControlToggle>();
         t.controlMode = mode;
-        OnToggle(t, t.Choose);
+        OnToggle(t, t.Choose, group);
     }
 
     static void Respawn(int team, Vector3 position)

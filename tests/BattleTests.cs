@@ -439,7 +439,10 @@ public class BattleTests
     {
         ZRVehicle player = Battle();
         Assert.Equal(ZRControlMode.Arcade, player.controlMode);
-        Object.FindObjectsOfType<ZRControlToggle>().Single(t => t.controlMode == ZRControlMode.Direction).GetComponent<Toggle>().isOn = true;
+        Toggle[] t = Object.FindObjectsOfType<ZRControlToggle>().Select(c => c.GetComponent<Toggle>()).ToArray(); // Direction, Arcade
+        t[0].isOn = true;
+        t[0].isOn = false; // tapped again: it stays chosen
+        Assert.True(t[0].isOn && !t[1].isOn);
         Assert.Equal(ZRControlMode.Direction, player.controlMode);
         ZRTask task = ZRStaff.GetTask();
         ZRUIDispatcher.instance.ToHangar();

@@ -263,6 +263,9 @@ public class BattleWorldTests
         player.transform.position = Vector3.zero;
         Host.Frame();
         Assert.Equal(0f, player.rigidbody.drag);
+        player.rigidbody.velocity = player.transform.forward * 2; // released: the idle car's brakes stop it
+        Host.Run(4);
+        Assert.Equal(0f, Mathf.Abs(player.rigidbody.velocity.x) + Mathf.Abs(player.rigidbody.velocity.z), 3);
         ZRRoad road = Object.FindObjectOfType<ZRRoad>();
         Assert.All(road.GetComponent<MeshFilter>().mesh.vertices, v => Assert.Equal(0.05f, road.transform.TransformPoint(v).y, 3));
     }

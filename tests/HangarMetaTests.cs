@@ -143,7 +143,9 @@ public class HangarMetaTests
         int award = int.Parse(result.money.text), expaAward = int.Parse(result.expa.text);
         float weapon = Weapon();
 
-        result.Show(false);
+        Input.SetKeyUp(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(result.gameObject.activeSelf);
         Assert.Equal(money + award, ZRPlayer.GetParam(ZRUserParam.Money));
         Assert.Equal(expa + expaAward, ZRPlayer.GetParam(ZRUserParam.Expa));
         Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
@@ -151,8 +153,7 @@ public class HangarMetaTests
         int id = ZRStaff.GetCurrentVehicle().mainWeaponId;
         Assert.NotEqual(0f, ZRMainWeapons.instance.weaponsInfo[id].expa.fillAmount);
         Assert.Equal(ZRStaff.instance.modules[id].expa.experience.percent, ZRMainWeapons.instance.weaponsInfo[id].expa.fillAmount);
-        Input.SetKeyUp(KeyCode.Escape); // closes the window it opened once more: nothing more is credited
-        Host.Frame();
+        result.Show(false); // closed once more: nothing more is credited
         Assert.Equal(money + award, ZRPlayer.GetParam(ZRUserParam.Money));
         Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
         Assert.True(Services.progress.ContainsKey("ach_hunter"));
@@ -244,7 +245,8 @@ public class HangarMetaTests
         Assert.True(w.gameObject.activeSelf);
         Host.Frame();
         Assert.Equal(2, w.GetComponentsInChildren<ZRUIVoteVariant>().Length); // the third row is hidden
-        w.variantsUI[1].toggle.isOn = true;
+        foreach (int i in new[] { 0, 1, 1 }) w.variantsUI[i].toggle.isOn = !w.variantsUI[i].toggle.isOn; // taps
+        Assert.True(!w.variantsUI[0].toggle.isOn && w.variantsUI[1].toggle.isOn);
         Assert.True(w.voteButton.gameObject.activeSelf);
         string log = Log(w.Vote);
         Assert.Contains("Voting, Poll_1, Poll_1_No, 1", log);
@@ -364,7 +366,7 @@ public class HangarMetaTests
 
         ZRSlider slider = UnityEngine.Object.FindObjectOfType<ZRSlider>();
         Input.SetAxis("Mouse Y", 3);
-        slider.OnDrag();
+        slider.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnDrag(null);
         Assert.Equal(new Vector3(0, 6, 0), slider.transform.position);
     }
 }

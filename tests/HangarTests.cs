@@ -193,8 +193,10 @@ public class HangarTests
         Staff.SetVehicleId(1);
         foreach (int i in new[] { 2, 0, 1 })
         {
-            // One toggle of the group on, the others off.
-            foreach (Toggle o in t) o.isOn = o == t[i];
+            // A tap chooses a weapon and turns the others off; tapping it again changes nothing.
+            t[i].isOn = true;
+            t[i].isOn = false;
+            Assert.Equal(new[] { i }, Enumerable.Range(0, t.Length).Where(k => t[k].isOn));
             Assert.Equal(i, PlayerPrefs.GetInt("Vehicle(1)_Module(Main)", -1));
             Assert.Equal(i.ToString(), Model(ZRModelType.Weapon));
         }

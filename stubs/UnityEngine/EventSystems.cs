@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.EventSystems): UIBehaviour, event data, handler interfaces, EventTrigger.
+// Stand-in for the Unity engine (UnityEngine.EventSystems): UIBehaviour, event data, handler interfaces, EventTrigger (runs its entries on a drag).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -22,9 +22,9 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler { void OnDrop(PointerEventData eventData); }
 
-    public enum EventTriggerType { PointerClick = 4 }
+    public enum EventTriggerType { PointerClick = 4, Drag = 5 }
 
-    public class EventTrigger : MonoBehaviour
+    public class EventTrigger : MonoBehaviour, IDragHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -37,5 +37,11 @@ namespace UnityEngine.EventSystems
         [NonSerialized] List<Entry> m_Delegates = new List<Entry>();
 
         public List<Entry> triggers { get { if (m_Delegates == null) m_Delegates = new List<Entry>(); return m_Delegates; } set { m_Delegates = value; } }
+
+        // The event system calls this on a drag over the object: the Drag entries run.
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            foreach (Entry e in triggers.ToArray()) if (e.eventID == EventTriggerType.Drag) e.callback.Invoke(eventData);
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
                 if (time + 1e-6 < delayed[i].Value) continue;
                 Object o = delayed[i].Key;
                 delayed.RemoveAt(i--);
-                Object.Destroy(o);
+                Object.DestroyNow(o);
             }
             if (frameEnded != null) frameEnded();
             Input.EndFrame();
@@ -63,7 +63,7 @@ namespace UnityEngine
             // lose their handlers; a failing handler does not stop the reset.
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null)
-                    try { Object.Destroy(go); } catch (Exception) { }
+                    try { Object.DestroyNow(go); } catch (Exception) { }
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -137,7 +137,7 @@ namespace UnityEngine
             string name = pendingLevel;
             pendingLevel = null;
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transform.parent == null && !go.keep) Object.Destroy(go);
+                if (!go.destroyed && go.transform.parent == null && !go.keep) Object.DestroyNow(go);
             Application.loadedLevelName = name;
             if (buildScene != null) buildScene(name);
             int index = Math.Max(0, levels.IndexOf(name));

@@ -31,10 +31,14 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        // As in Unity, the object ends at the end of the frame (t seconds on); until then it is still found.
         public static void Destroy(Object obj, float t)
         {
+            if (obj != null) Host.delayed.Add(new KeyValuePair<Object, double>(obj, Host.time + t));
+        }
+        internal static void DestroyNow(Object obj)
+        {
             if (obj == null) return;
-            if (t > 0f) { Host.delayed.Add(new KeyValuePair<Object, double>(obj, Host.time + t)); return; }
             if (obj is GameObject go) GameObject.DestroyObject(go);
             else if (obj is Transform) { }
             else if (obj is Component c) c.gameObject.RemoveComponent(c);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rigidbodies moved by velocity, raycasts, trigger and collision messages, wheels).
+// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rigidbodies moved by velocity, raycasts, trigger and collision messages, wheels that brake).
 using System;
 using System.Collections.Generic;
 
@@ -196,11 +196,23 @@ namespace UnityEngine
             if (useGravity) v += Physics.gravity * dt;
             v = v * Mathf.Clamp01(1f - drag * dt);
             w = w * Mathf.Clamp01(1f - angularDrag * dt);
+            Brake(dt, all);
             if (w.magnitude > 7f) w = w.normalized * 7f;
             if (!moved) t.position += v * dt;
             float wm = w.magnitude;
             if (wm > 1e-6f) t.rotation = Quaternion.Mul(Quaternion.AngleAxis(wm * dt * Mathf.Rad2Deg, w), t.rotation);
             Rest(dt, all);
+        }
+
+        // A grounded wheel's brake torque slows the body's horizontal motion by torque / radius as a force, never reversing it.
+        void Brake(float dt, List<Collider> all)
+        {
+            float force = 0f; WheelHit hit;
+            foreach (Collider c in all)
+                if (c is WheelCollider wc && wc.brakeTorque > 0f && wc.attachedRigidbody == this && wc.GetGroundHit(out hit)) force += wc.brakeTorque / wc.WorldRadius;
+            Vector3 h = new Vector3(v.x, 0f, v.z);
+            float speed = h.magnitude;
+            if (force > 0f && speed > 0f) v -= h * (Math.Min(force / M * dt, speed) / speed);
         }
 
         // Plain ground contact: a body sinking into a static solid collider is lifted onto its top.

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.UI): UI components; they keep their state, nothing is drawn.
+// Stand-in for the Unity engine (UnityEngine.UI): UI components; they keep their state, nothing is drawn; a ToggleGroup keeps one toggle on.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -50,6 +51,7 @@ namespace UnityEngine.UI
 
         [SerializeField] bool m_IsOn;
         [NonSerialized] ToggleEvent m_OnValueChanged = new ToggleEvent();
+        ToggleGroup m_Group;
 
         public ToggleEvent onValueChanged
         {
@@ -57,12 +59,35 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        // A change raises onValueChanged.
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set { if (m_Group != null) m_Group.toggles.Remove(this); m_Group = value; if (value != null) value.toggles.Add(this); }
+        }
+
+        // A change raises onValueChanged. In a group (while active), one turning on turns the others off, and
+        // the last one on stays on unless the group allows switching off (the event still goes out, as in Unity).
         public bool isOn
         {
             get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (m_Group != null && gameObject.activeInHierarchy && (value || (!m_Group.allowSwitchOff && !m_Group.toggles.Exists(t => t.m_IsOn))))
+                {
+                    m_IsOn = true;
+                    foreach (Toggle t in m_Group.toggles.ToArray()) if (t != this) t.isOn = false;
+                }
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+        internal List<Toggle> toggles = new List<Toggle>();
     }
 
     public class InputField : Selectable
