@@ -127,7 +127,6 @@ public static class Scenes
         }
         info.mainWeapons = Part<ZRMainWeapons>("MainWeapons", info.transform);
         info.ability = Place<ZRAbilityButton>("Ability", info.transform);
-        info.ability.toggle.isOn = true; // it shows only while the ability is installed
         OnToggle(info.ability.toggle, info.ability.Change);
         info.buyCredits.AddComponent<Button>();
         Data("Models");
@@ -139,14 +138,17 @@ public static class Scenes
         Place<ZRWindowGameModes>("WindowGameModes", canvas);
         ZRWindowMap map = Part<ZRWindowMap>("WindowMap", canvas);
         foreach (ZRTaskMapPoint p in map.GetComponentsInChildren<ZRTaskMapPoint>(true)) OnToggle(p, p.Select);
-        foreach (ZRActButton a in map.GetComponentsInChildren<ZRActButton>(true)) OnToggle(a, a.Send);
+        ToggleGroup acts = map.actSslider.gameObject.AddComponent<ToggleGroup>();
+        acts.allowSwitchOff = true; // Load turns the other acts off itself
+        foreach (ZRActButton a in map.GetComponentsInChildren<ZRActButton>(true)) OnToggle(a, a.Send, acts);
         foreach (ZRUILevelUpWay w in Part<ZRWindowLevelUp>("WindowLevelUp", canvas).ways) OnToggle(w, w.Choose);
         ZRWindowUpgradesStore store = Part<ZRWindowUpgradesStore>("WindowUpgradesStore", canvas);
         foreach (ZRUpgradeStore u in store.GetComponentsInChildren<ZRUpgradeStore>(true)) OnToggle(u, u.Choose);
         Place<ZRWindowUpgrade>("WindowUpgrade", canvas);
         Part<ZRWindowPaint>("WindowPaint", canvas);
         Part<ZRWindowDailyBonus>("WindowDailyBonus", canvas).gameObject.SetActive(false);
-        Place<ZRWindowCredits>("WindowCredits", canvas);
+        // Active so its Start runs, off the screen until it is shown.
+        Place<ZRWindowCredits>("WindowCredits", canvas).transform.localPosition = new Vector3(0, 5000, 0);
         Place<ZRWindowLogin>("WindowLogin", canvas);
         Place<ZRWindowStore>("WindowStore", canvas).itemStorePrefab = (GameObject)Resources.Load("UI/UIStoreItem");
         Part<ZRTutorialSystem>("Tutorial", canvas);

@@ -30,8 +30,9 @@ public class ZRAbilityButton : MonoBehaviour
             icon.sprite = ZRStaff.GetModules()[weaponId].icon;
         }
 
-        // Hidden when abilityInstalled is -1, even if abilityId was valid.
-        gameObject.SetActive(vehicle.abilityInstalled != -1);
+        // Shown once a Uniq step installed the ability; on while it is installed.
+        gameObject.SetActive(vehicle.GetLevelByWay(ZRLevelType.Uniq).index > 0);
+        toggle.isOn = vehicle.abilityInstalled != -1;
     }
 
     public void Change()

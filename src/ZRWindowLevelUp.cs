@@ -43,6 +43,7 @@ public class ZRWindowLevelUp : ZRWindow
     public static void Show(ZRVehicleStaff vehicle)
     {
         instance.vehicle = vehicle;
+        instance.selection = null;
         instance.Show(true);
 
         instance.Refresh();

@@ -70,6 +70,15 @@ public class HangarMetaTests
             map.Show(true);
             Assert.Equal(ZRStaff.GetCurrentVehicle().id, map.points[0].GetTask().act);
         }
+        // The acts are one choice: Act1 tapped on the bought Truck's map shows act 1 (the Jeep's);
+        // arrowed back to the Truck, the map opens on act 2 again.
+        ZRStaff.Buy(2);
+        map.Show(true);
+        map.acts[0].toggle.isOn = true;
+        Assert.Equal(1, map.points[0].GetTask().act);
+        ZRStaff.instance.SetNextVehicleid(1);
+        map.Show(true);
+        Assert.Equal(2, map.points[0].GetTask().act);
 
         Host.Frame();
         // Events timer run out: every event point gets a task; keys granted per interval.
@@ -147,6 +156,7 @@ public class HangarMetaTests
 
         ZRWindowResult result = ZRWindowResult.instance;
         Assert.True(result.gameObject.activeSelf);
+        Assert.NotEqual(Vector3.zero, ZRWindowCredits.instance.transform.localPosition); // only the result is shown
         Assert.Equal("3", result.frags.text);
         int award = int.Parse(result.money.text), expaAward = int.Parse(result.expa.text);
         float weapon = Weapon();

@@ -190,6 +190,26 @@ public class HangarTests
         Assert.Equal(1, v.expa.level);
         Assert.Equal(5, v.abilityInstalled);
         Assert.True(ZRVehicleInfo.instance.ability.gameObject.activeSelf);
+
+        // The second Uniq step levels the installed ability.
+        int level = ZRStaff.GetModules()[5].expa.level;
+        Staff.ShowLevelUp();
+        w.ways[2].toggle.isOn = true;
+        Assert.True(w.buyButton.gameObject.activeSelf);
+        w.Buy();
+        Pass(6, 900);
+        Assert.Equal(level + 1, ZRStaff.GetModules()[5].expa.level);
+
+        // A done way chosen here leaves the next vehicle's window on its own first way.
+        Staff.ShowLevelUp();
+        w.ways[2].toggle.isOn = true;
+        Assert.False(w.buyButton.gameObject.activeSelf);
+        w.Show(false);
+        ZRStaff.Buy(2);
+        ZRPlayer.ChangeValue(P.Expa, 150);
+        Staff.ShowLevelUp();
+        w.Buy();
+        Assert.Equal(1, Staff.current.inUpgrade);
     }
 
     [Fact]
@@ -208,10 +228,31 @@ public class HangarTests
             Assert.Equal(i.ToString(), Model(ZRModelType.Weapon));
         }
 
+        // The Uniq way installs the ability: the button shows, on.
+        ZRPlayer.ChangeValue(P.Expa, 300);
+        Staff.ShowLevelUp();
+        ZRWindowLevelUp.instance.ways[2].toggle.isOn = true;
+        ZRWindowLevelUp.instance.Buy();
+        ZRVehicleInfo.instance.lockerUpgrade.Accelerate();
         ZRAbilityButton ability = ZRVehicleInfo.instance.ability;
+        Assert.True(ability.toggle.isOn);
         ability.toggle.isOn = false;
         Assert.Equal(-1, PlayerPrefs.GetInt("Vehicle(1)_Module(Unique)", 5));
+        // Switched off, it stays off but shown through an arrow and a restart.
+        Staff.SetNextVehicleid(1);
+        Staff.SetNextVehicleid(-1);
+        Host.Reset(true);
+        Application.LoadLevel("lev_Hangar");
+        Host.Frame();
+        Host.Frame();
+        ability = ZRVehicleInfo.instance.ability;
+        Assert.True(ability.gameObject.activeSelf && !ability.toggle.isOn);
         ability.toggle.isOn = true;
+        // The Truck has none installed; back on the Jeep the toggle is on again.
+        Staff.SetNextVehicleid(1);
+        Assert.False(ability.toggle.isOn);
+        Staff.SetNextVehicleid(-1);
+        Assert.True(ability.toggle.isOn);
         Assert.Equal(5, PlayerPrefs.GetInt("Vehicle(1)_Module(Unique)", -1));
         Assert.Equal("1", Model(ZRModelType.Ability));
 
@@ -301,6 +342,7 @@ public class HangarTests
         ZRWindowCredits credits = ZRWindowCredits.instance;
         Assert.False(daily.gameObject.activeSelf);
         Assert.True(credits.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, credits.transform.localPosition);
 
         Input.SetKeyUp(KeyCode.Escape);
         Host.Frame();

@@ -246,14 +246,16 @@ public class RulesTests
     }
 
     /// <summary>
-    /// A shield's Armor, put on its owner while active, scales the damage taken: half armor
-    /// halves it, full armor stops it; with the shield down damage is whole again.
+    /// The Tank's ability is the shield. Its Armor, put on its owner while active, scales the damage
+    /// taken: half armor halves it, full armor stops it; with the shield down damage is whole again.
     /// </summary>
     [Fact]
     public void ShieldArmorScalesTheDamageTaken()
     {
         Scenes.Start();
-        ZRStaff.SetWeapon(ZRBattleSlot.Unique, 3);
+        ZRStaff.Buy(3);
+        ZRStaff.instance.SetVehicleId(3);
+        ZRStaff.SetWeapon(ZRBattleSlot.Unique, ZRStaff.GetCurrentVehicle().abilityId); // as the Uniq way installs it
         ZRVehicle player = Battle();
         ZRShield shield = player.GetComponentsInChildren<ZRShield>().Single();
         ZRVehicle bot = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("EnemiesSingle/Bot01"), new Vector3(0, 1, 20), Quaternion.identity)).GetComponent<ZRVehicle>();
