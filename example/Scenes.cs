@@ -180,6 +180,12 @@ public static class Scenes
         GameObject ground = new GameObject("Terrain"); // roads lie on the collider of this name
         ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         ground.transform.position = new Vector3(0, -0.5f, 0);
+        foreach (Vector3 edge in new[] { Vector3.forward, Vector3.back, Vector3.right, Vector3.right * -1 }) // a solid wall along each edge
+        {
+            GameObject wall = new GameObject("Wall");
+            wall.AddComponent<BoxCollider>().size = new Vector3(edge.x == 0 ? 400 : 1, 4, edge.z == 0 ? 400 : 1);
+            wall.transform.position = edge * 200 + Vector3.up * 2;
+        }
         Respawn(-1, new Vector3(0, 1, 0));
         Respawn(1, new Vector3(0, 1, 40));
         Respawn(1, new Vector3(30, 1, 30));

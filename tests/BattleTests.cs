@@ -112,6 +112,8 @@ public class BattleTests
         Host.Run(3f);
         Assert.True(car.transform.forward.x > 0.7f);
         Assert.False(car.dir.gameObject.activeSelf);
+        Host.Run(30f); // the map's wall holds it on the ground
+        Assert.True(car.transform.position.y > -0.1f && car.transform.position.x < 200);
     }
 
     // A car stalled before a wall backs up; a bot chases the player, and goes back home once an empty tank kills it.
@@ -170,7 +172,7 @@ public class BattleTests
         hp = HP(bot);
         Input.SetAxis("Vertical", 1);
         Host.Run(3f);
-        Assert.True(HP(bot) < hp);
+        Assert.True(HP(bot) < hp && player.transform.position.z < bot.transform.position.z - 2); // rammed, not passed
     }
 
     // Launcher: a shell per shot (none from an empty cage), refilled, exploding on contact over its scope; the

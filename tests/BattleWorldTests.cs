@@ -266,6 +266,13 @@ public class BattleWorldTests
         player.rigidbody.velocity = player.transform.forward * 2; // released: the idle car's brakes stop it
         Host.Run(4);
         Assert.Equal(0f, Mathf.Abs(player.rigidbody.velocity.x) + Mathf.Abs(player.rigidbody.velocity.z), 3);
+        Input.SetAxis("Vertical", 1);
+        Host.Run(1.5f);
+        ETCInput.SetAxis("Horizontal", 1); // full steer: the wheels' grip turns the motion with the car
+        Host.Run(1);
+        Vector3 move = player.rigidbody.velocity;
+        Assert.True(Vector3.Dot(move, player.transform.forward) > 0.9f * move.magnitude);
+        ETCInput.SetAxis("Horizontal", 0);
         ZRRoad road = Object.FindObjectOfType<ZRRoad>();
         Assert.All(road.GetComponent<MeshFilter>().mesh.vertices, v => Assert.Equal(0.05f, road.transform.TransformPoint(v).y, 3));
     }

@@ -198,11 +198,14 @@ public static class PhotonNetwork
     }
 
     // From now on copy reads what source writes (Serialize), and RPCs to Others on either reach the other.
-    // The copy takes the source's view id, as a networked object has one id on every client.
+    // The copy takes the source's view id, as a networked object has one id on every client; being in the other
+    // client's world, its body does not hold the source's.
     public static void LinkCopy(PhotonView source, PhotonView copy)
     {
         copy.viewID = source.viewID;
         copy.source = source;
+        Rigidbody body = copy.GetComponent<Rigidbody>();
+        if (body != null) body.copyOf = source.GetComponent<Rigidbody>();
         if (!source.Copies.Contains(copy)) source.Copies.Add(copy);
     }
 

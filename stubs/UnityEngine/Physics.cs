@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rigidbodies moved by velocity, raycasts, trigger and collision messages, wheels that brake).
+// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rigidbodies moved by velocity, solid boxes that hold each other, raycasts, trigger and collision messages, wheels that brake and grip).
 using System;
 using System.Collections.Generic;
 
@@ -152,6 +152,7 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public Vector3 centerOfMass;
+        internal Rigidbody copyOf; // the body this one is another client's copy of (set by the Photon stand-in)
 
         public Vector3 velocity { get { return v; } set { v = value; } }
 
@@ -196,7 +197,7 @@ namespace UnityEngine
             if (useGravity) v += Physics.gravity * dt;
             v = v * Mathf.Clamp01(1f - drag * dt);
             w = w * Mathf.Clamp01(1f - angularDrag * dt);
-            Brake(dt, all);
+            Wheels(dt, all);
             if (w.magnitude > 7f) w = w.normalized * 7f;
             if (!moved) t.position += v * dt;
             float wm = w.magnitude;
@@ -204,18 +205,22 @@ namespace UnityEngine
             Rest(dt, all);
         }
 
-        // A grounded wheel's brake torque slows the body's horizontal motion by torque / radius as a force, never reversing it.
-        void Brake(float dt, List<Collider> all)
+        // Grounded wheels grip sideways (the body keeps a tenth of its motion along its right axis) and their brake
+        // torque slows its horizontal motion by torque / radius as a force, never reversing it.
+        void Wheels(float dt, List<Collider> all)
         {
-            float force = 0f; WheelHit hit;
+            float force = 0f; bool grip = false; WheelHit hit;
             foreach (Collider c in all)
-                if (c is WheelCollider wc && wc.brakeTorque > 0f && wc.attachedRigidbody == this && wc.GetGroundHit(out hit)) force += wc.brakeTorque / wc.WorldRadius;
+                if (c is WheelCollider wc && wc.attachedRigidbody == this && wc.GetGroundHit(out hit)) { grip = true; force += Math.Max(wc.brakeTorque, 0f) / wc.WorldRadius; }
+            Vector3 r = transform.TransformDirection(Vector3.right);
+            if (grip) v -= r * (Vector3.Dot(v, r) * 0.9f);
             Vector3 h = new Vector3(v.x, 0f, v.z);
             float speed = h.magnitude;
             if (force > 0f && speed > 0f) v -= h * (Math.Min(force / M * dt, speed) / speed);
         }
 
-        // Plain ground contact: a body sinking into a static solid collider is lifted onto its top.
+        // Plain contact: a body sinking into a static solid collider is lifted onto its top; deeper in, or in another
+        // body, its solid box is pushed out sideways.
         void Rest(float dt, List<Collider> all)
         {
             float lift = 0f;
@@ -227,11 +232,13 @@ namespace UnityEngine
                 {
                     if (s.isTrigger || s is WheelCollider) continue;
                     Rigidbody sr = s.attachedRigidbody;
-                    if (sr == this || (sr != null && !sr.isKinematic)) continue;
+                    if (sr == this || (sr != null && sr.copyOf == this)) continue;
                     Bounds sb = s.bounds;
                     if (cb.min.x >= sb.max.x || cb.max.x <= sb.min.x || cb.min.z >= sb.max.z || cb.max.z <= sb.min.z) continue;
                     float pen = sb.max.y - cb.min.y;
-                    if (pen > 0f && cb.max.y > sb.min.y && pen <= cb.extents.y + Math.Abs(v.y) * dt + 0.01f && pen > lift) lift = pen;
+                    if (pen <= 0f || cb.max.y <= sb.min.y) continue;
+                    if ((sr == null || sr.isKinematic) && pen <= cb.extents.y + Math.Abs(v.y) * dt + 0.01f) lift = Math.Max(lift, pen);
+                    else if (!(c is WheelCollider)) { Push(cb, sb); cb = c.bounds; }
                 }
             }
             if (lift > 0f)
@@ -239,6 +246,19 @@ namespace UnityEngine
                 transform.position += Vector3.up * lift;
                 if (v.y < 0f) v.y = 0f;
             }
+        }
+
+        // Out along the shallower horizontal axis, to within a skin so the contact is still reported; the velocity into
+        // the other is dropped.
+        void Push(Bounds cb, Bounds sb)
+        {
+            float px = Math.Min(cb.max.x - sb.min.x, sb.max.x - cb.min.x), pz = Math.Min(cb.max.z - sb.min.z, sb.max.z - cb.min.z);
+            Vector3 n = px < pz ? new Vector3(cb.center.x < sb.center.x ? -1 : 1, 0, 0) : new Vector3(0, 0, cb.center.z < sb.center.z ? -1 : 1);
+            float p = Math.Min(px, pz) - 0.01f;
+            if (p <= 0f) return;
+            transform.position += n * p;
+            float into = Vector3.Dot(v, n);
+            if (into < 0f) v -= n * into;
         }
     }
 
