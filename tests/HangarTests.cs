@@ -241,10 +241,7 @@ public class HangarTests
         // Switched off, it stays off but shown through an arrow and a restart.
         Staff.SetNextVehicleid(1);
         Staff.SetNextVehicleid(-1);
-        Host.Reset(true);
-        Application.LoadLevel("lev_Hangar");
-        Host.Frame();
-        Host.Frame();
+        RulesTests.Restart();
         ability = ZRVehicleInfo.instance.ability;
         Assert.True(ability.gameObject.activeSelf && !ability.toggle.isOn);
         ability.toggle.isOn = true;

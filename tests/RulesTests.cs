@@ -8,7 +8,7 @@ public class RulesTests
     /// <summary>
     /// An app restart: every object gone, PlayerPrefs kept, the hangar built again.
     /// </summary>
-    static void Restart()
+    internal static void Restart()
     {
         Host.Reset(true);
         PhotonNetwork.Reset();
@@ -253,8 +253,7 @@ public class RulesTests
     public void ShieldArmorScalesTheDamageTaken()
     {
         Scenes.Start();
-        ZRStaff.Buy(3);
-        ZRStaff.instance.SetVehicleId(3);
+        ZRStaff.Buy(3); // the Tank, chosen
         ZRStaff.SetWeapon(ZRBattleSlot.Unique, ZRStaff.GetCurrentVehicle().abilityId); // as the Uniq way installs it
         ZRVehicle player = Battle();
         ZRShield shield = player.GetComponentsInChildren<ZRShield>().Single();
