@@ -128,6 +128,7 @@ public static class Scenes
         info.mainWeapons = Part<ZRMainWeapons>("MainWeapons", info.transform);
         info.ability = Place<ZRAbilityButton>("Ability", info.transform);
         OnToggle(info.ability.toggle, info.ability.Change);
+        info.ability.toggle.gameObject.AddComponent<ZRToggle>().slot = ZRBattleSlot.Unique;
         info.buyCredits.AddComponent<Button>();
         Data("Models");
         Place<ZRWindowInfo>("WindowInfo", canvas).gameObject.SetActive(false);

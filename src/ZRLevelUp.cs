@@ -67,9 +67,8 @@ public class ZRLevelUp
                 break;
 
             case ZRLevelType.Uniq:
-                // -1 means the ability is not installed yet; on the first completion it is
-                // installed, afterwards it is levelled.
-                if (vehicle.abilityInstalled == -1)
+                // The way's first step installs the ability, a later one levels it.
+                if (this.index == 0)
                 {
                     ZRStaff.SetWeapon(vehicle.id, ZRBattleSlot.Unique, vehicle.abilityId);
                 }

@@ -27,8 +27,14 @@ public class ZRModuleStaff : ZRItemStaff
         this.expa.Save("Module(" + this.id + ")_Expa");
     }
 
+    /// <summary>
+    /// Raises the level and saves a total that reaches at least the new level's start, so Init
+    /// reads the same level back.
+    /// </summary>
     public void LevelUp()
     {
         this.Upgrade();
+        this.expa.experience.current = Mathf.Max(this.expa.experience.current, this.expa.experience.min);
+        this.expa.Save("Module(" + this.id + ")_Expa");
     }
 }

@@ -20,6 +20,13 @@ public class HangarTests
         Staff.SetVehicleId(vehicle);
     }
 
+    // The ability models shown on the chosen vehicle's model; "" for none.
+    static string AbilityShown()
+    {
+        Transform a = ZRModelDispatcher.instance.current[ZRModelType.Vehicle].FindChild("Abilities");
+        return string.Concat(Enumerable.Range(0, a.childCount).Select(a.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
+    }
+
     static Toggle[] WeaponToggles() { return GameObject.Find("MainWeaponToggle").GetComponentsInChildren<Toggle>(); }
 
     [Fact]
@@ -191,14 +198,17 @@ public class HangarTests
         Assert.Equal(5, v.abilityInstalled);
         Assert.True(ZRVehicleInfo.instance.ability.gameObject.activeSelf);
 
-        // The second Uniq step levels the installed ability.
+        // The second Uniq step levels the installed ability, also while it is switched off.
         int level = ZRStaff.GetModules()[5].expa.level;
+        ZRVehicleInfo.instance.ability.toggle.isOn = false;
         Staff.ShowLevelUp();
         w.ways[2].toggle.isOn = true;
         Assert.True(w.buyButton.gameObject.activeSelf);
         w.Buy();
         Pass(6, 900);
         Assert.Equal(level + 1, ZRStaff.GetModules()[5].expa.level);
+        Assert.False(ZRVehicleInfo.instance.ability.toggle.isOn);
+        Assert.Equal(-1, v.abilityInstalled);
 
         // A done way chosen here leaves the next vehicle's window on its own first way.
         Staff.ShowLevelUp();
@@ -210,6 +220,14 @@ public class HangarTests
         Staff.ShowLevelUp();
         w.Buy();
         Assert.Equal(1, Staff.current.inUpgrade);
+
+        // The level holds at the next hangar load and in the battle's module.
+        RulesTests.Restart();
+        Assert.Equal(level + 1, ZRStaff.GetModules()[5].expa.level);
+        Staff.SetVehicleId(1);
+        ZRVehicleInfo.instance.ability.toggle.isOn = true;
+        ZRVehicle car = RulesTests.Battle();
+        Assert.Equal(55f, car.slotModules[ZRBattleSlot.Unique].settings[ZRSetting.Damage, false].current, 3);
     }
 
     [Fact]
@@ -244,18 +262,22 @@ public class HangarTests
         RulesTests.Restart();
         ability = ZRVehicleInfo.instance.ability;
         Assert.True(ability.gameObject.activeSelf && !ability.toggle.isOn);
+        Assert.Equal("", AbilityShown());
         ability.toggle.isOn = true;
-        // The Truck has none installed; back on the Jeep the toggle is on again.
+        // The Truck has none installed; back on the Jeep the toggle is on again, its model shown.
         Staff.SetNextVehicleid(1);
         Assert.False(ability.toggle.isOn);
+        Assert.Equal("", AbilityShown());
         Staff.SetNextVehicleid(-1);
         Assert.True(ability.toggle.isOn);
         Assert.Equal(5, PlayerPrefs.GetInt("Vehicle(1)_Module(Unique)", -1));
-        Assert.Equal("1", Model(ZRModelType.Ability));
+        Assert.Equal("1", AbilityShown());
 
-        ZRVehicle car = ((GameObject)Object.Instantiate(Resources.Load("VehiclesSingle/Jeep"))).GetComponent<ZRVehicle>();
+        ZRVehicle car = RulesTests.Battle();
         Assert.Equal(1, car.slotModules[ZRBattleSlot.Main].id);
         Assert.Equal(5, car.slotModules[ZRBattleSlot.Unique].id);
+        RulesTests.Restart();
+        Assert.Equal("1", AbilityShown());
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public class RulesTests
     /// <summary>
     /// The first main mission's map with its story closed, without the bot spawner.
     /// </summary>
-    static ZRVehicle Battle()
+    internal static ZRVehicle Battle()
     {
         ZRStaff.SetTask(ZRStaff.GetNextTask(ZRTaskType.Main, null));
         ZRStaff.instance.ToBattle(2);
