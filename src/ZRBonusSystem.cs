@@ -86,7 +86,7 @@ public class ZRBonusSystem : MonoBehaviour
     /// </summary>
     int GetWeightBonus()
     {
-        float t = Random.Range(0f, 1f);
+        float t = Random.Range(0f, this.summ);
         float s = this.summ;
 
         for (int i = 0; i < bonuses.Count; i++)
@@ -114,7 +114,7 @@ public class ZRBonusSystem : MonoBehaviour
         }
         else
         {
-            Instantiate(Resources.Load("BonusesSingle/" + bonuses[index].name), point.position, point.rotation);
+            PhotonNetwork.InstantiateSceneObject("Bonuses/" + bonuses[index].name, point.position, point.rotation, 0, null);
         }
     }
 

@@ -170,7 +170,7 @@ public class ZRCar : ZRVehicle
             rigidbody.AddTorque(0, steerAngle * Mathf.Sign(accelC) * bodyAngularForce * settings[ZRSetting.AngularSpeed, false].current, 0);
         }
 
-        float add1 = 0;
+        float add1 = brakeC;
         
         if (Mathf.Abs(accelC) > 0)
         {
@@ -200,8 +200,7 @@ public class ZRCar : ZRVehicle
         }
         else
         {
-            // Brake torque is applied only with no throttle; while accelerating the brake values
-            // from CarMove are not used here.
+            // With no throttle CarMove asks for the full brake.
             add1 = brakeC;
         }
 

@@ -46,9 +46,16 @@ public class ZRComboSystem : MonoBehaviour
         cb.transform.localScale = Vector3.one;
     }
 
+    System.Collections.Generic.Dictionary<ZRCombo, Coroutine> checks = new System.Collections.Generic.Dictionary<ZRCombo, Coroutine>();
+
+    /// <summary>
+    /// A streak begun again stops the countdown left from the one cleared before it.
+    /// </summary>
     public static void BeginCheck(ZRCombo combo)
     {
-        instance.StartCoroutine(instance.CheckCombo(combo));
+        if (instance.checks.ContainsKey(combo))
+            instance.StopCoroutine(instance.checks[combo]);
+        instance.checks[combo] = instance.StartCoroutine(instance.CheckCombo(combo));
     }
 
     /// <summary>

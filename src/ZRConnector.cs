@@ -174,6 +174,7 @@ public class ZRConnector : Photon.MonoBehaviour {
 		if (go.GetPhotonView().isMine){
 			ZRGameController.SetController(r);
 		}
+		StopAllCoroutines(); // the last level's waiter
 		StartCoroutine(StageControllerWaiter());
 	}
 

@@ -26,6 +26,7 @@ public class ZREffects : MonoBehaviour
     public static GameObject Play(int id, int variant, Vector3 position, Quaternion rotation, float size)
     {
         var go = Play(id, variant, position, rotation);
+        if (go == null) return null;
 
         var psys = go.GetComponentsInChildren<ParticleSystem>();
 
@@ -39,7 +40,7 @@ public class ZREffects : MonoBehaviour
 
     public static GameObject Play(int id, int variant, Vector3 position, Quaternion rotation)
     {
-        // Id -1 means no effect and returns null, which the sized overload would then dereference.
+        // Id -1 means no effect and returns null.
         if (id == -1)
         {
             return null;

@@ -84,8 +84,6 @@ public class ZRGameServices : MonoBehaviour
         ZRAchievementSettings achieve = instance.achievements[id];
         if (achieve.purpose.peaked) return;
 
-        int prev = Mathf.RoundToInt(achieve.purpose.percent * 100);
-
         if (replace) achieve.purpose.current = value;
         else
         {
@@ -94,7 +92,7 @@ public class ZRGameServices : MonoBehaviour
 
         int curr = Mathf.RoundToInt(achieve.purpose.percent * 100);
         Debug.Log(achieve.name + ": " + curr + "%");
-        Social.ReportProgress(achieve.id, (double)(curr - prev), (bool success) => 
+        Social.ReportProgress(achieve.id, (double)curr, (bool success) => 
         {
             if (success)
             {

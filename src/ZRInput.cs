@@ -55,6 +55,7 @@ public class ZRInput : MonoBehaviour
     void Update()
     {
         Axis();
+        Actions();
     }
 
     float x, y;

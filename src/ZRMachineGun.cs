@@ -32,7 +32,7 @@ public class ZRMachineGun : ZRModule {
 
 		GameObject effect = ZREffects.Play (useEffect, -1, point.position, point.rotation, muzzlesSize);
 		// The muzzle flash is parented so it follows the barrel.
-		effect.transform.parent = point.transform;
+		if (effect != null) effect.transform.parent = point.transform;
 		Hit (point, target);
 
 	}
@@ -97,7 +97,7 @@ public class ZRMachineGun : ZRModule {
 
 	void OnDrawGizmosSelected() {
 
-		if (points.Length > 0) {
+		if (points.Length > 0 && pointCurrent >= 0) {
 			Gizmos.DrawSphere (points [pointCurrent].transform.position, 0.25f);
 			Debug.DrawRay (points [pointCurrent].transform.position, points [pointCurrent].transform.forward, Color.yellow);
 		}

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Respawn button enabled once value.percent reaches about 0.99, with the bar mirroring the same
-/// percent.
+/// Respawn button enabled once the respawn countdown's value.percent falls to about 0.01, with the
+/// bar mirroring the same percent.
 /// </summary>
 public class ZRRespawnButton : MonoBehaviour
 {
@@ -23,7 +23,7 @@ public class ZRRespawnButton : MonoBehaviour
             return;
         }
 
-        // Same as percent < 0.99 with the terms reordered.
+        // Same as percent > 0.01: the timer counts down, and Respawn waits for it to run out.
         if (1 - value.percent < 0.99f)
         {
             if (btn.interactable)

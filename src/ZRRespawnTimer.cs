@@ -18,9 +18,12 @@ public class ZRRespawnTimer : MonoBehaviour
 
     void OnVehicleChooseReaction(ZRVehicle vehicle)
     {
+        // A later vehicle choice releases the earlier one first.
+        if (this.vehicle != null)
+        {
+            this.vehicle.commonSettings.OnTimerEvent -= Timer;
+        }
         this.vehicle = vehicle;
-        // A later vehicle choice subscribes again without removing the earlier handler, and only
-        // the last vehicle is released on destroy.
         vehicle.commonSettings.OnTimerEvent += Timer;
     }
 

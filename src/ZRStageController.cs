@@ -52,6 +52,7 @@ public class ZRStageController : Photon.MonoBehaviour {
 		if (!started){
 			StartStage();
 		}
+		startedCor = false;
 	}
 
 	public static void StartStage(){

@@ -32,6 +32,9 @@ public class ZRStatusBar : MonoBehaviour {
 			return;
 		}
 		if (vehicle.ai) return;
+		if (this.vehicle != null){
+			this.vehicle.OnInstalledModuleEvent -= OnInstalledModuleReaction;
+		}
 		this.vehicle = vehicle;
 		if (vehicle.slotModules.ContainsKey(slot)){
 			module = vehicle.slotModules[slot];

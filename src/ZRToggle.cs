@@ -81,7 +81,7 @@ public class ZRToggle : MonoBehaviour
         if (toggles == null || toggles.Length == 0)
             toggles = GetComponentsInChildren<UnityEngine.UI.Toggle>();
 				
-        // A single toggle stores 1 for on and 0 for off.
-        ZRStaff.SetWeapon(vehicleId, slot, toggles[0].isOn ? 1 : 0);
+        // A single toggle stores 1 for on and -1 (none installed) for off.
+        ZRStaff.SetWeapon(vehicleId, slot, toggles[0].isOn ? 1 : -1);
 	}
 }

@@ -219,7 +219,7 @@ public abstract class ZRVehicle : MonoBehaviour
     {
         destroyed = false;
 
-        gameObject.layer = LayerMask.NameToLayer("Vehicle");
+        gameObject.SetLayerRecursively(LayerMask.NameToLayer("Vehicle"));
 
         ZRGameController.VehicleRespawned(this);
 
@@ -365,8 +365,15 @@ public abstract class ZRVehicle : MonoBehaviour
             return;
         }
 
-        slotModules[slot].UnSubscribe();
-        slotModules[slot].gameObject.SetActive(false);
+        // Every copy fitted to the slot's transforms, not only the last one kept.
+        foreach (Transform t in slots[slot])
+        {
+            foreach (ZRModule copy in t.GetComponentsInChildren<ZRModule>())
+            {
+                copy.UnSubscribe();
+                copy.gameObject.SetActive(false);
+            }
+        }
         slotModules[slot] = null;
 
         OnInstalledModuleEvent(slot, -1);

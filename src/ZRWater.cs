@@ -59,7 +59,7 @@ public class ZRWater : MonoBehaviour
         {            
             // Extra drag while inside damps the bobbing. Exit sets drag to zero, not to the body's
             // earlier value.
-            coll.GetComponent<Rigidbody>().drag = 2f;
+            coll.GetComponent<Rigidbody>().drag = drag;
         }
     }
 

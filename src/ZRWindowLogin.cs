@@ -56,7 +56,8 @@ public class ZRWindowLogin : ZRWindow
     {
         if (save)
         {
-            PlayerPrefs.SetString("password", password);
+            // Only a hash of the password is kept; one loaded from here is already hashed.
+            PlayerPrefs.SetString("password", password == PlayerPrefs.GetString("password", string.Empty) ? password : Hash(password));
         }
         else
         {
@@ -77,5 +78,10 @@ public class ZRWindowLogin : ZRWindow
         loginField.text = login;
         passwordField.text = password;
         saveToggle.isOn = save;
+    }
+
+    static string Hash(string text)
+    {
+        return System.Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)));
     }
 }

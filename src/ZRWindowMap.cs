@@ -118,9 +118,9 @@ public class ZRWindowMap : ZRWindow
 
         if (countKeys > 0)
         {
-            // Sets the grant time to now, not to lastTimeKeys + countKeys * keysTimer, so a partly
-            // elapsed interval is lost (the 10 leftover seconds in the example above).
-            lastTimeKeys = time;
+            // Moves the grant time by whole intervals, so a partly elapsed one (the 10 leftover
+            // seconds in the example above) is kept.
+            lastTimeKeys += countKeys * keysTimer;
            ZRPlayer.ChangeValue(ZRUserParam.Keys, countKeys);
 
            PlayerPrefs.SetInt("DateKeys", lastTimeKeys);
@@ -129,9 +129,8 @@ public class ZRWindowMap : ZRWindow
         // Can be negative. Integer division then rounds toward zero, so the digits can show a
         // minus sign.
         int left = eventsTimer - (time - lastTime);
-        // min is the total minutes, not minutes within the hour. With left = 3700, this shows
-        // 01:61:40.
-        int min = left / 60;
+        // Minutes within the hour. With left = 3700, this shows 01:01:40.
+        int min = left / 60 % 60;
         int sec = left % 60;
         int hours = left/3600;
 

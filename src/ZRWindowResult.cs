@@ -58,8 +58,8 @@ public class ZRWindowResult : ZRWindow
 
         // With no saved vehicle (-1), the transport cost is 0.
         int cost = vehicleId >= 0 ? ZRStaff.instance.vehicles[vehicleId].GetTransportCost() : 0;
-        // task.type is read here before the null check below, so a null task throws at this point.
-        statistic.CalculateAward(1, 1, cost, task.type);
+        // With no task the award takes CalculateAward's default type.
+        statistic.CalculateAward(1, 1, cost, task != null ? task.type : ZRTaskType.Tournament);
 
         // QUEST
         if (task != null && task.status == ZRTaskStatus.Complete)

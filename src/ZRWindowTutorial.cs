@@ -99,11 +99,11 @@ public class ZRWindowTutorial : ZRWindow
 
     /// <summary>
     /// Needs the parents and siblings lists from the last Refresh, matched to the stage's
-    /// highlights by index.
+    /// highlights by index. Restored last first, so each sibling index is taken as it was saved.
     /// </summary>
     void Complete()
     {
-           for (int i = 0; i < stage.highlights.Count; i++)
+           for (int i = stage.highlights.Count - 1; i >= 0; i--)
             {
                 Transform h = stage.highlights[i];
 

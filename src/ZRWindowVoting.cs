@@ -74,6 +74,7 @@ public class ZRWindowVoting : ZRWindow
                 continue;
             }
 
+            variantsUI[i].gameObject.SetActive(true);
             variantsUI[i].title.text = voting.variants[i].title.Translate();
             variantsUI[i].icon.sprite = voting.variants[i].icon;
             variantsUI[i].id = i;

@@ -158,6 +158,13 @@ public class BattleTests
         int shot = hits;
         Host.Run(1f);
         Assert.Equal(shot, hits);
+        Input.SetButton("Shoot", true); // the keyboard's fire button
+        Host.Run(1f);
+        Assert.InRange(hits - shot, 4, 5);
+        Input.SetButton("Shoot", false);
+        shot = hits;
+        Host.Run(1f);
+        Assert.Equal(shot, hits);
 
         ZRModule gun = Slot(player, B.Main);
         float hp = HP(bot);
@@ -221,6 +228,14 @@ public class BattleTests
             Host.Run(1f);
         }
         Assert.Equal(1, player.commonSettings.statistic.combos[3]);
+
+        // A kill by another weapon ends the next streak; one begun again at once counts down once a second.
+        Press(ZRAction.Shoot, false);
+        ZRVehicle[] bots = { Bot(0, 30), Bot(5, 30), Bot(10, 30) };
+        Host.Frame();
+        for (int i = 0; i < 3; i++) bots[i].commonSettings.Change(S.HP, -10000, ZRDamageType.None, player, -1, i == 1 ? 0 : 2);
+        Host.Run(2.5f);
+        Assert.Equal(18, ZRStaff.instance.combos[3].timer.current);
     }
 
     // Unique modules charge from empty; shield armor and reflection; storm bolts; explosion generator blasts; the
@@ -344,6 +359,7 @@ public class BattleTests
         Host.Run(1f);
         Assert.True(!player.destroyed && Cur(player, S.HP).peaked && AtHome(player));
         Assert.Same(player.transform, part.parent);
+        Assert.DoesNotContain(player.GetComponentsInChildren<Transform>(true), t => t.gameObject.layer == LayerMask.NameToLayer("Destroyed"));
     }
 
     // Team and armor rules; a player ram kill counts Destroy; the respawn button waits for its timer.

@@ -309,5 +309,6 @@ public class BattleWorldTests
         Assert.Equal(new Vector3(1, 2, 3), fx.transform.position);
         Assert.Equal(2f, fx.GetComponent<ParticleSystem>().startSize);
         Assert.Null(ZREffects.Play(-1, 0, Vector3.zero, Quaternion.identity));
+        Assert.Null(ZREffects.Play(-1, -1, Vector3.zero, Quaternion.identity, 2f));
     }
 }

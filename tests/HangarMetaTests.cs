@@ -176,6 +176,9 @@ public class HangarMetaTests
         Assert.Equal(1, ZRPlayer.GetParam(ZRUserParam.Battles));
         Assert.True(Services.progress.ContainsKey("ach_hunter"));
         Assert.True(Services.progress.ContainsKey("ach_campaign"));
+
+        ZRWindowResult.Show(new ZRStatisticSystem(), null); // a result with no task shows too
+        Assert.True(result.gameObject.activeSelf);
     }
 
     [Fact]
@@ -331,7 +334,7 @@ public class HangarMetaTests
         Assert.Equal(50, Services.progress["ach_hunter"]);
         Assert.Equal(5, PlayerPrefs.GetInt("Achievement_2", 0));
         ZRGameServices.CheckAchievement(2, 2, false);
-        Assert.Equal(20, Services.progress["ach_hunter"]);
+        Assert.Equal(70, Services.progress["ach_hunter"]); // the total, not the step
 
         ZRGameServices.CheckAchievement(0, 1, true);
         Services.progress.Clear();

@@ -437,6 +437,10 @@ public class HangarTests
         w.Show(true);
         Type(w, "Ace", "pw", true);
         w.Show(false);
-        Assert.Equal("pw", PlayerPrefs.GetString("password", ""));
+        string kept = PlayerPrefs.GetString("password", "");
+        Assert.True(kept.Length > 0 && kept != "pw"); // a hash, not the password
+        w.Show(true);
+        w.Show(false);
+        Assert.Equal(kept, PlayerPrefs.GetString("password", ""));
     }
 }

@@ -60,7 +60,9 @@ public class TournamentTests
         Assert.Equal(120, stage.stageTimer.current);
         Assert.Equal("lblWaitForFirstBlood".Translate(), stage.timer.text);
 
+        bot.commonSettings.bonusSystem.bonuses[0].probability = 1;
         bot.commonSettings.Death(me);
+        Assert.True(Object.FindObjectOfType<ZRBonus>().GetComponent<PhotonView>().viewID > 0); // the room's bonus
         Host.Run(1);
         Assert.Equal("1:59", stage.timer.text);
         Assert.Equal(1, PhotonNetwork.player.customProperties["frags"]);
@@ -88,6 +90,15 @@ public class TournamentTests
             Assert.Equal(120, ZRStageController.instance.stageTimer.current);
             Host.Run(3);
             Assert.True(ZRStageController.instance.stageTimer.current < 120);
+
+            // Paused and resumed: the stage waits again, then goes on.
+            Host.Pause(true);
+            Host.Pause(false);
+            float left = ZRStageController.instance.stageTimer.current;
+            Host.Run(110);
+            Assert.Equal(left, ZRStageController.instance.stageTimer.current);
+            Host.Run(15);
+            Assert.True(ZRStageController.instance.stageTimer.current < left);
         }
         finally { Host.deltaTime = dt; }
     }

@@ -274,6 +274,7 @@ namespace UnityEngine
             co.Step();
             return co;
         }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; Host.coroutines.Remove(routine); } }
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
     }
 

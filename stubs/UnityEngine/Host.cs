@@ -59,6 +59,9 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Frame();
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every live behaviour.</summary>
+        public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
+
         /// <summary>Destroys every object and clears prefs (kept with keepPrefs, as on an app restart), time, URLs and the level name.</summary>
         public static void Reset(bool keepPrefs = false)
         {

@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<string> buttons = new HashSet<string>(), buttonsUp = new HashSet<string>();
         static bool mouseDown;
         static Vector3 mouse;
         static Touch[] current = new Touch[0];
@@ -21,8 +22,8 @@ namespace UnityEngine
         public static bool simulateMouseWithTouches { get; set; }
 
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
+        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
+        public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && mouseDown; }
         public static Vector3 mousePosition { get { return mouse; } }
@@ -34,13 +35,15 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         public static void SetKeyUp(KeyCode key) { keysUp.Add(key); }
+        // Held until released; the release is seen for one frame.
+        public static void SetButton(string buttonName, bool down) { if (down) buttons.Add(buttonName); else if (buttons.Remove(buttonName)) buttonsUp.Add(buttonName); }
         public static void SetMouse(bool down, Vector3 position) { mouseDown = down; mouse = position; }
         public static void SetTouches(params Touch[] list) { current = list == null ? new Touch[0] : (Touch[])list.Clone(); }
 
         // Called by Host.Frame at the end of each frame: one-frame states end.
-        internal static void EndFrame() { keysUp.Clear(); }
+        internal static void EndFrame() { keysUp.Clear(); buttonsUp.Clear(); }
 
         // Called by Host.Reset: nothing is pressed.
-        internal static void Clear() { axes.Clear(); EndFrame(); mouseDown = false; mouse = Vector3.zero; current = new Touch[0]; }
+        internal static void Clear() { axes.Clear(); buttons.Clear(); EndFrame(); mouseDown = false; mouse = Vector3.zero; current = new Touch[0]; }
     }
 }
