@@ -170,6 +170,7 @@ public class ZRCar : ZRVehicle
             rigidbody.AddTorque(0, steerAngle * Mathf.Sign(accelC) * bodyAngularForce * settings[ZRSetting.AngularSpeed, false].current, 0);
         }
 
+        // The brake CarMove asks for, with or without throttle.
         float add1 = brakeC;
         
         if (Mathf.Abs(accelC) > 0)
@@ -197,11 +198,6 @@ public class ZRCar : ZRVehicle
                     rigidbody.AddForce(transform.forward * sign * accelC * bodyForce * rigidbody.mass);
                 }
             }
-        }
-        else
-        {
-            // With no throttle CarMove asks for the full brake.
-            add1 = brakeC;
         }
 
         for (int i = 0; i < drivingWheels.Count; i++)

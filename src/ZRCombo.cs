@@ -54,6 +54,14 @@ public class ZRCombo
         return this.expaAward;
     }
 
+    /// <summary>
+    /// The award for count completions in one battle: only the first can pay the unlock award.
+    /// </summary>
+    public int GetAward(int count)
+    {
+        return count > 0 ? this.GetAward() + (count - 1) * this.expaAward : 0;
+    }
+
     public void Complete(Transform victim, ZRCommonSettings killer)
     {
         this.check = false;

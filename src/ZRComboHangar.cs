@@ -29,8 +29,8 @@ public class ZRComboHangar : MonoBehaviour
         if (amount > 0)
         {
             icon.sprite = ZRStaff.instance.combos[id].icon;
-            // The first pays GetAward, the rest the plain award, e.g. 3 combos at 50 each shows 150.
-            award.text = (ZRStaff.instance.combos[id].GetAward() + (amount - 1) * ZRStaff.instance.combos[id].expaAward).ToString();
+            // E.g. 3 combos at 50 each shows 150.
+            award.text = ZRStaff.instance.combos[id].GetAward(amount).ToString();
             PlayerPrefs.SetInt("Combo_" + id, PlayerPrefs.GetInt("Combo_" + id, 0) + amount);
         }
     }

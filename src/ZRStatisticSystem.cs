@@ -103,9 +103,7 @@ public class ZRStatisticSystem
         // multiplied.
         for (int i = 0; i < ZRStaff.instance.combos.Count; i++)
         {
-            // Only the first completion pays GetAward (the unlock award the first time).
-            if (this.combos[i] > 0)
-                this.expa += ZRStaff.instance.combos[i].GetAward() + (this.combos[i] - 1) * ZRStaff.instance.combos[i].expaAward;
+            this.expa += ZRStaff.instance.combos[i].GetAward(this.combos[i]);
         }
         Debug.Log("Money result: " + this.money);
     }
