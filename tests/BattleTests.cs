@@ -55,7 +55,7 @@ public class BattleTests
 
     static ZRModule Slot(ZRVehicle v, B s) { return v.slotModules[s]; }
 
-    // Job 1: the tap starts the single mode; the timer reddens and beeps at 5 s; at zero the hangar shows the result.
+    // The tap starts the single mode; the timer reddens and beeps at 5 s; at zero the hangar shows the result.
     [Fact]
     public void SingleBattleStartsAndEndsOnTheTimer()
     {
@@ -85,7 +85,7 @@ public class BattleTests
         Assert.True(ZRWindowResult.instance.gameObject.activeSelf);
     }
 
-    // Job 2: keyboard or (stronger) ETC stick drive the car, spending fuel; arcade marker; direction mode turns.
+    // Keyboard or (stronger) ETC stick drive the car, spending fuel; arcade marker; direction mode turns.
     [Fact]
     public void PlayerDrivesWithKeyboardAndJoystick()
     {
@@ -142,7 +142,7 @@ public class BattleTests
         Assert.True(Vector3.Distance(bot.transform.position, new Vector3(10, 0, 20)) < 5);
     }
 
-    // Job 3: a held fire button fires the machine gun at its rate, release stops it; it spares its own team and
+    // A held fire button fires the machine gun at its rate, release stops it; it spares its own team and
     // doubles damage on a critical strike; ramming hurts.
     [Fact]
     public void HeldFireButtonFiresTheMachineGunAtItsRate()
@@ -294,7 +294,7 @@ public class BattleTests
         Assert.Equal(n + 1, played.Count);
     }
 
-    // Job 4: the first live enemy in range is aimed at (turret, HP bar, aim line); not the dead, allies, far.
+    // The first live enemy in range is aimed at (turret, HP bar, aim line); not the dead, allies, far.
     [Fact]
     public void GuidancePicksTheEnemyInRange()
     {
@@ -317,7 +317,7 @@ public class BattleTests
         Assert.Same(foe.commonSettings, gun.guidanceSystem.Aiming());
     }
 
-    // Job 5: a kill (statistic, effect, bonus, body removed); the player dies, counts down, respawns restored.
+    // A kill (statistic, effect, bonus, body removed); the player dies, counts down, respawns restored.
     [Fact]
     public void KillDeathAndRespawn()
     {
@@ -392,7 +392,7 @@ public class BattleTests
         Assert.Equal(30, ZRUIDispatcher.instance.respawnTimer.current);
     }
 
-    // Job 6: bonuses repair and buff the weapons for the buff duration (bots take none); periodic buffs tick; a
+    // Bonuses repair and buff the weapons for the buff duration (bots take none); periodic buffs tick; a
     // spawner puts out the item its odds pick, fitted when driven over.
     [Fact]
     public void BonusesRepairAndBuff()

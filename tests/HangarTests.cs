@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using P = ZRUserParam;
 
-// Hangar jobs (issue 6, jobs 1-8), each started where the scene starts it.
+// Hangar jobs, each started where the scene starts it.
 public class HangarTests
 {
     static ZRStaff Staff { get { return ZRStaff.instance; } }

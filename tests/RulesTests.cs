@@ -224,7 +224,7 @@ public class RulesTests
     }
 
     /// <summary>
-    /// Issue 4, item 1: holding fire sends Down every frame; the main weapon fires at its RPM.
+    /// Holding fire sends Down every frame; the main weapon fires at its RPM.
     /// </summary>
     [Fact]
     public void HoldingFireShootsAtTheModulesRate()

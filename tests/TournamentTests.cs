@@ -141,7 +141,6 @@ public class TournamentTests
         Assert.Equal(shots, gun.points[0].childCount);
     }
 
-    // The rival's copy of the map's spawner shows the item the master's spawner put out.
     [Fact]
     public void PlayersDeathReachesItsCopyOnTheOtherClient()
     {
@@ -168,6 +167,7 @@ public class TournamentTests
         Assert.Equal(me.name, ZRAlertSystem.instance.alerts[lines].killer.text);
     }
 
+    // The rival's copy of the map's spawner shows the item the master's spawner put out.
     [Fact]
     public void SpawnerCopyCarriesTheSpawnedItem()
     {
