@@ -14,7 +14,7 @@ public class ZRControlToggle : MonoBehaviour
     {
         toggle = GetComponent<Toggle>();
 
-        toggle.isOn = PlayerPrefs.GetInt("ControlMode", 1) == (int)controlMode;
+        toggle.isOn = PlayerPrefs.GetInt("ControlMode", (int)ZRControlMode.Arcade) == (int)controlMode;
     }
 
     public void Choose()

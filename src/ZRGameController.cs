@@ -57,7 +57,7 @@ public class ZRGameController : MonoBehaviour
 
         // Mode defaults to 2 when no preference is stored; the value is cast straight to
         // ZRPlayerMode.
-        playerMode = (ZRPlayerMode)PlayerPrefs.GetInt("Mode", 2);
+        playerMode = (ZRPlayerMode)PlayerPrefs.GetInt("Mode", (int)ZRPlayerMode.Single);
 
         switch (playerMode)
         {

@@ -426,7 +426,7 @@ public class ZRStaff : MonoBehaviour
 
         if (task.type == ZRTaskType.Tournament)
         {
-            mode = 3;
+            mode = (int)ZRPlayerMode.Multiplayer;
             if(ZRConnector.instance == null)
                 Instantiate(Resources.Load("System/Connector"));
             else

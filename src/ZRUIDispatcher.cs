@@ -87,7 +87,7 @@ public class ZRUIDispatcher : MonoBehaviour
     public static void SetControl()
     {
         // Falls back to mode value 1 when nothing is saved.
-        SetControl((ZRControlMode)PlayerPrefs.GetInt("ControlMode", 1));
+        SetControl((ZRControlMode)PlayerPrefs.GetInt("ControlMode", (int)ZRControlMode.Arcade));
     }
 
     public static void SetControl(ZRControlMode controlMode)
