@@ -44,8 +44,8 @@ public class ZRConnector : Photon.MonoBehaviour {
 		hash["login"] = login;
 		hash["rank"] = ZRStaff.GetRank().id;
 		hash["colors"] = ZRStaff.GetCurrentVehicle().GetInstalledColors();
-		hash["frags"] = (int)0;
-		hash["deaths"] = (int)0;
+		hash["frags"] = 0;
+		hash["deaths"] = 0;
 		PhotonNetwork.player.SetCustomProperties(hash);
 
 		Debug.Log("Rooms: " + PhotonNetwork.countOfRooms + "; Players: " + PhotonNetwork.countOfPlayersInRooms);

@@ -40,7 +40,7 @@ public class ZRExperience
             // 690, then 835, then 893.
             for (int i = 1; i < this.maxLevel - 1; i++)
             {
-                this.experienceTable.Add((int)((float)this.experienceTable[i] * 0.45f + (float)this.experienceTable[i - 1] * 0.75f));
+                this.experienceTable.Add((int)(this.experienceTable[i] * 0.45f + this.experienceTable[i - 1] * 0.75f));
             }
         }
         if (this.costTable.Count == 0)
@@ -54,7 +54,7 @@ public class ZRExperience
             // 403.
             for (int j = 1; j < this.maxLevel - 1; j++)
             {
-                this.costTable.Add((int)((float)this.costTable[j] * 0.75f + (float)this.costTable[j - 1] * 0.45f));
+                this.costTable.Add((int)(this.costTable[j] * 0.75f + this.costTable[j - 1] * 0.45f));
             }
         }
         int expa = PlayerPrefs.GetInt(key, 0);
@@ -107,7 +107,7 @@ public class ZRExperience
         {
             expa = begin;
         }
-        ZRValue result = new ZRValue((float)begin, (float)expa, (float)(begin + step));
+        ZRValue result = new ZRValue(begin, expa, begin + step);
         return result;
     }
 

@@ -25,9 +25,9 @@ public class ZRModelDispatcher : MonoBehaviour {
 
         // Each type gets a null entry so SetModel can index current without a missing-key
         // exception.
-        current.Add(ZRModelType.Vehicle, (Transform)null);
-        current.Add(ZRModelType.Weapon, (Transform)null);
-        current.Add(ZRModelType.Ability, (Transform)null);
+        current.Add(ZRModelType.Vehicle, null);
+        current.Add(ZRModelType.Weapon, null);
+        current.Add(ZRModelType.Ability, null);
     }
 	
 	void Start () {

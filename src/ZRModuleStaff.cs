@@ -19,7 +19,7 @@ public class ZRModuleStaff : ZRItemStaff
     /// </summary>
     public void ChangeExpa(int delta)
     {
-        this.expa.experience.current += (float)delta;
+        this.expa.experience.current += delta;
         if (this.expa.experience.peaked)
         {
             this.LevelUp();

@@ -20,7 +20,7 @@ public class ZRModulesContainer : MonoBehaviour {
 	public static ZRModule GetModule(int id) {
 
 		// Throws if the id has no registered prefab; every call creates a new instance.
-		GameObject obj = Instantiate (instance.modulesDict [id]) as GameObject;
+		GameObject obj = Instantiate (instance.modulesDict [id]);
 
 		ZRModule m = obj.GetComponent<ZRModule> ();
 		return m;
@@ -28,7 +28,7 @@ public class ZRModulesContainer : MonoBehaviour {
 
 	public static GameObject GetItem(int id) {
 			
-		GameObject obj = Instantiate (instance.modulesDict [id]) as GameObject;
+		GameObject obj = Instantiate (instance.modulesDict [id]);
 		return obj;
 	}
 }

@@ -93,9 +93,9 @@ public class ZRStatisticSystem
         float damageKoef = Mathf.Clamp(Mathf.Sqrt(damageValue / lossValue), this.dKoef.min, this.dKoef.max);
         this.expa = (int)((this.expa + (int)this.parameters[ZRStatisticParam.Frags] * ((task != ZRTaskType.Tournament) ? this.singleExpa : this.multyExpa)) * damageKoef * expaKoef);
         Debug.Log("Expa: " + this.expa);
-        this.money = (int)(((float)this.money + this.parameters[ZRStatisticParam.Damage] * this.damK) * fragsKoef * moneyCoef);
+        this.money = (int)((this.money + this.parameters[ZRStatisticParam.Damage] * this.damK) * fragsKoef * moneyCoef);
         // Each death costs the full transport price, so money can end up negative.
-        int deathsCost = (int)((float)transportCost * this.parameters[ZRStatisticParam.Deaths]);
+        int deathsCost = (int)(transportCost * this.parameters[ZRStatisticParam.Deaths]);
         int fragsMoney = ((task != ZRTaskType.Tournament) ? this.singleFragMoney : this.multyFragMoney) * (int)this.parameters[ZRStatisticParam.Frags];
         this.money += fragsMoney;
         this.money -= deathsCost;

@@ -227,7 +227,7 @@ public class ZRTask
     public void Award(float percent)
     {
         // Rewards are truncated, e.g. 0.5 of 75 gives 37.
-        ZRPlayer.ChangeValue(ZRUserParam.Expa, (int)((float)this.expa * percent));
-        ZRPlayer.ChangeValue(ZRUserParam.Money, (int)((float)this.money * percent));
+        ZRPlayer.ChangeValue(ZRUserParam.Expa, (int)(this.expa * percent));
+        ZRPlayer.ChangeValue(ZRUserParam.Money, (int)(this.money * percent));
     }
 }

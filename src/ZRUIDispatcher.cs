@@ -122,7 +122,7 @@ public class ZRUIDispatcher : MonoBehaviour
         if (already.Contains(vehicle)) { return; }
         already.Add             (vehicle);
 
-        GameObject ghpBar       = Instantiate(ZRReferenceContainer.GetRef("hpBar")) as GameObject;
+        GameObject ghpBar       = Instantiate(ZRReferenceContainer.GetRef("hpBar"));
         ZRHPBar hpBar           = ghpBar.GetComponent<ZRHPBar>();
         hpBar.transform         .SetParent(hpBars);
         hpBar.transform         .localPosition

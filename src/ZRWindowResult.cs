@@ -84,8 +84,8 @@ public class ZRWindowResult : ZRWindow
         blocker.gameObject.SetActive(account.type == ZRAccountType.VIP);
         // A non-VIP player sees 1.5 times the already multiplied amount as the premium figure. For
         // example, 100 shows "150".
-        premiumExpa.text = account.type == ZRAccountType.VIP ? statistic.expa.ToString() : ((float)statistic.expa * 1.5f).ToString();
-        premiumMoney.text = account.type == ZRAccountType.VIP ? statistic.money.ToString() : ((float)statistic.money * 1.5f).ToString();
+        premiumExpa.text = account.type == ZRAccountType.VIP ? statistic.expa.ToString() : (statistic.expa * 1.5f).ToString();
+        premiumMoney.text = account.type == ZRAccountType.VIP ? statistic.money.ToString() : (statistic.money * 1.5f).ToString();
 
         // COMBOS
         for (int i = 0; i < combos.Length; i++)

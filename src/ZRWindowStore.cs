@@ -70,7 +70,7 @@ public class ZRWindowStore : ZRWindow
 
 
                 // PREMIUM FREE
-                GameObject obj1 = (GameObject)Instantiate(itemStorePrefab);
+                GameObject obj1 = Instantiate(itemStorePrefab);
                 obj1.transform.SetParent(slider.transform);
                 ZRStoreItem item = obj1.GetComponent<ZRStoreItem>();
                 item.Set("Get_Free", "lblGetFreeExpa", "lblWatchVideo", "lblTill1000", null, itemsStore.Count);
@@ -82,7 +82,7 @@ public class ZRWindowStore : ZRWindow
                     if (!items[i].AvailableToPurchase)
                         continue;
 
-                    GameObject obj = (GameObject)Instantiate(itemStorePrefab);
+                    GameObject obj = Instantiate(itemStorePrefab);
                     obj.transform.SetParent(slider.transform);
                     item = obj.GetComponent<ZRStoreItem>();
                     // The index is i + 1 because slot 0 holds the free offer. Skipped items leave

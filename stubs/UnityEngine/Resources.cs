@@ -43,7 +43,7 @@ namespace UnityEngine
         {
             GameObject asset = Load(path) as GameObject;
             if (asset == null) throw new FileNotFoundException("Resources/" + path + ".json not found");
-            GameObject go = (GameObject)Object.Instantiate(asset);
+            GameObject go = Object.Instantiate(asset);
             go.name = asset.name;
             return go;
         }
