@@ -70,9 +70,7 @@ public class ZRAIMover : MonoBehaviour
         {
             // moveTo is set whenever canMoving is true, because CanMove returns false for null.
             Vector3 diff = moveTo.position - position;
-            Vector2 vector2 = new Vector2(diff.x, diff.z).normalized;
-
-            OnAxisEvent(vector2);  
+            OnAxisEvent(new Vector2(diff.x, diff.z).normalized);
         }        
     }
 

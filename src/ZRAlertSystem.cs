@@ -66,8 +66,7 @@ public class ZRAlertSystem : MonoBehaviour
         alerts.Add(alert);
         for (int i = 0; i < alerts.Count; i++)
         {
-            ZRAlert a = alerts[i];
-            RectTransform tr = (RectTransform)a.transform;
+            RectTransform tr = (RectTransform)alerts[i].transform;
             // Last added gets offset 0; e.g. with 3 alerts, index 0 sits at -128.
             tr.anchoredPosition = new Vector2(0, -64 * (alerts.Count - i - 1));
         }

@@ -202,8 +202,7 @@ public class ZRCar : ZRVehicle
 
         for (int i = 0; i < drivingWheels.Count; i++)
         {
-            WheelCollider coll = drivingWheels[i];
-            coll.brakeTorque = add1;
+            drivingWheels[i].brakeTorque = add1;
         }
 
         AntiRoll();

@@ -169,8 +169,7 @@ public class ZRCommonSettings : MonoBehaviour
 
         if (performer == ZRGameController.GetController())
         {
-            ZRStatisticParam p = ZRStatisticParam.Damage;
-            performer.commonSettings.statistic.AdditionParameter(p, Mathf.Abs(delta));
+            performer.commonSettings.statistic.AdditionParameter(ZRStatisticParam.Damage, Mathf.Abs(delta));
         }
 
         materialsController.Refresh(currentSettings[ZRSetting.HP].percent);

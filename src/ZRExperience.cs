@@ -107,8 +107,7 @@ public class ZRExperience
         {
             expa = begin;
         }
-        ZRValue result = new ZRValue(begin, expa, begin + step);
-        return result;
+        return new ZRValue(begin, expa, begin + step);
     }
 
     public bool Calculate()

@@ -22,14 +22,12 @@ public class ZRModulesContainer : MonoBehaviour {
 		// Throws if the id has no registered prefab; every call creates a new instance.
 		GameObject obj = Instantiate (instance.modulesDict [id]);
 
-		ZRModule m = obj.GetComponent<ZRModule> ();
-		return m;
+		return obj.GetComponent<ZRModule> ();
 	}
 
 	public static GameObject GetItem(int id) {
 			
-		GameObject obj = Instantiate (instance.modulesDict [id]);
-		return obj;
+		return Instantiate (instance.modulesDict [id]);
 	}
 }
 

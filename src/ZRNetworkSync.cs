@@ -110,12 +110,9 @@ public class ZRNetworkSync : Photon.MonoBehaviour {
 	}
 
 	private void GetModules(){
-		int id = modules[0];
-		vehicle.SetSlot(ZRBattleSlot.Main, id);
-		id = modules[2];
-		vehicle.SetSlot(ZRBattleSlot.Unique, id);
-		id = modules[1];
-		vehicle.SetSlot(ZRBattleSlot.Additional, id);
+		vehicle.SetSlot(ZRBattleSlot.Main, modules[0]);
+		vehicle.SetSlot(ZRBattleSlot.Unique, modules[2]);
+		vehicle.SetSlot(ZRBattleSlot.Additional, modules[1]);
 	}
 
 	private void GetAxis(){

@@ -120,17 +120,9 @@ public class ZRStatisticSystem
     override public string ToString()
     {
         string text = string.Empty;
-        foreach (KeyValuePair<ZRStatisticParam, float> current in this.parameters)
+        foreach (KeyValuePair<ZRStatisticParam, float> pair in this.parameters)
         {
-            object obj = text;
-            text = string.Concat(new object[]
-			{
-				obj,
-				current.Key,
-				": ",
-				current.Value,
-				"\n"
-			});
+            text += pair.Key + ": " + pair.Value + "\n";
         }
         return text;
     }

@@ -134,8 +134,7 @@ public class ZRTask
     public ZRComplexity GetRandomComplexity()
     {
         // Random.Range with int arguments excludes the upper bound, so values 0 to 4.
-        int value = UnityEngine.Random.Range(0, 5);
-        return (ZRComplexity)value;
+        return (ZRComplexity)UnityEngine.Random.Range(0, 5);
     }
 
     public ZRComplexitySettings GetComplexity()

@@ -74,9 +74,7 @@ public class ZRVehicleInfo : MonoBehaviour
         description.text = vehicle.descriptions.RandomIndex<string>().Translate();
         descriptionAnimation.SetActive(true);
 
-        string costText = String.Empty;
-
-        costText = vehicle.cost.ToString();
+        string costText = vehicle.cost.ToString();
 
         expa.text = vehicle.expaCost.ToString();
         // A zero or negative credit cost shows the 30-day label in place of a number.
