@@ -42,7 +42,7 @@ public class ZRAlertSystem : MonoBehaviour
         OnDeathReaction(connected.name, icon, "lblConnected".Translate());
     }
 
-    void OnDeathReaction(ZRVehicle killer, int weaponId, ZRVehicle victim)
+    void OnDeathReaction(ZRVehicle victim, int weaponId, ZRVehicle killer)
     {
         Sprite icon = defaultIcon;
         // Negative weapon id falls back to the default icon.
@@ -51,9 +51,7 @@ public class ZRAlertSystem : MonoBehaviour
             icon = ZRStaff.GetModules()[weaponId].icon;
         }
 
-        // Victim goes in the left slot and killer in the right, the reverse of the parameter
-        // names.
-        OnDeathReaction(victim.name, icon, killer.name);
+        OnDeathReaction(killer.name, icon, victim.name);
     }
 
     void OnDeathReaction(string killer, Sprite icon, string victim)

@@ -77,7 +77,7 @@ public class ZRCar : ZRVehicle
         accel = 0;
         steer = 0;
 
-        Vector3 vel1 = new Vector3(axis.x, 0, axis.y);
+        Vector3 direction = new Vector3(axis.x, 0, axis.y);
 
         if (controlMode == ZRControlMode.Arcade)
         {
@@ -89,8 +89,8 @@ public class ZRCar : ZRVehicle
         {
             // Outside arcade mode throttle is the stick length, so it is never negative and the
             // car never reverses from input.
-            accel = vel1.magnitude;
-            angle = ZRMath.AngleSigned(transform.forward, vel1, Vector3.up);
+            accel = direction.magnitude;
+            angle = ZRMath.AngleSigned(transform.forward, direction, Vector3.up);
             steer = Mathf.Clamp(angle / (float)steerAngle, -1, 1);
         }
 
@@ -149,13 +149,13 @@ public class ZRCar : ZRVehicle
     /// </summary>
     private void BodyMove(float brakeC, float accelC, float steerAngle)
     {
-        bool add = false;
+        bool grounded = false;
 
         for (int i = 0; i < drivingWheels.Count; i++)
         {
-            if (AddG(drivingWheels[i]))
+            if (IsGrounded(drivingWheels[i]))
             {
-                add = true;
+                grounded = true;
             }
         }
 
@@ -164,18 +164,18 @@ public class ZRCar : ZRVehicle
             castorWheels[i].steerAngle = sign * steerAngle;
         }
 
-        if (add)
+        if (grounded)
         {
             // Torque sign follows throttle, so steering flips when reversing, as with a real car.
             rigidbody.AddTorque(0, steerAngle * Mathf.Sign(accelC) * bodyAngularForce * settings[ZRSetting.AngularSpeed, false].current, 0);
         }
 
         // The brake CarMove asks for, with or without throttle.
-        float add1 = brakeC;
+        float brake = brakeC;
         
         if (Mathf.Abs(accelC) > 0)
         {
-            if (add)
+            if (grounded)
             {
                 if (rigidbody.velocity.magnitude < settings[ZRSetting.Speed, false].current)
                 {
@@ -202,7 +202,7 @@ public class ZRCar : ZRVehicle
 
         for (int i = 0; i < drivingWheels.Count; i++)
         {
-            drivingWheels[i].brakeTorque = add1;
+            drivingWheels[i].brakeTorque = brake;
         }
 
         AntiRoll();
@@ -239,7 +239,7 @@ public class ZRCar : ZRVehicle
     }
 
     WheelHit hit;
-    private bool AddG(WheelCollider coll)
+    private bool IsGrounded(WheelCollider coll)
     {
         return coll.GetGroundHit(out hit);
     }

@@ -58,12 +58,12 @@ public class ZRExploder : MonoBehaviour
         }
     }
 
-    private void SetPosition(Transform target, Transform parent)
+    private void SetPosition(Transform target, Transform source)
     {
-        target.parent = parent.parent;
-        target.localPosition = parent.localPosition;
-        target.localEulerAngles = parent.localEulerAngles;
-        target.localScale = parent.localScale;
+        target.parent = source.parent;
+        target.localPosition = source.localPosition;
+        target.localEulerAngles = source.localEulerAngles;
+        target.localScale = source.localScale;
 
         if (target.GetComponent<ZRWheel>() != null)
         {
@@ -104,8 +104,8 @@ public class ZRExploder : MonoBehaviour
             rib.AddExplosionForce(force*rib.mass, transform.position+pos, radius);
         }
 
-        Vector3 pos1 = Random.insideUnitSphere*3;
-        rigidbody.AddExplosionForce(bodyForce * rigidbody.mass, transform.position+pos1, radius, 5);
+        Vector3 bodyOffset = Random.insideUnitSphere*3;
+        rigidbody.AddExplosionForce(bodyForce * rigidbody.mass, transform.position+bodyOffset, radius, 5);
     }
 
     public void Restore()

@@ -20,21 +20,21 @@ public class ZRRam : ZRModule {
         if (ram != null) {
             
 			// Mass ratio of the other vehicle to this one; +1 avoids division by zero.
-			float m1 = (ram.owner.settings [ZRSetting.Mass, false].current + 1.0f)
+			float massRatio = (ram.owner.settings [ZRSetting.Mass, false].current + 1.0f)
                 /
 				(owner.settings [ZRSetting.Mass, false].current + 1.0f);
 
-			float v1 = 0;
+			float speedRatio = 0;
 			if (owner.sync != null) {
 
 
 				// Speed ratio clamped to 0..3; the networked branch assumes the other ram also has
 				// sync.
-				v1 = Mathf.Clamp ((ram.owner.sync.magnitude + 1.0f)
+				speedRatio = Mathf.Clamp ((ram.owner.sync.magnitude + 1.0f)
 					/
 					(owner.sync.magnitude + 1.0f), 0 , 3);
 			} else {
-				v1 = Mathf.Clamp ((ram.GetComponent<Rigidbody> ().velocity.magnitude + 1.0f)
+				speedRatio = Mathf.Clamp ((ram.GetComponent<Rigidbody> ().velocity.magnitude + 1.0f)
 					/
 					(GetComponent<Rigidbody> ().velocity.magnitude + 1.0f), 0, 3);
 			}
@@ -42,11 +42,11 @@ public class ZRRam : ZRModule {
 
             // For example, equal masses and twice the speed give k about 2, so this side takes
             // double the other ram's rolled damage.
-            float k = m1 * v1;
+            float k = massRatio * speedRatio;
 
-            float dir = k > 1 ? ram.settings[ZRSetting.Damage, false].RandomValue() : ram.settings[ZRSetting.Damage, false].RandomValue();
+            float damage = k > 1 ? ram.settings[ZRSetting.Damage, false].RandomValue() : ram.settings[ZRSetting.Damage, false].RandomValue();
 
-            float delta = dir * k;
+            float delta = damage * k;
 
 			
 			owner.commonSettings.Change (ZRSetting.HP, -(int)delta, damageType,  ram.owner, -1, ram.id);

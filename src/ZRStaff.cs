@@ -456,8 +456,8 @@ public class ZRStaff : MonoBehaviour
     /// </summary>
     public static void SetWeapon(int vehicleId, ZRBattleSlot slot, int weaponId)
     {
-        ZRModelType tp = ZRModelType.Weapon;
-        int vId = weaponId;
+        ZRModelType modelType = ZRModelType.Weapon;
+        int modelId = weaponId;
 
         if (slot == ZRBattleSlot.Main)
         {
@@ -466,11 +466,11 @@ public class ZRStaff : MonoBehaviour
         else
         {
             instance.current.abilityInstalled = weaponId;
-            vId = weaponId > 0 ? 1 : 0;
-            tp = ZRModelType.Ability;
+            modelId = weaponId > 0 ? 1 : 0;
+            modelType = ZRModelType.Ability;
         }
 
-        ZRModelDispatcher.SetModel(vId.ToString(), tp);
+        ZRModelDispatcher.SetModel(modelId.ToString(), modelType);
 
         string key = "Vehicle(" + vehicleId + ")_Module(" + slot + ")";
         PlayerPrefs.SetInt(key, weaponId);

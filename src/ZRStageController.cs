@@ -85,9 +85,9 @@ public class ZRStageController : Photon.MonoBehaviour {
 
 	private void EndGame(){
 		if (PhotonNetwork.isMasterClient){
-			foreach (var i in PhotonNetwork.otherPlayers){
-				if (!i.isMasterClient){
-					PhotonNetwork.CloseConnection(i);
+			foreach (var player in PhotonNetwork.otherPlayers){
+				if (!player.isMasterClient){
+					PhotonNetwork.CloseConnection(player);
 				}
 			}
 		}

@@ -81,7 +81,7 @@ public class ZRStatisticSystem
     /// Converts the battle totals into expa and money in place. Tournament tasks use the multy
     /// per-frag rates, all other tasks the single rates.
     /// </summary>
-    public void CalculateAward(float expaKoef = 1f, float moneyCoef = 1f, int transportCost = 0, ZRTaskType task = ZRTaskType.Tournament)
+    public void CalculateAward(float expaKoef = 1f, float moneyCoef = 1f, int transportCost = 0, ZRTaskType taskType = ZRTaskType.Tournament)
     {
         // The +1 on each side keeps the ratio finite with zero deaths. Example: 3 frags and 1
         // death give 4 / 1 = 4, sqrt 2, clamped to the fKoef max.
@@ -91,12 +91,12 @@ public class ZRStatisticSystem
         float damageValue = this.parameters[ZRStatisticParam.Damage] + 1f;
         float lossValue = (this.parameters[ZRStatisticParam.Loss] + 1f) / 2f;
         float damageKoef = Mathf.Clamp(Mathf.Sqrt(damageValue / lossValue), this.dKoef.min, this.dKoef.max);
-        this.expa = (int)((this.expa + (int)this.parameters[ZRStatisticParam.Frags] * ((task != ZRTaskType.Tournament) ? this.singleExpa : this.multyExpa)) * damageKoef * expaKoef);
+        this.expa = (int)((this.expa + (int)this.parameters[ZRStatisticParam.Frags] * ((taskType != ZRTaskType.Tournament) ? this.singleExpa : this.multyExpa)) * damageKoef * expaKoef);
         Debug.Log("Expa: " + this.expa);
         this.money = (int)((this.money + this.parameters[ZRStatisticParam.Damage] * this.damK) * fragsKoef * moneyCoef);
         // Each death costs the full transport price, so money can end up negative.
         int deathsCost = (int)(transportCost * this.parameters[ZRStatisticParam.Deaths]);
-        int fragsMoney = ((task != ZRTaskType.Tournament) ? this.singleFragMoney : this.multyFragMoney) * (int)this.parameters[ZRStatisticParam.Frags];
+        int fragsMoney = ((taskType != ZRTaskType.Tournament) ? this.singleFragMoney : this.multyFragMoney) * (int)this.parameters[ZRStatisticParam.Frags];
         this.money += fragsMoney;
         this.money -= deathsCost;
         // Combo awards are added after the damage and expaKoef scaling, so they are never

@@ -66,9 +66,8 @@ public class ZRTutorialSystem : MonoBehaviour
         Check(stage.nextId);
     }
 
-    public static bool Completed(int id)
+    public static bool IsPending(int id)
     {
-        // True while the stage is still pending, not when it is finished.
         return instance.tutorialsById.ContainsKey(id);
     }
 }

@@ -391,7 +391,7 @@ public abstract class ZRVehicle : MonoBehaviour
         dir.localPosition = Vector3.zero;
     }
 
-    Vector3 dirTr;
+    Vector3 inputDir;
 
     public void OnAxisReaction(Vector2 axis)
     {
@@ -399,18 +399,18 @@ public abstract class ZRVehicle : MonoBehaviour
 
         if (dir != null)
         {
-            dirTr.Set(axis.x, 0, axis.y);
+            inputDir.Set(axis.x, 0, axis.y);
             // The direction marker shows only in arcade mode and only while there is input.
-            dir.gameObject.SetActive(dirTr.sqrMagnitude != 0 && controlMode == ZRControlMode.Arcade);
-            if (dirTr != Vector3.zero)
+            dir.gameObject.SetActive(inputDir.sqrMagnitude != 0 && controlMode == ZRControlMode.Arcade);
+            if (inputDir != Vector3.zero)
             {
-                dir.rotation = Quaternion.LookRotation(dirTr);
+                dir.rotation = Quaternion.LookRotation(inputDir);
             }
         }
     }
 
     Vector3 resPos;
-    Vector3 posit;
+    Vector3 currentPos;
     Quaternion resRot;
 
     /// <summary>
@@ -419,8 +419,8 @@ public abstract class ZRVehicle : MonoBehaviour
     /// </summary>
     public void SetPosAndRot(Vector3 pos, Quaternion rot)
     {
-        posit = transform.position;
-        float distance = (posit - pos).sqrMagnitude;
+        currentPos = transform.position;
+        float distance = (currentPos - pos).sqrMagnitude;
 
         if (distance > 100) //Если большая дистанция, то перенос без времени - большая дистанция между позициями
         {
