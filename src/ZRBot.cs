@@ -24,14 +24,14 @@ public class ZRBot : ZRVehicle
             return; 
         }
 
-        Vector3 a = new Vector3(axis.x, 0, axis.y);
-        Vector3 b = transform.forward;
+        Vector3 inputDirection = new Vector3(axis.x, 0, axis.y);
+        Vector3 forward = transform.forward;
 
         // Yaw change equals the signed angle from facing to input, so larger errors turn faster.
-        GetComponent<Rigidbody>().AddTorque(0f, ZRMath.AngleSigned(b, a, Vector3.up), 0f, ForceMode.VelocityChange); 
+        GetComponent<Rigidbody>().AddTorque(0f, ZRMath.AngleSigned(forward, inputDirection, Vector3.up), 0f, ForceMode.VelocityChange); 
         // Pushes along the current facing, not the input direction, plus a downward g on each
         // step.
-        GetComponent<Rigidbody>().AddForce(b * settings[ZRSetting.Speed, false].current + g, ForceMode.VelocityChange);
+        GetComponent<Rigidbody>().AddForce(forward * settings[ZRSetting.Speed, false].current + g, ForceMode.VelocityChange);
     }
 
     public override void Death()

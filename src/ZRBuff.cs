@@ -51,14 +51,14 @@ public class ZRBuff
     /// </summary>
     public void Begin(ZRCommonSettings obj)
     {
-        ZRBuffPoint[] componentsInChildren = obj.GetComponentsInChildren<ZRBuffPoint>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        ZRBuffPoint[] buffPoints = obj.GetComponentsInChildren<ZRBuffPoint>();
+        for (int i = 0; i < buffPoints.Length; i++)
         {
-            if (!componentsInChildren[i].buffIds.Contains(this.id))
+            if (!buffPoints[i].buffIds.Contains(this.id))
             {
                 continue;
             }
-            this.points.Add(componentsInChildren[i].transform);
+            this.points.Add(buffPoints[i].transform);
         }
         if (this.points.Count == 0)
         {
@@ -79,14 +79,14 @@ public class ZRBuff
         this.effects.Clear();
         for (int i = 0; i < this.points.Count; i++)
         {
-            Transform transform = this.points[i];
-            GameObject gameObject = ZREffects.Play(this.effectId, -1, transform.position, transform.rotation);
-            gameObject.transform.parent = transform.transform;
-            gameObject.transform.localRotation = Quaternion.identity;
+            Transform point = this.points[i];
+            GameObject effect = ZREffects.Play(this.effectId, -1, point.position, point.rotation);
+            effect.transform.parent = point;
+            effect.transform.localRotation = Quaternion.identity;
             // Every point transform must have at least one child, whose local position is the
             // offset for the effect. GetChild(0) throws otherwise.
-            gameObject.transform.localPosition = transform.GetChild(0).localPosition;
-            this.effects.Add(gameObject);
+            effect.transform.localPosition = point.GetChild(0).localPosition;
+            this.effects.Add(effect);
         }
     }
 

@@ -16,17 +16,17 @@ public class ZRComboBattle : MonoBehaviour
     public static ZRComboBattle New(Sprite icon, string title, float time, Vector3 position)
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("UI/UIComboBattle"));
-        ZRComboBattle b = go.GetComponent<ZRComboBattle>();
+        ZRComboBattle comboBattle = go.GetComponent<ZRComboBattle>();
 
-        b.icon.sprite = icon;
-        b.title.text = title.Translate();
+        comboBattle.icon.sprite = icon;
+        comboBattle.title.text = title.Translate();
 
-        b.time = time;
-        b.position = position;
+        comboBattle.time = time;
+        comboBattle.position = position;
 
-        GameObject.Destroy(b.gameObject, time);
+        GameObject.Destroy(comboBattle.gameObject, time);
 
-        return b;
+        return comboBattle;
     }
 
     void Update()

@@ -58,8 +58,8 @@ public class ZRConnector : Photon.MonoBehaviour {
 	private void OnPhotonRandomJoinFailed(){
 		Debug.Log("OnPhotonRandomJoinFailed(); LevelsCount: " + Application.levelCount);
 		
-		var current = ZRStaff.GetTask().maps.Count > 0 ? ZRExtensions.RandomIndex(ZRStaff.GetTask().maps) : Random.Range(1, Application.levelCount);
-		props["map"] = ZRStaff.instance.mapsById[current].name;
+		var mapId = ZRStaff.GetTask().maps.Count > 0 ? ZRExtensions.RandomIndex(ZRStaff.GetTask().maps) : Random.Range(1, Application.levelCount);
+		props["map"] = ZRStaff.instance.mapsById[mapId].name;
 
 		RoomOptions roomOptions = new RoomOptions(){
 			isVisible = true,
@@ -164,15 +164,15 @@ public class ZRConnector : Photon.MonoBehaviour {
 		}
 		var team = (int)PhotonNetwork.player.customProperties["team"];
 		var go = PhotonNetwork.Instantiate("Vehicles/" + vehicle, respsD[team][Random.Range(0, respsD[team].Count)].transform.position, Quaternion.identity, 0);
-		var r = go.GetComponent<ZRVehicle>();
-		r.team = team;
-        r.commonSettings.team = team;
+		var veh = go.GetComponent<ZRVehicle>();
+		veh.team = team;
+        veh.commonSettings.team = team;
 		PhotonNetwork.player.SetCustomProperties(PhotonNetwork.player.customProperties);
 		ZRCamera.SetTarget(go.transform);
 		go.name = login + "(I)";
 		resps = FindObjectsOfType<ZRNetRespawn>();
 		if (go.GetPhotonView().isMine){
-			ZRGameController.SetController(r);
+			ZRGameController.SetController(veh);
 		}
 		StopAllCoroutines(); // the last level's waiter
 		StartCoroutine(StageControllerWaiter());

@@ -230,7 +230,7 @@ public static class ZRExtensions
     /// Parses "key:value;key:value", e.g. "color:red;size:20". A repeated key throws on
     /// Dictionary.Add, and a matched key without ':' throws on setter[1].
     /// </summary>
-    public static string SetFormating(this string need, string format)
+    public static string SetFormating(this string text, string format)
     {
         Dictionary<TextParameter, string> pars = new Dictionary<TextParameter, string>();
         string[] parameters = format.Split(new char[] {';'});
@@ -251,15 +251,15 @@ public static class ZRExtensions
                 pars.Add(TextParameter.Style, setter[1]);
             }
         }
-        return SetFormating(need, pars);
+        return SetFormating(text, pars);
     }
 
     /// <summary>
     /// Color is applied innermost, then size, then each comma-separated style wrapping outward.
     /// </summary>
-    public static string SetFormating(this string need, Dictionary<TextParameter, string> parameters)
+    public static string SetFormating(this string text, Dictionary<TextParameter, string> parameters)
     {
-        string res = need;
+        string res = text;
         if(parameters.ContainsKey(TextParameter.Color))
         {
             res = string.Format("<color={0}>{1}</color>", parameters[TextParameter.Color], res);

@@ -106,11 +106,11 @@ public class ZRHPBar : MonoBehaviour
             return;
         }
 
-        Color c0 = textBack.color;
+        Color backColor = textBack.color;
 
         float k = dir > 0 ? upAnimationSpeed : downAnimationSpeed;
 
-        alpha = c0.a;
+        alpha = backColor.a;
         alpha += dir * k * Time.deltaTime;
 
         // At full opacity it turns to fade out.
@@ -128,13 +128,13 @@ public class ZRHPBar : MonoBehaviour
             current = next;
         }
 
-        c0.a = alpha;
-        textBack.color = c0;
+        backColor.a = alpha;
+        textBack.color = backColor;
 
-        Color c1 = text.color;
+        Color textColor = text.color;
 
-        c1.a = alpha;
-        text.color = c1;
+        textColor.a = alpha;
+        text.color = textColor;
     }
 
     void MoveBar()

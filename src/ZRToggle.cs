@@ -54,18 +54,18 @@ public class ZRToggle : MonoBehaviour
     public void ClickSlot(int weaponId)
     {
         // Weapons 0 to 2 map to tutorial steps 7 to 9. Any other id checks -1.
-        int tId = -1;
+        int tutorialId = -1;
         switch (weaponId)
         {
-            case 0: tId = 7;
+            case 0: tutorialId = 7;
                 break;
-            case 1: tId = 8;
+            case 1: tutorialId = 8;
                 break;
-            case 2: tId = 9;
+            case 2: tutorialId = 9;
                 break;
         }
 
-        ZRTutorialSystem.Check(tId);
+        ZRTutorialSystem.Check(tutorialId);
     }
 
     public void SetSlot(int weaponId) 

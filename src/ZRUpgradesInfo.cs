@@ -86,9 +86,9 @@ public class ZRUpgradesInfo : MonoBehaviour
         if (index < 0 || index > slots.Count - 1)
             return;
 
-        ZRUpgradeStaff temp = ZRStaff.GetUpgradeById(slots[index].upgId);
+        ZRUpgradeStaff upgradeStaff = ZRStaff.GetUpgradeById(slots[index].upgId);
 
-        if(temp.Buy())
+        if(upgradeStaff.Buy())
             Refresh();
     }
 
@@ -109,11 +109,11 @@ public class ZRUpgradesInfo : MonoBehaviour
             return;
         }
 
-        ZRUpgradeStaff temp = ZRStaff.GetUpgradeById(slots[i].upgId);
-        if (temp != null)
+        ZRUpgradeStaff upgradeStaff = ZRStaff.GetUpgradeById(slots[i].upgId);
+        if (upgradeStaff != null)
         {
-            upgradesInfo[i].levelGroup.SetLevel(temp.expa.level);
-            upgradesInfo[i].image.sprite = temp.icon;
+            upgradesInfo[i].levelGroup.SetLevel(upgradeStaff.expa.level);
+            upgradesInfo[i].image.sprite = upgradeStaff.icon;
         }
 
     }

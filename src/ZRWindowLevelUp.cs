@@ -76,14 +76,14 @@ public class ZRWindowLevelUp : ZRWindow
 
         if (selection == null) return;
 
-        bool ch = ways[index].Check();
+        bool canLevelUp = ways[index].Check();
 
-        buyButton.gameObject.SetActive(ch);
+        buyButton.gameObject.SetActive(canLevelUp);
 
-        text.text = (ch) ? ZRExtensions.Translate(selection.text) : ZRExtensions.Translate("lblMaxUpgrade_Text");
-        title.text = (ch) ? ZRExtensions.Translate(selection.title) : ZRExtensions.Translate("lblMaxUpgrade_Title");
-        description.text = (ch) ? ZRExtensions.Translate(selection.description) : ZRExtensions.Translate("lblMaxUpgrade_Description");
-        duration.text = (ch) ? selection.timer.DurationToString() : "-";
+        text.text = (canLevelUp) ? ZRExtensions.Translate(selection.text) : ZRExtensions.Translate("lblMaxUpgrade_Text");
+        title.text = (canLevelUp) ? ZRExtensions.Translate(selection.title) : ZRExtensions.Translate("lblMaxUpgrade_Title");
+        description.text = (canLevelUp) ? ZRExtensions.Translate(selection.description) : ZRExtensions.Translate("lblMaxUpgrade_Description");
+        duration.text = (canLevelUp) ? selection.timer.DurationToString() : "-";
         cost.text = (selection.expa).ToString();
     }
 

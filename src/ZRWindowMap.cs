@@ -180,14 +180,14 @@ public class ZRWindowMap : ZRWindow
         act = ZRStaff.instance.act;
         acts = GetComponentsInChildren<ZRActButton>(true);
 
-        List<ZRActButton> acts_ = new List<ZRActButton>();
+        List<ZRActButton> shownActs = new List<ZRActButton>();
 
         for(int i = 0; i < acts.Length; i++)
         {
             if (i < ZRStaff.instance.vehicles.Count - 2)
             {
                 if (ZRStaff.instance.vehicles[i + 1].state >= ZRItemState.Offered)
-                    acts_.Add(acts[i]);
+                    shownActs.Add(acts[i]);
 
                 acts[i].gameObject.SetActive(ZRStaff.instance.vehicles[i + 1].state >= ZRItemState.Offered);
             }
@@ -212,15 +212,15 @@ public class ZRWindowMap : ZRWindow
         // assumed to be the same width. With no visible buttons, the slider width is 64.
         float width = 0;
 
-        for (int i = 0; i < acts_.Count; i++)
+        for (int i = 0; i < shownActs.Count; i++)
         {
-            RectTransform t = (RectTransform)acts_[i].transform;
+            RectTransform t = (RectTransform)shownActs[i].transform;
             width = t.rect.width + 32;
             t.anchoredPosition = new Vector2(i * width + 64, 0);
         }
 
         RectTransform r = (RectTransform)actSslider.transform;
-        r.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 64 + acts_.Count * width);
+        r.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 64 + shownActs.Count * width);
     }
 
     public void Init(int act)

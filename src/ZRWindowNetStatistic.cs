@@ -37,9 +37,9 @@ public class ZRWindowNetStatistic : ZRWindow
 	
     void UpdateInfo()
     {
-        PhotonPlayer[] _players = PhotonNetwork.playerList;
+        PhotonPlayer[] photonPlayers = PhotonNetwork.playerList;
         // Positive means rows must be added, negative means rows must be removed from the front.
-        int count = _players.Length - players.Count;
+        int count = photonPlayers.Length - players.Count;
 
         if(count > 0)
         {
@@ -62,9 +62,9 @@ public class ZRWindowNetStatistic : ZRWindow
         }
 
         // Ranks are 1-based and follow the order of PhotonNetwork.playerList.
-        for (int i = 0; i < _players.Length; i++)
+        for (int i = 0; i < photonPlayers.Length; i++)
         {
-            players[i].Refresh(_players[i].customProperties, i+1);
+            players[i].Refresh(photonPlayers[i].customProperties, i+1);
         }
     }
 }

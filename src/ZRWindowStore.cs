@@ -70,9 +70,9 @@ public class ZRWindowStore : ZRWindow
 
 
                 // PREMIUM FREE
-                GameObject obj1 = Instantiate(itemStorePrefab);
-                obj1.transform.SetParent(slider.transform);
-                ZRStoreItem item = obj1.GetComponent<ZRStoreItem>();
+                GameObject freeObj = Instantiate(itemStorePrefab);
+                freeObj.transform.SetParent(slider.transform);
+                ZRStoreItem item = freeObj.GetComponent<ZRStoreItem>();
                 item.Set("Get_Free", "lblGetFreeExpa", "lblWatchVideo", "lblTill1000", null, itemsStore.Count);
                 itemsStore.Add(item);
 
