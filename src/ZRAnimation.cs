@@ -48,10 +48,6 @@ public class ZRAnimation : MonoBehaviour
         {
             return;
         }       
-        if (vehicle.destroyed)
-        {
-            return;
-        }
         Walk(GetComponent<Rigidbody>().velocity.magnitude);     
     }
 

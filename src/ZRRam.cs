@@ -44,7 +44,7 @@ public class ZRRam : ZRModule {
             // double the other ram's rolled damage.
             float k = massRatio * speedRatio;
 
-            float damage = k > 1 ? ram.settings[ZRSetting.Damage, false].RandomValue() : ram.settings[ZRSetting.Damage, false].RandomValue();
+            float damage = ram.settings[ZRSetting.Damage, false].RandomValue();
 
             float delta = damage * k;
 
