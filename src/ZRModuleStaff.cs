@@ -24,7 +24,10 @@ public class ZRModuleStaff : ZRItemStaff
         {
             this.LevelUp();
         }
-        this.expa.Save("Module(" + this.id + ")_Expa");
+        else
+        {
+            this.expa.Save("Module(" + this.id + ")_Expa");
+        }
     }
 
     /// <summary>
